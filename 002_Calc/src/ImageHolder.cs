@@ -1,3 +1,4 @@
+using System;
 using System.Drawing;
 using System.Collections;
 using System.Windows.Forms;
@@ -24,7 +25,7 @@ namespace Calc
         private Form owner;                                 //프로그램 전체를 가지고 있는 부분
         private bool ChangeSizeFlag;                        //이미지의 사이즈를 변경중인지 여부
         /// <summary>
-        /// Not read or written by any code in this class.
+        /// ImageInfo.MouseRelativePosition of the press: 1 to 4 is the grabbed corner.
         /// </summary>
         private int RelativePosition;
 
@@ -107,6 +108,65 @@ namespace Calc
 
         }
 
+
+        ///////////마우스다운시 위에 있는 이미지를 선택하고 모서리면 크기변경을 시작
+        public void MouseDown(int x, int y)
+        {
+            Selecting = false;
+            for (int i = ImageArrList.Count - 1; i >= 0; i--)
+            {
+                ImageInfo imageInfo = (ImageInfo)ImageArrList[i];
+                if (imageInfo.IsIncluded(x, y))
+                {
+                    SelectedImageInfo = imageInfo;
+                    Selecting = true;
+                    BeforePoint = new Point(x, y);
+                    RelativePosition = imageInfo.MouseRelativePosition(x, y);
+                    ChangeSizeFlag = RelativePosition >= 1 && RelativePosition <= 4;
+                    return;
+                }
+            }
+        }
+
+        ///////////마우스이동시 선택중인 이미지를 이동하거나 잡은 모서리로 크기를 변경
+        public void MouseMove(int x, int y)
+        {
+            if (!Selecting)
+            {
+                return;
+            }
+            int dx = x - BeforePoint.X, dy = y - BeforePoint.Y;
+            Point topLeft = SelectedImageInfo.ImageTopLeft;
+            Point size = SelectedImageInfo.DrawSize;
+            if (!ChangeSizeFlag)
+            {
+                topLeft.Offset(dx, dy);
+            }
+            else
+            {
+                if (RelativePosition == 1 || RelativePosition == 4)
+                {
+                    topLeft.X += dx;
+                    size.X -= dx;
+                }
+                else
+                {
+                    size.X += dx;
+                }
+                if (RelativePosition == 1 || RelativePosition == 2)
+                {
+                    topLeft.Y += dy;
+                    size.Y -= dy;
+                }
+                else
+                {
+                    size.Y += dy;
+                }
+                SelectedImageInfo.SetDrawImageSize(Math.Max(size.X, 1), Math.Max(size.Y, 1));
+            }
+            SelectedImageInfo.ImageTopLeft = topLeft;
+            BeforePoint = new Point(x, y);
+        }
 
         ///////////마우스업을 수행할때 마우스의 선택중과 크기변경 중을 초기화
         public void MouseUp()

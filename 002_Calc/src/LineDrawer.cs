@@ -15,7 +15,7 @@ namespace Calc
         /// </summary>
         protected Point[] points;           //그리기 영역
         /// <summary>
-        /// Only read, for the red preview while one point is set; nothing in this class assigns it.
+        /// Read by the red preview while one point is set; CurrentPoint assigns it.
         /// </summary>
         protected Point currentPoint;       //다음에 그릴 위치
         protected int count;                //중첩(선 그리기 수행 횟수)
@@ -50,6 +50,12 @@ namespace Calc
             }
         }
 
+
+        //마우스를 따라 다음에 그릴 위치를 갱신
+        public void CurrentPoint(int x, int y)
+        {
+            currentPoint = ModifyPoint(x, y);
+        }
 
         /// <summary>
         /// 그리기함수를 가상화 함

@@ -934,6 +934,31 @@ namespace Calc
             return YMin <= Ytest && Ytest <= YMax;
         }
         #endregion //X座標に対応するY座標が表示領域内か調べる
+        #region 描画情報の取得
+        /// <summary>
+        /// Samples the formula every Step pixels from x pixel 0 to Width; one grid unit of
+        /// PixelPerX pixels stands for UnitScale in x. Per sample: the pixel point, whether the
+        /// value exists, and false in VarDefine when the line must break before it.
+        /// </summary>
+        public void GetDrawInfo(int Width, int Height, PointF BasePoint, float Step, double UnitScale, float PixelPerX, float PixelPerY, ref Queue Points, ref Queue Drawable, ref Queue VarDefine)
+        {
+            bool BeforeCountable = false;
+            float BeforeY = 0;
+            for (float px = 0; px <= Width; px += Step)
+            {
+                bool Countable = false;
+                double y = CalcMathML((px - BasePoint.X) / PixelPerX * UnitScale, ref Countable);
+                float py = (float)(BasePoint.Y - y * PixelPerY);
+                Countable = Countable && !double.IsNaN(y) && !double.IsInfinity(y);
+                Points.Enqueue(new PointF(px, py));
+                Drawable.Enqueue(Countable);
+                // A jump of more than the image height between defined samples is a pole.
+                VarDefine.Enqueue(BeforeCountable && Math.Abs(py - BeforeY) <= Height);
+                BeforeCountable = Countable;
+                BeforeY = py;
+            }
+        }
+        #endregion //描画情報の取得
         #region 画像ゲッタ 2006/4/18
         /// <summary>
         /// Returns the same Bitmap passed to the constructor, not a copy.

@@ -205,9 +205,9 @@ namespace Calc
 						Define = SVGDoc.CreateElement("polyline");
 						Define.SetAttribute("style","stroke:red;fill:none");
 						Define.SetAttribute("points",SVGSBuild.ToString().Substring(0,SVGSBuild.Length-1));
-						// Unlike the other flushes, this one appends the final polyline to the
-						// document root instead of to this function's group.
-						Root.AppendChild(Define);
+						// Like the other flushes, the final polyline goes into this function's
+						// group.
+						MathMLE.AppendChild(Define);
 				
 						BeginDraw=false;
 					}else if(tmpList.Length==1){
