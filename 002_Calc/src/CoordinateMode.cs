@@ -460,7 +460,7 @@ public class CoordinateMode{
 				tempXML.InnerText = text;
 				CoordinateElement.AppendChild(tempXML);
 				if(temp==1){
-					Image image1 = Image.FromFile(System.AppDomain.CurrentDomain.BaseDirectory+"pai4.jpg");
+					Image image1 = Image.FromFile(System.IO.Path.Combine(System.AppDomain.CurrentDomain.BaseDirectory,"pai4.jpg"));
 					g.DrawImage(image1,baseP.X-temp*PixelUnitPerX+2,baseP.Y+10);
 				}
 			}

@@ -112,9 +112,12 @@ namespace Calc
 		/// </summary>
 		internal void Plot(string value, bool isFileName)
 		{
+			Bitmap picture = null;
+			int baseline = 0;
 			try{
-				int baseline = 0;
-				Bitmap picture = mathMLControl.RE_CreateBitmap(isFileName ? File.ReadAllText(value) : value, 12, false, false, Color.Black, Color.White, 96, ref baseline);
+				picture = mathMLControl.RE_CreateBitmap(isFileName ? File.ReadAllText(value) : value, 12, false, false, Color.Black, Color.White, 96, ref baseline);
+			}catch{}
+			try{
 				MathML mathML = new MathML(value, isFileName, picture);
 				mathML.ParseMathML();
 				operationMode.AddMathML(mathML);
