@@ -1,5 +1,4 @@
 using System;
-using Garlanix.MathMLControlLib;
 
 namespace MathMLControl
 {

@@ -2,10 +2,6 @@ using System;
 using System.ComponentModel;
 using System.Windows.Forms;
 using Garlanix.ToolbarLib;
-using Garlanix.MathML;
-using Garlanix.MathML.Dialogs;
-using Garlanix.MathML.Commands;
-using _Symbols;
 
 namespace MathMLControl
 {
@@ -20,175 +16,6 @@ namespace MathMLControl
 	public enum Enum_UserControlBitmaps{MMLT_COM,MMLT_COM_PH,MMLT_INT,MMLT_INT_PH,MMLT_SUM,MMLT_SUM_PH,MMLT_STA,MMLT_STA_PH,
 		   MMLT_WEB,MMLT_WEB_DS,MMLT_WEB_PH,MMLT_WEB_RE,MMLT_WEB_RE_PH,MMLT_WEB_TE,MMLT_WEB_TE_PH,SymbolDictionary,MathematicalSymbolDictionary};
 
-	/// <summary>
-	/// Action of an ToolBarButton
-	/// </summary>
-	public enum enum_ToolbarAction{/// <summary>
-	/// File_New
-	/// </summary>
-	File_New,/// <summary>
-	/// File_Open
-	/// </summary>
-	File_Open,/// <summary>
-	/// File_Save
-	/// </summary>
-	File_Save,/// <summary>
-	/// Edit_Cut
-	/// </summary>
-	Edit_Cut,/// <summary>
-	/// Edit_Copy
-	/// </summary>
-	Edit_Copy,/// <summary>
-	/// Edit_Paste
-	/// </summary>
-	Edit_Paste,/// <summary>
-	/// Edit_Undo
-	/// </summary>
-	Edit_Undo,/// <summary>
-	/// Edit_Redo
-	/// </summary>
-	Edit_Redo,/// <summary>
-	/// Format_Italic
-	/// </summary>
-	Format_Italic,/// <summary>
-	/// Format_Bold
-	/// </summary>
-	Format_Bold,/// <summary>
-	/// Format_Underlined
-	/// </summary>
-	Format_Underlined,/// <summary>
-	/// Edit_Delete
-	/// </summary>
-	Edit_Delete,/// <summary>
-	/// Template_SupScript
-	/// </summary>
-	Template_SupScript,/// <summary>
-	/// Template_SubScript
-	/// </summary>
-	Template_SubScript,/// <summary>
-	/// Template_SubSupScript
-	/// </summary>
-	Template_SubSupScript,/// <summary>
-	/// Template_SubPreScript
-	/// </summary>
-	Template_SubPreScript,/// <summary>
-	/// Template_SupPreScript
-	/// </summary>
-	Template_SupPreScript,/// <summary>
-	/// Template_SubSupPreScript
-	/// </summary>
-	Template_SubSupPreScript,/// <summary>
-	/// Template_OverScript
-	/// </summary>
-	Template_OverScript,/// <summary>
-	/// Template_UnderScript
-	/// </summary>
-	Template_UnderScript,/// <summary>
-	/// Template_UnderOverScript
-	/// </summary>
-	Template_UnderOverScript,/// <summary>
-	/// Symbol_Operator
-	/// </summary>
-	Symbol_Operator,/// <summary>
-	/// Symbol_Identifier
-	/// </summary>
-	Symbol_Identifier,/// <summary>
-	/// Symbol_Identifier_Normal
-	/// </summary>
-	Symbol_Identifier_Normal,/// <summary>
-	/// Symbol_Identifier_Greek
-	/// </summary>
-	Symbol_Identifier_Greek,/// <summary>
-	/// Template_Fraction
-	/// </summary>
-	Template_Fraction,/// <summary>
-	/// Template_Fraction_Bevelled
-	/// </summary>
-	Template_Fraction_Bevelled,/// <summary>
-	/// Template_SquareRoot
-	/// </summary>
-	Template_SquareRoot,/// <summary>
-	/// Template_Root
-	/// </summary>
-	Template_Root,/// <summary>
-	/// Template_Matrix_21
-	/// </summary>
-	Template_Matrix_21,/// <summary>
-	/// Template_Matrix_22
-	/// </summary>
-	Template_Matrix_22,/// <summary>
-	/// Template_Matrix_31
-	/// </summary>
-	Template_Matrix_31,/// <summary>
-	/// Template_Matrix_33
-	/// </summary>
-	Template_Matrix_33,/// <summary>
-	/// Template_Matrix_41
-	/// </summary>
-	Template_Matrix_41,/// <summary>
-	/// Template_Matrix_44
-	/// </summary>
-	Template_Matrix_44,/// <summary>
-	/// Template_PairOfBrackets
-	/// </summary>
-	Template_PairOfBrackets,/// <summary>
-	/// Template_Stretchy_OverScript
-	/// </summary>
-	Template_Stretchy_OverScript,/// <summary>
-	/// Template_Stretchy_UnderScript
-	/// </summary>
-	Template_Stretchy_UnderScript,/// <summary>
-	/// Template_Stretchy_Base_OverScript
-	/// </summary>
-	Template_Stretchy_Base_OverScript,/// <summary>
-	/// Template_Stretchy_Base_UnderScript
-	/// </summary>
-	Template_Stretchy_Base_UnderScript,/// <summary>
-	/// Template_Stretchy_Base_UnderOverScript
-	/// </summary>
-	Template_Stretchy_Base_UnderOverScript,/// <summary>
-	/// BigSymbol
-	/// </summary>
-	BigSymbol,/// <summary>
-	/// BigSymbol_UnderScript_Limits
-	/// </summary>
-	BigSymbol_UnderScript_Limits,/// <summary>
-	/// BigSymbol_UnderOverScript_Limits
-	/// </summary>
-	BigSymbol_UnderOverScript_Limits,/// <summary>
-	/// BigSymbol_SubScript_Limits
-	/// </summary>
-	BigSymbol_SubScript_Limits,/// <summary>
-	/// BigSymbol_SubSupScript_Limits
-	/// </summary>
-	BigSymbol_SubSupScript_Limits,/// <summary>
-	/// Template_SupScript_Prime
-	/// </summary>
-	Template_SupScript_Prime,
-	/// <summary>
-	/// Command_SupScript
-	/// </summary>
-	Command_SupScript,
-	/// <summary>
-	/// Command_SubScript
-	/// </summary>
-	Command_SubScript,
-	/// <summary>
-	/// Command_SubSupScript
-	/// </summary>
-	Command_SubSupScript,
-	/// <summary>
-	/// Dialog_InsertMatrix
-	/// </summary>
-	Dialog_InsertMatrix,
-	/// <summary>
-	/// Dialog_InsertOperator
-	/// </summary>
-	Dialog_InsertOperator,
-	/// <summary>
-	/// Dialog_InsertSymbol
-	/// </summary>
-	Dialog_InsertSymbol};
 
 	/// <summary>
 	/// Action of an Dialog
@@ -204,22 +31,6 @@ namespace MathMLControl
 	/// </summary>
 	Dialog_InsertSymbol};
 
-	/// <summary>
-	/// Toolbar default sets
-	/// </summary>
-	public enum enum_Toolbar{/// <summary>
-	/// Complete (all toolbars are displayed)
-	/// </summary>
-	complete,/// <summary>
-	/// Compact (no Communication Toolbar)
-	/// </summary>
-	compact,/// <summary>
-	/// Web (with Demo)
-	/// </summary>
-	web,/// <summary>
-	/// User (after the user loads a config from a specified path)
-	/// </summary>
-	user};
 
 	/// <summary>
 	/// Button specification used in customized toolbars

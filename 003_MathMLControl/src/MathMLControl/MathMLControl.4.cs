@@ -6,9 +6,7 @@ using System.Reflection;
 using System.Windows.Forms;
 using System.Windows.Forms.Design;
 using Microsoft.Win32;
-using Garlanix.CommonLib;
 using Garlanix.ToolbarLib;
-using Garlanix.MathMLLib;
 
 
 namespace MathMLControl
@@ -317,7 +315,7 @@ namespace MathMLControl
 				bCutActive = ProxyCall_Bool("pub_CutActive");
 				// Buttons are touched only when the toolbar exists and is shown. Button4 follows
 				// cut and Button5 follows copy.
-				if (m_ToolbarState != enum_Toolbar.None && m_ToolbarControl != null && m_ToolbarControl.Visible && m_ToolBarCreated && TB_File.Visible)
+				if (m_ToolbarState != enum_Toolbar.none && m_ToolbarControl != null && m_ToolbarControl.Visible && m_ToolBarCreated && TB_File.Visible)
 				{
 					// Enabled is compared first so that a button is repainted only when its state
 					// really changes.
@@ -385,7 +383,7 @@ namespace MathMLControl
 				{
 					// Button7 tracks undo and Button8 tracks redo. Each is invalidated only when
 					// its Enabled value actually flips.
-					if (m_ToolbarState != enum_Toolbar.None && m_ToolbarControl != null && m_ToolbarControl.Visible && m_ToolBarCreated && TB_File.Visible && TB_File_Button7.Visible && TB_File_Button7.Enabled != bNewState)
+					if (m_ToolbarState != enum_Toolbar.none && m_ToolbarControl != null && m_ToolbarControl.Visible && m_ToolBarCreated && TB_File.Visible && TB_File_Button7.Visible && TB_File_Button7.Enabled != bNewState)
 					{
 						TB_File_Button7.Enabled = bNewState;
 						TB_File_Button7.Invalidate();
@@ -404,7 +402,7 @@ namespace MathMLControl
 				catch{}
 				try
 				{
-					if (m_ToolbarState != enum_Toolbar.None && m_ToolbarControl != null && m_ToolbarControl.Visible && m_ToolBarCreated && TB_File.Visible && TB_File_Button8.Visible && TB_File_Button8.Enabled != bNewState)
+					if (m_ToolbarState != enum_Toolbar.none && m_ToolbarControl != null && m_ToolbarControl.Visible && m_ToolBarCreated && TB_File.Visible && TB_File_Button8.Visible && TB_File_Button8.Enabled != bNewState)
 					{
 						TB_File_Button8.Enabled = bNewState;
 						TB_File_Button8.Invalidate();

@@ -7,7 +7,6 @@ using System.ComponentModel;
 using System.Drawing;
 
 
-using MathMLControl.Properties;
 namespace MathMLControl
 {
 	public partial class MathMLControl : UserControl

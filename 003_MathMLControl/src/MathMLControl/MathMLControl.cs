@@ -7,7 +7,6 @@ using System.Windows.Forms;
 using Garlanix.ToolbarLib;
 using Microsoft.Win32;
 
-using MathMLControl.Resources;
 
 namespace MathMLControl
 {    

@@ -12,6 +12,8 @@ namespace MathMLControl
         compact,
         complete,
         web,
-        custom
+        custom,
+        user,
+        hidden
     }
 }

@@ -1,6 +1,6 @@
 namespace MathMLControl
 {
-    internal enum enum_ToolbarAction
+    public enum enum_ToolbarAction
     {
         none,
         
@@ -66,6 +66,12 @@ namespace MathMLControl
         Edit_Copy,
         Edit_Paste,
         Edit_Undo,
-        Edit_Redo
+        Edit_Redo,
+
+        Format_Italic,
+        Format_Bold,
+        Format_Underlined,
+        Edit_Delete,
+        Symbol_Identifier_Greek
     }
 }

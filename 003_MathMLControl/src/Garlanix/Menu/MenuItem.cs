@@ -343,8 +343,6 @@ namespace Garlanix.Menu
 		#endregion
 	}
 
-	internal delegate void Event_CeckedChanged_EventHandler(object sender, Event_CheckedChanged_EventArgs e);
-
 	//Arguments passed on by Event
 	internal class Event_CheckedChanged_EventArgs: System.EventArgs
 	{

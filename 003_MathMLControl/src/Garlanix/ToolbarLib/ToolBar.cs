@@ -182,7 +182,13 @@ namespace Garlanix.ToolbarLib
 			}
 		}
 		
-		private ButtonItemCollection m_ButtonItemCollection = new ButtonItemCollection();
+		private ButtonItemCollection m_ButtonItemCollection;
+
+		public ToolBar()
+		{
+			m_ButtonItemCollection = new ButtonItemCollection(this);
+		}
+
 	    [Browsable(false)][DesignerSerializationVisibility(DesignerSerializationVisibility.Content)]
 	    public ButtonItemCollection Buttons 
         {

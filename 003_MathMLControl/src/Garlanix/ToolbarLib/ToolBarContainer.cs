@@ -8,8 +8,6 @@ using System.Resources;
 
 namespace Garlanix.ToolbarLib
 {		
-	delegate void ButtonClickDesignTimeEventHandler (object sender, MouseEventArgs e);
-	delegate void AddRemoveButtonsDesignTimeEventHandler (ToolBar sender, EventArgs e);	
 
 	[Designer(typeof (ToolBarContainer_Designer))]       
 	class ToolBarContainer:UserControl

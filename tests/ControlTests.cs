@@ -1,0 +1,68 @@
+using System.Collections.Generic;
+using System.Windows.Forms;
+using System.Xml;
+using MathMLControl;
+using Xunit;
+
+namespace Tests
+{
+	/// <summary>
+	/// The outer control as a host uses it: on a shown Form, driven through its public MC_ members.
+	/// </summary>
+	public class ControlTests
+	{
+		internal static MathMLControl.MathMLControl Host(enum_Toolbar preset, out Form form)
+		{
+			form = new Form();
+			form.Width = 900;
+			form.Height = 600;
+			MathMLControl.MathMLControl control = new MathMLControl.MathMLControl();
+			control.MC_Toolbar = preset;
+			control.Dock = DockStyle.Fill;
+			form.Controls.Add(control);
+			form.Show();
+			Application.DoEvents();
+			return control;
+		}
+
+		static Dictionary<string, bool> Visibility(string layout)
+		{
+			XmlDocument doc = new XmlDocument();
+			doc.LoadXml(layout);
+			Dictionary<string, bool> vis = new Dictionary<string, bool>();
+			foreach (XmlElement tb in doc.DocumentElement.ChildNodes)
+				vis[tb.GetAttribute("name")] = bool.Parse(tb.GetAttribute("visible"));
+			return vis;
+		}
+
+		[Theory]
+		[InlineData(enum_Toolbar.complete, "")]
+		[InlineData(enum_Toolbar.compact, "DoubleStruck GreekUpper GreekLower StretchyArrows")]
+		[InlineData(enum_Toolbar.web, "File DoubleStruck")]
+		public void C25_PresetShowsItsToolbars(enum_Toolbar preset, string hidden)
+		{
+			Form form;
+			MathMLControl.MathMLControl control = Host(preset, out form);
+			Dictionary<string, bool> vis = Visibility(control.MC_ToolBarRuntimeLayout_Save());
+			form.Close();
+			// A toolbar the preset leaves out is not in the layout at all.
+			Assert.Equal(17 - (hidden.Length == 0 ? 0 : hidden.Split(' ').Length), vis.Count);
+			foreach (KeyValuePair<string, bool> tb in vis)
+				Assert.True(tb.Value && !(" " + hidden + " ").Contains(" " + tb.Key + " "), tb.Key);
+		}
+
+		[Fact]
+		public void C26_RuntimeLayoutRoundTrip()
+		{
+			Form formA, formB;
+			// The user hides the Arrows toolbar: the saved layout says so, a fresh control takes it.
+			string layout = Host(enum_Toolbar.compact, out formA).MC_ToolBarRuntimeLayout_Save().Replace("name='Arrows' visible='true'", "name='Arrows' visible='false'");
+			MathMLControl.MathMLControl b = Host(enum_Toolbar.compact, out formB);
+			Assert.NotEqual(Visibility(layout), Visibility(b.MC_ToolBarRuntimeLayout_Save()));
+			b.MC_ToolBarRuntimeLayout_Load(layout);
+			Assert.Equal(Visibility(layout), Visibility(b.MC_ToolBarRuntimeLayout_Save()));
+			formA.Close();
+			formB.Close();
+		}
+	}
+}
