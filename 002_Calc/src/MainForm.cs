@@ -26,8 +26,8 @@ namespace Calc
 		public MainForm()
 		{
 			Text = "Calc";
-			ClientSize = new Size(800, 776);
-			mathMLControl.SetBounds(8, 8, 784, 230);
+			ClientSize = new Size(1000, 776);
+			mathMLControl.SetBounds(8, 8, 984, 230);
 			pictureBox.SetBounds(8, 368, 600, 400);
 			pictureBox.BackColor = Color.White;
 			Controls.Add(mathMLControl);
@@ -36,7 +36,7 @@ namespace Calc
 			MathMLFactory factory = new MathMLFactory();
 			for(int i = 0; i < tags.Length; i++){
 				string tag = tags[i];
-				AddButton(tag, 8 + i % 17 * 46, 244 + i / 17 * 26, 44, delegate { mathMLControl.MC_insert_MathML(factory.getMathML(tag), false); });
+				AddButton(tag, 8 + i % 17 * 58, 244 + i / 17 * 26, 56, delegate { mathMLControl.MC_insert_MathML(factory.getMathML(tag), false); });
 			}
 			AddButton("Plot", 8, 300, 70, delegate { Plot(ControlMathML(), false); });
 			AddButton("Plot .mml", 80, 300, 70, delegate { string f = AskFile(new OpenFileDialog(), "MathML|*.mml;*.xml"); if(f != null) Plot(f, true); });
@@ -49,7 +49,7 @@ namespace Calc
 			AddButton("Free line", 80, 330, 90, delegate { SetMode(new FreeLineDrawer()); });
 			AddButton("Horizontal line", 172, 330, 100, delegate { SetMode(new HorizonLineDrawer()); });
 			AddButton("Perpendicular line", 274, 330, 120, delegate { SetMode(new PerpendicularLineDrawer()); });
-			string[] names = {"x draw distance", "y draw distance", "pixel per x unit", "pixel per y unit", "unit type 1 number, 2 degree, 3 pi"};
+			string[] names = {"x draw distance", "y draw distance", "pixel per x unit", "pixel per y unit", "unit type 1 num, 2 deg, 3 pi"};
 			int[] values = {1, 1, 20, 20, 1};
 			for(int i = 0; i < 5; i++){
 				Label label = new Label();
