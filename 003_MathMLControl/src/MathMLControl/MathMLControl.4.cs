@@ -1180,27 +1180,28 @@ namespace MathMLControl
                     MyMethodInfo = m_MyControlType.GetMethod("RE_CreateBitmap");
 					if (MyMethodInfo != null)
 					{
-                        object[] MethodParams = new object[9];
+                        object[] MethodParams = new object[10];
                         MethodParams[0] = MathML;
                         MethodParams[1] = FontSize;
                         MethodParams[2] = Bold;
                         MethodParams[3] = Italic;
                         MethodParams[4] = ForeColor;
                         MethodParams[5] = BackColor;
-                        MethodParams[6] = ImgResolution;
-                        MethodParams[7] = ImgBaseline;
-                        MethodParams[8] = strError;
+                        MethodParams[6] = System.Drawing.Imaging.PixelFormat.Format32bppArgb;
+                        MethodParams[7] = ImgResolution;
+                        MethodParams[8] = ImgBaseline;
+                        MethodParams[9] = strError;
 
 						object MethodReturn = null;
 						MethodReturn = MyMethodInfo.Invoke(m_MyControl, MethodParams);
-						// As in RE_Measure, the ref baseline is read back from slot 7 of the
+						// As in RE_Measure, the ref baseline is read back from slot 8 of the
 						// argument array once Invoke returns.
-						ImgBaseline = System.Convert.ToInt32(MethodParams[7]);
+						ImgBaseline = System.Convert.ToInt32(MethodParams[8]);
 						if (MethodReturn != null)
 						{
 							MyBitmap = (Bitmap) MethodReturn;
 						}
-                        strError = System.Convert.ToString(MethodParams[8]);
+                        strError = System.Convert.ToString(MethodParams[9]);
 					}
 					else
 					{

@@ -115,5 +115,23 @@ namespace MathMLControl
 		}
 
 		#endregion
+
+		#region MC_getContent()
+		/// <summary>
+		/// Returns the document with its selection. The editor marks the selected nodes with a
+		/// "selection" attribute (Start, End or StartEnd); null while the editor is not loaded.
+		/// </summary>
+		public CContent MC_getContent()
+		{
+			int selectionState = 0, startCaret = 0, startCaret_Max = 0, endCaret = 0, endCaret_Max = 0;
+			object[] args = new object[] { selectionState, startCaret, startCaret_Max, endCaret, endCaret_Max };
+			Type r = typeof(int).MakeByRefType();
+			System.Xml.XmlDocument xmlDoc = ProxyCall_Args("pub_getXmlContent", new Type[] { r, r, r, r, r }, args) as System.Xml.XmlDocument;
+			if (xmlDoc == null) return null;
+			System.Xml.XmlNode startNode = xmlDoc.SelectSingleNode("//*[@selection='Start' or @selection='StartEnd']");
+			System.Xml.XmlNode endNode = xmlDoc.SelectSingleNode("//*[@selection='End' or @selection='StartEnd']");
+			return new CContent(xmlDoc, (enum_SelectionState)(int)args[0], startNode, (int)args[1], (int)args[2], endNode, (int)args[3], (int)args[4]);
+		}
+		#endregion
 	}
 }
