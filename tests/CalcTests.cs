@@ -65,7 +65,9 @@ public class CalcTests
 			Button[] buttons = f.Controls.OfType<Button>().ToArray();
 			Assert.All(buttons.Take(33), b => Assert.NotEqual("", new MathMLFactory().getMathML(b.Text)));
 			buttons.First(b => b.Text == "SquareX").PerformClick();
-			Assert.Contains("msup", f.ControlMathML());
+			MathMLControl.CContent content = f.mathMLControl.MC_getContent();
+			Assert.NotNull(content);
+			Assert.Contains("msup", f.ControlMathML(content));
 			buttons.First(b => b.Text == "Plot").PerformClick();
 			Assert.Equal(Color.Red.ToArgb(), Pixel(f, 340, 120).ToArgb());
 		}

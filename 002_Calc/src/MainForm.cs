@@ -38,7 +38,7 @@ namespace Calc
 				string tag = tags[i];
 				AddButton(tag, 8 + i % 17 * 58, 244 + i / 17 * 26, 56, delegate { mathMLControl.MC_insert_MathML(factory.getMathML(tag), false); });
 			}
-			AddButton("Plot", 8, 300, 70, delegate { Plot(ControlMathML(), false); });
+			AddButton("Plot", 8, 300, 70, delegate { CContent content = mathMLControl.MC_getContent(); if(content != null) Plot(ControlMathML(content), false); });
 			AddButton("Plot .mml", 80, 300, 70, delegate { string f = AskFile(new OpenFileDialog(), "MathML|*.mml;*.xml"); if(f != null) Plot(f, true); });
 			AddButton("Delete formula", 152, 300, 100, delegate { DeleteFormula((int)settings[5].Value); });
 			settings[5] = AddNumber(254, 301, 0, 0);
@@ -98,9 +98,9 @@ namespace Calc
 		/// The editor's MathML with the operators and every non-ASCII character as numeric
 		/// entities, the form CalcMathML reads.
 		/// </summary>
-		internal string ControlMathML()
+		internal string ControlMathML(CContent content)
 		{
-			return Regex.Replace(mathMLControl.MC_getContent().XmlDocument.OuterXml, @"(?<=<mo[^>]*>)[^<&]+(?=</mo>)|[^\x00-\x7F]", delegate(Match m) {
+			return Regex.Replace(content.XmlDocument.OuterXml, @"(?<=<mo[^>]*>)[^<&]+(?=</mo>)|[^\x00-\x7F]", delegate(Match m) {
 				string s = "";
 				foreach(char c in m.Value) s += "&#x" + ((int)c).ToString("X5") + ";";
 				return s;
