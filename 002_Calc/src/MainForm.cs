@@ -22,6 +22,7 @@ namespace Calc
 		private PointF basePoint = new PointF(300, 200);
 		private Bitmap[] bitmapArray = new Bitmap[0];
 		private int bitmapNumber, formulaCount;
+		private Point lastMove;
 
 		public MainForm()
 		{
@@ -63,7 +64,8 @@ namespace Calc
 			imageHolder = new ImageHolder(this);
 			operationMode = new SelectMode(imageHolder, mathMLHolder, shapeHolder, basePoint, 600, 400, mathMLHolder.getCordinate(600, 400, basePoint));
 			pictureBox.MouseDown += delegate(object sender, MouseEventArgs e) { operationMode.OnMouseDown(e); ShowImage(); };
-			pictureBox.MouseMove += delegate(object sender, MouseEventArgs e) { operationMode.OnMouseMove(e); ShowImage(); };
+			// DrawMode moves the cursor itself; a move to where it already is would echo back without end.
+			pictureBox.MouseMove += delegate(object sender, MouseEventArgs e) { if(e.Location == lastMove) return; lastMove = e.Location; operationMode.OnMouseMove(e); ShowImage(); };
 			pictureBox.MouseUp += delegate(object sender, MouseEventArgs e) { operationMode.OnMouseUp(e); ShowImage(); };
 			Redraw();
 		}
