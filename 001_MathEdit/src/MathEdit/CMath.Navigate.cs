@@ -7,8 +7,6 @@ namespace MathEdit
 {
 	public partial class CMath : MathEdit.CMath_Core
 	{
-		public enum enum_cursor_direction { left, right, up, down };
-
 		#region Caret positions
 
 		/// <summary>

@@ -190,14 +190,6 @@ namespace MathEdit
 			{
 				return "";
 			}
-			if (bVirtualEntity && !bCodes)
-			{
-				try
-				{
-					_ResolveVirtualEntities(xmlDoc, xmlDoc.DocumentElement);
-				}
-				catch { }
-			}
 			string sXML = xmlDoc.DocumentElement.OuterXml;
 			if (bCodes)
 			{
@@ -269,14 +261,6 @@ namespace MathEdit
 			CNode anchor = MultiSelect ? m_MultiSelectNode : null;
 			bool bVirtualEntity = false;
 			CORE_RootNode.saveToXML(xmlDoc, null, CORE_Entities, "UTF-8", "", selected, anchor, ref startNode, ref endNode, false, ref bVirtualEntity);
-			if (bVirtualEntity && !bNumeric_Character_Entities)
-			{
-				try
-				{
-					_ResolveVirtualEntities(xmlDoc, xmlDoc.DocumentElement);
-				}
-				catch { }
-			}
 			if (selected != null)
 			{
 				startCaret = selected.caret;
