@@ -11,7 +11,7 @@ namespace Matrix
 	/// Builds an editable table model from a table node: rows hold cells, and cell m_index is the
 	/// logical column (after colspan and rowspan shifts), not the position in the row's cell list.
 	/// </summary>
-	public class CMatrix
+	public partial class CMatrix
 	{
 		private int								m_colCount = 0;
 		

@@ -588,6 +588,100 @@ namespace MathEdit.Graphics
 				}
 			}
 		}
+		/// <summary>
+		/// The kind of a horizontal stretchy: bar, arrow (right, left, both), brace (over,
+		/// under), hat, tilde; "" for other text.
+		/// </summary>
+		private static string horizontalKind(string text)
+		{
+			switch (text.Trim())
+			{
+				case "\u00AF": case "\u203E": case "_": case "\u0332":
+					return "bar";
+				case "\u2192": case "\u27F6": case "\uF577":
+					return "right";
+				case "\u2190": case "\u27F5": case "\uF576":
+					return "left";
+				case "\u2194": case "\u27F7": case "\uF578":
+					return "both";
+				case "\uFE37": case "\u23DE": case "\u2040":
+					return "overbrace";
+				case "\uFE38": case "\u23DF": case "\u203F":
+					return "underbrace";
+				case "^": case "\u02C6":
+					return "hat";
+				case "~": case "\u02DC":
+					return "tilde";
+			}
+			return "";
+		}
+
+		public static bool FENCE_IsHorizontal(string text)
+		{
+			return horizontalKind(text).Length > 0;
+		}
+
+		/// <summary>
+		/// Height of a stretched horizontal operator: a third of the em for bars, hats and
+		/// tildes, half an em for arrows and braces.
+		/// </summary>
+		public int FENCE_get_Height_Horizontal(CNode node, string text)
+		{
+			float em = GetEMHeight_in_Pixel(node, node.styleAttributes);
+			string kind = horizontalKind(text);
+			float h = (kind == "bar" || kind == "hat" || kind == "tilde") ? em / 3 : em / 2;
+			return Math.Max((int)Math.Round(h), 3 * getLineHeight(node));
+		}
+
+		/// <summary>
+		/// Draws a horizontal stretchy over the width of the node's box.
+		/// </summary>
+		public void FENCE_Draw_Horizontal(CNode node, string text, Color color)
+		{
+			int x = node.layout.x() + m_oX;
+			int y = node.layout.y() + m_oY;
+			int w = node.layout.w();
+			int h = node.layout.h();
+			int mid = y + h / 2;
+			int t = getLineHeight(node);
+			int head = Math.Min(h / 2, Math.Max(w / 3, 1));
+			using (Pen pen = new Pen(color, t))
+			{
+				switch (horizontalKind(text))
+				{
+					case "bar":
+						device().DrawLine(pen, x, mid, x + w, mid);
+						break;
+					case "right":
+					case "left":
+					case "both":
+						device().DrawLine(pen, x, mid, x + w, mid);
+						if (horizontalKind(text) != "left")
+							device().DrawLines(pen, new Point[]{new Point(x + w - head, y), new Point(x + w, mid), new Point(x + w - head, y + h)});
+						if (horizontalKind(text) != "right")
+							device().DrawLines(pen, new Point[]{new Point(x + head, y), new Point(x, mid), new Point(x + head, y + h)});
+						break;
+					case "overbrace":
+					case "underbrace":
+						int tip = horizontalKind(text) == "overbrace" ? y : y + h;
+						int end = horizontalKind(text) == "overbrace" ? y + h : y;
+						int c = x + w / 2;
+						device().DrawBezier(pen, new Point(x, end), new Point(x, mid), new Point(x, mid), new Point(x + h / 2, mid));
+						device().DrawLine(pen, x + h / 2, mid, c - h / 2, mid);
+						device().DrawBezier(pen, new Point(c - h / 2, mid), new Point(c, mid), new Point(c, mid), new Point(c, tip));
+						device().DrawBezier(pen, new Point(c, tip), new Point(c, mid), new Point(c, mid), new Point(c + h / 2, mid));
+						device().DrawLine(pen, c + h / 2, mid, x + w - h / 2, mid);
+						device().DrawBezier(pen, new Point(x + w - h / 2, mid), new Point(x + w, mid), new Point(x + w, mid), new Point(x + w, end));
+						break;
+					case "hat":
+						device().DrawLines(pen, new Point[]{new Point(x, y + h), new Point(x + w / 2, y), new Point(x + w, y + h)});
+						break;
+					case "tilde":
+						device().DrawBezier(pen, new Point(x, y + h), new Point(x + w / 3, y - h / 2), new Point(x + 2 * w / 3, y + h + h / 2), new Point(x + w, y));
+						break;
+				}
+			}
+		}
 		#endregion
 
 		#region drawing
