@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using SciWriter;
+using Matrix;
 
 namespace HTMLMatrix
 {

@@ -3,7 +3,6 @@ using System.Windows.Forms;
 using System.Drawing.Imaging;
 using MathEdit.Node;
 using MathEdit.Types;
-using DB.DBS4STEM;
 using AM;
 
 namespace MathEdit

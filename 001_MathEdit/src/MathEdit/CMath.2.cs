@@ -5,10 +5,8 @@ using System.IO;
 using Garlanix.SciWriter_DocumentProperties;
 using System.Runtime.Remoting.Messaging;
 using AM;
-using MathML;
 using CSS;
 using MathEdit.Node;
-using CExtern;
 
 namespace MathEdit
 {
@@ -600,7 +598,7 @@ namespace MathEdit
                         {
                             // The error is reported with the caller's file name, not the temporary
                             // copy that was validated.
-                            ad(this, new ValidationError_EventArgs(CORE_Validatior.ErrorText, sFileName, CORE_Validatior.Line, CORE_Validatior.Pos));
+                            m_ValidationError(this, new ValidationError_EventArgs(CORE_Validatior.ErrorText, sFileName, CORE_Validatior.Line, CORE_Validatior.Pos));
                             LoadResult.m_Result = false;
                             loadResult = enum_LoadResult.error_validation;
                         }
@@ -798,7 +796,7 @@ namespace MathEdit
                     {
                         if (CORE_Validatior.Error)
                         {
-                            ad(this, new ValidationError_EventArgs(CORE_Validatior.ErrorText, "", CORE_Validatior.Line, CORE_Validatior.Pos));
+                            m_ValidationError(this, new ValidationError_EventArgs(CORE_Validatior.ErrorText, "", CORE_Validatior.Line, CORE_Validatior.Pos));
                             bResult = false;
                         }
                     }
@@ -912,7 +910,7 @@ namespace MathEdit
                 //
                 if (nResult == enum_LoadResult.error_validation)
                 {
-                    ad(this, new ValidationError_EventArgs(msg, "", nVL, nVP));
+                    m_ValidationError(this, new ValidationError_EventArgs(msg, "", nVL, nVP));
                 }
             }
             catch
@@ -954,7 +952,7 @@ namespace MathEdit
                 //
                 if (nResult == enum_LoadResult.error_validation)
                 {
-                    ad(this, new ValidationError_EventArgs(msg, "", nVL, nVP));
+                    m_ValidationError(this, new ValidationError_EventArgs(msg, "", nVL, nVP));
                 }
             }
             catch

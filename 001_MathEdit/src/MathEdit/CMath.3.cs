@@ -8,6 +8,7 @@ using System.Security.Cryptography;
 
 using AM;
 using Garlanix;
+using SciWriter_DocumentProperties = Garlanix.SciWriter_DocumentProperties;
 
 namespace MathEdit
 {
@@ -820,7 +821,7 @@ namespace MathEdit
 			        {
 				        // Write failures are reported through the event, and the method then
 				        // returns false.
-				        ag(this, new UpdateInfo_EventArgs(error.Message ));
+				        m_UpdateInfo(this, new UpdateInfo_EventArgs(error.Message ));
 
 				        try
 				        {

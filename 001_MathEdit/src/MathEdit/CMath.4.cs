@@ -7,10 +7,7 @@ using System.Security;
 using AM;
 using MathEdit.Node;
 using MathEdit.Layout;
-using MathEdit.Transform;
 using MathEdit.Types;
-using MathEdit.MathUI;
-using MathEdit.Node.Rule;
  
 namespace MathEdit
 {

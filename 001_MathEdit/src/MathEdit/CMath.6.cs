@@ -1,7 +1,6 @@
 using System;
 using System.Xml;
 using AM;
-using AM.Text;
 using MathEdit.Node;
 using MathEdit.Types;
 

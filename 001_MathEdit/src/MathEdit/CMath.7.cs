@@ -6,11 +6,8 @@ using System.Xml.Xsl;
 using System.Xml.XPath;
 
 using MathEdit;
-using MathEdit.Selections;
 using MathEdit.Layout;
-using MathEdit.UndoRedo;
 using MathEdit.Types;
-using MathEdit.BIB;
 using MathEdit.Node;
 using Microsoft.Win32;
 
@@ -687,7 +684,7 @@ namespace MathEdit
 					m_StructureNodes_Old = (ArrayList)m_StructureNodes.Clone();
 					if (bSend)
 					{
-						ai(this, new DocumentStructure_EventArgs(m_StructureNodes, RowNode));
+						m_DocumentStructureChanged(this, new DocumentStructure_EventArgs(m_StructureNodes, RowNode));
 					}
 				}
 			}

@@ -866,6 +866,7 @@ namespace MathEdit
 			return true;
 		}
 
+#if false // repeat of OnInsert(enumInsert) in CMath.6.cs, which the class uses
 		/// <summary>
 		/// Records the state before an edit under the given kind, for undo. It does nothing when no
 		/// document can be obtained.
@@ -884,6 +885,7 @@ namespace MathEdit
 			{
 			}
 		}
+#endif
 		private void setNULL(CNode node)
 		{
 			if (node.hasChildNodes())
@@ -1450,13 +1452,13 @@ namespace MathEdit
 
 		#region EventHandler_UndoRedo
 		/// <summary>
-		/// Both undo and redo changes are passed on through ab; a failure there is ignored.
+		/// Both undo and redo changes are passed on through m_UndoRedoStackChanged; a failure there is ignored.
 		/// </summary>
 		private void OnUndoStackChanged(object sender, EventArgs e)
 		{
 			try
 			{
-				ab(this, new EventArgs());
+				m_UndoRedoStackChanged(this, new EventArgs());
 			}
 			catch
 			{
@@ -1466,7 +1468,7 @@ namespace MathEdit
 		{
 			try
 			{
-				ab(this, new EventArgs());
+				m_UndoRedoStackChanged(this, new EventArgs());
 			}
 			catch
 			{

@@ -1,5 +1,4 @@
 using System;
-using MathEdit.Util;
 using MathEdit.Types;
 using MathEdit.Node;
 

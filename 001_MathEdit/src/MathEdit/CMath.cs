@@ -10,14 +10,7 @@ using System.Runtime.CompilerServices;
 using System.Runtime.InteropServices;
 using Microsoft.Win32;
 
-using MathEdit.Exceptions;
-using MathEdit.Graph;
 using MathEdit.Node;
-using MathEdit.Structure;
-using MathEdit.InputManager;
-using MathEdit.Matrix;
-using MathEdit.OutputManager;
-using MathEdit.InputManager.EditCommands;
 using MathEdit.Types;
 
 
@@ -47,7 +40,7 @@ namespace MathEdit {
 		private string											m_MathML_Schema						= "";
 		public CPageSettings m_Printer_PageSettings = new CPageSettings() ;
 		public  System.Drawing.Rectangle m_VisibleRectangle			= new System.Drawing.Rectangle() ;
-		public  enumActionType m_ActionType = enumActionType.Standard ;
+		public  enumActionType m_ActionType = enumActionType.standard ;
 
 		private bool											bChangedSinceLoad					= false;
 		private MathEdit.Node.CNode m_SelectedRowNode = null ;

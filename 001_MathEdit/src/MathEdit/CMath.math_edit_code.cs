@@ -1,7 +1,6 @@
 using System;
 using System.Windows.Forms ;
 using MathEdit.Node;
-using MathEdit.Entities;
 using MathEdit.Types;
 using System.Security.Policy;
 

@@ -456,7 +456,7 @@ namespace MathMLControl
 				m_EditControl.GreekMode                 					= false;
 				m_EditControl.Location                  					= new System.Drawing.Point(0, 0);
 				m_EditControl.m_Application             					= MathEdit.enumApplication.MathML_NET_Control;
-				m_EditControl.m_ApplicationMode							= enum_Mode.MathML;
+				m_EditControl.m_ApplicationMode							= CEditControl_Core.enum_Mode.MathML;
 				m_EditControl.Name                      					= "m_EditControl";
 				m_EditControl.OffsetX                   					= 0;
 				m_EditControl.OffsetY                   					= 0;
@@ -570,7 +570,7 @@ namespace MathMLControl
                 m_InstallPath = m_Directory;
                 m_EditControl.m_Application			= MathEdit.enumApplication.MathML_NET_Control;
                 m_EditControl.set_XMLSchema			("", m_Schema_MathML);
-                m_EditControl.m_ApplicationMode		= enum_Mode.MathML;
+                m_EditControl.m_ApplicationMode		= CEditControl_Core.enum_Mode.MathML;
                 m_EditControl.Event_OnShowAboutDialog += new Garlanix.EditControl.Event_ShowAboutDialog_EventHandler(this.On_ShowAboutDialog);
                 m_EditControl.Event_OnUpdateTypeInfo += new Garlanix.EditControl.Event_UpdateTypeInfo_EventHandler(this.m_EditControl_Event_OnUpdateTypeInfo);
                 m_EditControl.SetFontCollection(m_FontCollection);

@@ -5,7 +5,6 @@ using System.Reflection;
 using System.ComponentModel;
 using Garlanix.Licensing;
 using MathEdit;
-using SciColor;
 
 namespace MathMLControl
 {

@@ -1,9 +1,7 @@
 using System;
 using System.Collections;
 
-using MathEdit.Paint;
 using MathEdit.Node;
-using AM = MathEdit.Node.AttributeManager;
 
 namespace Matrix
 {

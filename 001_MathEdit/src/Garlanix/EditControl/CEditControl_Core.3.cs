@@ -357,17 +357,17 @@ namespace Garlanix.EditControl
 	      else//  update
       	{
 	      //=================================================
-					if(this.m_Math.CORE_RenderMode != Garlanix.EditControl.MathEdit.Node.enumRenderMode.complete)
-						this.m_Math.CORE_RenderMode = Garlanix.EditControl.MathEdit.Node.enumRenderMode.topFrame;
+					if(this.m_Math.CORE_RenderMode != MathEdit.Node.enumRenderMode.complete)
+						this.m_Math.CORE_RenderMode = MathEdit.Node.enumRenderMode.topFrame;
 
 						// After the block above, the mode here is always topFrame or complete, so
 						// this test always holds.
-						if(this.m_Math.CORE_RenderMode == Garlanix.EditControl.MathEdit.Node.enumRenderMode.topFrame || this.m_Math.CORE_RenderMode == Garlanix.EditControl.MathEdit.Node.enumRenderMode.complete)
+						if(this.m_Math.CORE_RenderMode == MathEdit.Node.enumRenderMode.topFrame || this.m_Math.CORE_RenderMode == MathEdit.Node.enumRenderMode.complete)
 						{	
 						// A root row that was just added keeps that state; changed would override
 						// it and alter how it gets rendered.
-						if(this.m_Math.RowNode.renderState != Garlanix.EditControl.MathEdit.Node.enumRenderState.added)
-							this.m_Math.RowNode.renderState  = Garlanix.EditControl.MathEdit.Node.enumRenderState.changed;
+						if(this.m_Math.RowNode.renderState != MathEdit.Node.enumRenderState.added)
+							this.m_Math.RowNode.renderState  = MathEdit.Node.enumRenderState.changed;
 	      //=================================================
 						}
 	      }
@@ -1356,7 +1356,7 @@ namespace Garlanix.EditControl
               this.m_Math.setFontStyle(this.DocumentProperties);
 			      	// Queues a complete numbering and reference update for the next render rather
 			      	// than running it here.
-			      	this.m_Numbering_and_Reference_Update = new CNumbering_and_Reference_Update(Garlanix.EditControl.MathEdit.Node.enumRenderMode.complete, true);
+			      	this.m_Numbering_and_Reference_Update = new CNumbering_and_Reference_Update(MathEdit.Node.enumRenderMode.complete, true);
         			this._Invalidate();
 					
               //====================================
@@ -1448,7 +1448,7 @@ namespace Garlanix.EditControl
             // Styles are applied and drawn at once with Update before the page is invalidated, so
             // the page is laid out from the new styles.
             this.m_Math.setFontStyle(this.DocumentProperties);
-		        this._Invalidate(Garlanix.EditControl.MathEdit.Node.enumRenderMode.complete);
+		        this._Invalidate(MathEdit.Node.enumRenderMode.complete);
 						this.Update();
             //================
 		        this._Invalidate_Page();

@@ -4,17 +4,13 @@ using System.ComponentModel;
 using System.Windows.Forms;
 using Garlanix.MathML.Entities;
 using MathEdit;
-using Garlanix.WebEQEditor;
 using MathEditor;
 using Garlanix.FontCollection;
 using MathEdit.Node;
 using MathEdit.Types;
 using Garlanix.EditControl;
-using MathEditor.AOC;
-using Garlanix.UserInput;
 using System.Windows.Forms.VisualStyles;
 using Garlanix.WebEQ_Entities;
-using Garlanix.MathEditor.AOC;
 using System.Media;
 using Garlanix.MathML;
 

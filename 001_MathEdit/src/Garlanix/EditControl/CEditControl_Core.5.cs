@@ -4,13 +4,7 @@ using System.Drawing.Drawing2D;
 using System.Windows.Forms;
 
 using MathEdit;
-using MathEdit.CObjectLocation;
-using MathEdit.SymbolTable;
-using MathEdit.MathMLDoc;
 using MathEdit.Node;
-using MathEdit.MathML;
-using MathEdit.Undo;
-using MathEdit.Script;
 using MathEdit.Types;
 
 

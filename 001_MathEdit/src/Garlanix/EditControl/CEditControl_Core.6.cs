@@ -19,8 +19,6 @@ namespace Garlanix.EditControl
         static public short BITSPIXEL = 12;
         static public short PLANES = 14;
 
-        public int m_LeftMargin;
-
         /// <summary>
         /// Hit-tests the point (x, y) in control coordinates and either starts a theorem-area drag
         /// or moves the selection there. Returns true only when a node selection was made. A
@@ -921,7 +919,7 @@ namespace Garlanix.EditControl
             }
         }
 
-        public enum enum_Mode { MathML, HTML };
+        public enum enum_Mode { MathML, HTML, View, WebEQ };
         /// <summary>
         /// Any mode other than MathML, a null m_Math or an exception all report HTML.
         /// </summary>

@@ -4,16 +4,7 @@ using System.ComponentModel;
 using System.Threading;
 using System.Windows.Forms;
 using MathEdit;
-using MathEdit.MathObject;
-using MathEdit.MathObject.BoxObject;
 using MathEdit.Types;
-using MathEdit.Undo;
-using MathEdit.Numbering;
-using MathEdit.ColorSchemeType;
-using MathEdit.OfficeMath;
-using MathEdit.OfficeMath.CustomizingMathOperators;
-using Garlanix.LaTeX.ImportExport;
-using Garlanix.MathML.ImportExport;
 
 
 namespace Garlanix.EditControl
@@ -29,29 +20,30 @@ namespace Garlanix.EditControl
     private System.EventHandler    Event_OnDocumentChanged;
     private Event_UnsavedChanges_EventHandler Event_OnUnsavedChangesChanged;
 
-    private Event_CaretChanged_EventHandler   Event_OnCaretChanged;
+    private Event_CaretChanged_EventHandler   al;
 
     private Event_InsertCrossReference_EventHandler Event_OnInsertCrossReference;
     private Event_InsertLink_EventHandler Event_OnInsertLink;
     
     private Event_ShowPropertiesDialog_EventHandler Event_OnShowPropertiesDialog;
 
-    private Event_SelectionChanged_EventHandler Event_OnSelectionChanged;
-    private System.EventHandler    Event_OnUndoStackChanged;
+    private Event_SelectionChanged_EventHandler am;
+    private System.EventHandler    an;
+    private System.EventHandler    ak, ao, ap;
     private System.EventHandler    Event_OnFilenameChanged;
     private System.EventHandler    Event_OnModeChanged;
-    private Event_ValidationError    Event_OnValidationError_Ex;
+    private Event_ValidationError    aq;
 
     //OffsetX property event******************************
     private Event_OffsetX_Changed_EventHandler Event_OnOffsetX_Changed;
 
     //ScriptLevel events*********************************
-    private Event_ApplicationMode_EventHandler Event_OnApplicationMode;
-    private Event_UpdateToolbar_EventHandler Event_OnUpdateToolbar;
-    private Event_UpdateTypeInfo_EventHandler Event_OnUpdateTypeInfo;
+    private Event_ApplicationMode_EventHandler ar;
+    private Event_UpdateToolbar_EventHandler at;
+    private Event_UpdateTypeInfo_EventHandler au;
     private Event_UpdateScriptLevel_EventHandler Event_OnUpdateScriptLevel;
     private Event_UpdateInfo_EventHandler Event_OnUpdateInfo;
-    private Event_ShowAboutDialog_EventHandler Event_OnShowAboutDialog;
+    private Event_ShowAboutDialog_EventHandler av;
     private Event_DocumentStructure_EventHandler Event_OnDocumentStructureChanged;
 
     private System.ComponentModel.IContainer components;
@@ -588,7 +580,7 @@ namespace Garlanix.EditControl
       {
         // There is no null check here: with no subscriber the call throws and the catch swallows
         // it, so an unsubscribed host simply gets no notification.
-        this.Event_OnUndoStackChanged(this, new EventArgs());
+        this.an(this, new EventArgs());
       }
       catch (Exception)
       {
@@ -601,12 +593,12 @@ namespace Garlanix.EditControl
       try
       {
         // Mode changes fired while create is building the editor are not passed to the host; only
-        // those after construction reach Event_OnApplicationMode.
+        // those after construction reach ar.
         if (this.m_LoadComplete == true)
         {
-          if (this.Event_OnApplicationMode != null)
+          if (this.ar != null)
           {
-            this.Event_OnApplicationMode( this, new Event_ApplicationMode_EventArgs(e.m_ApplicationMode, e.m_FileName, e.m_MathImages, e.m_Encoding) );
+            this.ar( this, new Event_ApplicationMode_EventArgs(e.m_ApplicationMode, e.m_FileName, e.m_MathImages, e.m_Encoding) );
           }
         }
       }
@@ -666,9 +658,9 @@ namespace Garlanix.EditControl
           {
             try
             {
-              if (this.Event_OnValidationError_Ex != null)
+              if (this.aq != null)
               {
-                this.Event_OnValidationError_Ex(this, new Event_ValidationError_EventArgs(e.Message, e.Line, e.Pos));
+                this.aq(this, new Event_ValidationError_EventArgs(e.Message, e.Line, e.Pos));
               } 
             }
             catch (Exception)
@@ -689,9 +681,9 @@ namespace Garlanix.EditControl
       {
         if (this.m_LoadComplete == true)
         {
-          if (this.Event_OnUpdateToolbar != null)
+          if (this.at != null)
           {
-            this.Event_OnUpdateToolbar( this, new Event_UpdateToolbar_EventArgs(e.m_UpdateToolbar_Mode, e.m_FontFamily, e.m_FontFamily_Enable, e.m_FontSize, e.m_FontSize_Enable, e.m_SelectedRowNode) );
+            this.at( this, new Event_UpdateToolbar_EventArgs(e.m_UpdateToolbar_Mode, e.m_FontFamily, e.m_FontFamily_Enable, e.m_FontSize, e.m_FontSize_Enable, e.m_SelectedRowNode) );
           }
         }
       }
@@ -707,9 +699,9 @@ namespace Garlanix.EditControl
       {
         if (this.m_LoadComplete == true)
         {
-          if (this.Event_OnUpdateTypeInfo != null)
+          if (this.au != null)
           {
-            this.Event_OnUpdateTypeInfo( this, new Event_UpdateTypeInfo_EventArgs(e.m_Text) );
+            this.au( this, new Event_UpdateTypeInfo_EventArgs(e.m_Text) );
           }
         }
       }

@@ -2,6 +2,8 @@ using System;
 
 namespace Garlanix.SciWriter_DocumentProperties
 {
+    public delegate void Event_DocumentProperties_EventHandler(Object sender, Event_DocumentProperties_EventArgs e);
+
     public class Event_DocumentProperties_EventArgs : System.EventArgs
     {
         /// <summary>

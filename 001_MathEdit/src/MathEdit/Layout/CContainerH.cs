@@ -1,7 +1,6 @@
 using System.Windows.Forms;
 using MathEdit.Graphics;
 using MathEdit.Node;
-using MathEdit.FontEntity;
 using System.Drawing;
 
 namespace MathEdit.Layout
@@ -140,7 +139,7 @@ namespace MathEdit.Layout
 			else if ((printMode == enum_printMode.perfect) || 
 				(printMode == enum_printMode.foreground_printer) )
 			{
-				if (MathEdit.Debug.CDebug.bDebug) 
+				if (Debug.CDebug.bDebug) 
 				{
 					m_Graphics.DrawRectangle (node);
 					m_Graphics.DrawLineStrong (node.layout.x () - 2, node.layout.y () + node.layout.b (), 

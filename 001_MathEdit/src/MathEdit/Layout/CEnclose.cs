@@ -189,7 +189,7 @@ namespace MathEdit.Layout
 			else if ((printMode == enum_printMode.perfect) || 
 				(printMode == enum_printMode.foreground_printer) )
 			{
-				if (MathEdit.Debug.CDebug.bDebug) 
+				if (Debug.CDebug.bDebug) 
 				{
 					m_Graphics.DrawRectangle (node);
 					m_Graphics.DrawLineStrong (node.layout.x () - 2, node.layout.y () + node.layout.b (), 

@@ -4,10 +4,8 @@ namespace MathEdit.Layout
 	using System.Collections;
 	using System.Drawing;
 	using System.Drawing.Text;
-	using AM = AttributeManager;
 	using MathEdit.Node;
 	using MathEdit.Graphics;
-	using MathEdit.Utility;
 	using Debug;
 	public class CHTMLParagraph : BCLayout
 	{

@@ -2,7 +2,7 @@ namespace MathEdit.Layout
 {
 	using System;
 	using System.Drawing;
-	using AM = AttributeManager;
+	using AttributeManager = AM;
 	using Garlanix.MCoreLib;
 	using MathEdit.Node;
 	using MathEdit.Types;

@@ -2,7 +2,6 @@ using System.Drawing;
 using System.Windows.Forms;
 
 using MathEdit.Types;
-using MathEdit.Attributes;
 using MathEdit.Node;
 using MathEdit.Graphics;
 
@@ -15,7 +14,7 @@ namespace MathEdit.Layout
 	/// </summary>
     public class CHTMLWord : BCLayout
     {
-        public MathEdit.Attributes.CStyleAttributes styleAttributes = null;
+        public AM.CStyleAttributes styleAttributes = null;
         private bool bReference = false;
 
         /// <summary>

@@ -1,7 +1,6 @@
 namespace MathEdit.Layout
 {
 	using System.Drawing;
-	using AM = AttributeManager;
 	using MathEdit.Node;
 	using MathEdit.Graphics;
 

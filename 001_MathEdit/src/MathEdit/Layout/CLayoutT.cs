@@ -1,6 +1,6 @@
 using MathEdit.Node;
 using MathEdit.Graphics;
-using MathEdit.Matrix;
+using Matrix;
 using Garlanix.MCoreLib;
 using System.Drawing;
 

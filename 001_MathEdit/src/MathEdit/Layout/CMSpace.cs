@@ -1,7 +1,7 @@
 using System;
 using System.Drawing;
 using System.Windows.Forms;
-using MathEdit.Attributes;
+using AM;
 using MathEdit.Node;
 using MathEdit.Graphics;
 

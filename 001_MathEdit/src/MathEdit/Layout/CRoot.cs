@@ -1,6 +1,5 @@
 using System;
 using System.Drawing;
-using MathEdit.Attributes;
 using MathEdit.Node;
 using MathEdit.Graphics;
 

@@ -1,6 +1,5 @@
 using System.Drawing;
 using System.Windows.Forms;
-using MathEdit.Attributes;
 using MathEdit.Node;
 using MathEdit.Graphics;
 using MathEdit.Types;

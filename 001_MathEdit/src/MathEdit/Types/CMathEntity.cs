@@ -3,7 +3,6 @@
 using System;
 using System.Collections;
 
-using MathEdit.TexLang;
 
 namespace MathEdit.Types
 {

@@ -2,6 +2,8 @@ using System;
 
 namespace Garlanix.Tools.Error
 {
+    public delegate void Error_EventHandler(Object sender, Error_EventArgs e);
+
     //////////////////////////////////////////////////////////
     // class defined to raise Rendering_Error event
 

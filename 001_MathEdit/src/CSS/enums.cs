@@ -1,0 +1,7 @@
+namespace CSS
+{
+	public enum enum_NumberingSchema
+	{
+		none, simple, section
+	}
+}

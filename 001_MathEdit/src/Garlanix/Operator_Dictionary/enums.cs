@@ -1,0 +1,7 @@
+namespace Garlanix.Operator_Dictionary
+{
+	public enum enum_form
+	{
+		prefix, infix, postfix
+	}
+}

@@ -1,0 +1,7 @@
+namespace HTMLMatrix
+{
+	public enum enum_BoderStyle
+	{
+		not_set
+	}
+}

@@ -1,0 +1,7 @@
+namespace MathEdit.Layout
+{
+	public enum enumFormat
+	{
+		center
+	}
+}

@@ -1,0 +1,7 @@
+namespace Matrix
+{
+	public enum enum_selection
+	{
+		table, row, col, cell, label
+	}
+}
