@@ -351,7 +351,7 @@ namespace MathEdit
                                 // child.
                                 while (nodeTemp.hasChildNodes() && !bCanExitLoop)
                                 {
-                                    if (nodeTemp.mType.MathML_Type == enum_MathMLType.mtNull)
+                                    if (nodeTemp.mType.Namespace == MathEdit.Types.enumNamespace.html)
                                     {
                                         if (nodeTemp.hasChildNodes())
                                         {

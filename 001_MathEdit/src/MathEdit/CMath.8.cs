@@ -135,7 +135,7 @@ namespace MathEdit
 
                             // Block deletion is applied only in content-edit mode. In other modes
                             // this branch deletes nothing and bRet stays false.
-                            if (CORE_ApplicationMode == MathEdit.enumEditMode.contentEdit)
+                            if (CORE_ApplicationMode == MathEdit.enumApplicationMode.HTML)
                             {
                                 try
                                 {
@@ -599,7 +599,7 @@ namespace MathEdit
                                         ii = selectionCollection.m_nodes.Length;
 
                                         //Check IfSelected space in middle of a paragraph is allowed to be deleted
-                                        if (CORE_ApplicationMode == enumEditMode.contentEdit)
+                                        if (CORE_ApplicationMode == enumApplicationMode.HTML)
                                         {
                                             CNode selectedSingleWhite = null;
                                             // A lone whitespace node that is the only child of its
@@ -885,7 +885,7 @@ namespace MathEdit
 
                         // A top-frame redraw in content-edit mode still needs the selected row
                         // marked changed, or it could be skipped.
-                        if (this.CORE_ApplicationMode == enumEditMode.contentEdit && this.CORE_RenderMode == enumRenderMode.topFrame)
+                        if (this.CORE_ApplicationMode == enumApplicationMode.HTML && this.CORE_RenderMode == enumRenderMode.topFrame)
                         {
                             SetRenderState_Changed(m_SelectedRowNode);                            
                         }
@@ -970,7 +970,7 @@ namespace MathEdit
                 else if (node.caretRight)
                 {
                     //NAV_FIX
-                    if (CORE_ApplicationMode == enumEditMode.contentEdit && node.level == 2)
+                    if (CORE_ApplicationMode == enumApplicationMode.HTML && node.level == 2)
                     {
                         return false;
                     }
@@ -1003,7 +1003,7 @@ namespace MathEdit
 
                 //NAV_FIX
                 //if this is an empty white space alone in a paragraph followed by another block - merge next content block
-                if (CORE_ApplicationMode == enumEditMode.contentEdit
+                if (CORE_ApplicationMode == enumApplicationMode.HTML
                     && node.mType.MathML_Type == enumType.s4s_whiteSpace
                     && node.previousSibling == null && node.nextSibling == null && node.parentNode != null && this.IsHTMLParagraphLikeNode(node.parentNode) && node.parentNode.nextSibling != null)
                 {
@@ -1088,7 +1088,7 @@ namespace MathEdit
                         }
                         else
                         {
-                            if (this.CORE_ApplicationMode == enumEditMode.contentEdit && IsHTMLParagraphLikeNode(node.parentNode) && node.parentNode.nextSibling != null && IsHTMLParagraphLikeNode(node.parentNode.nextSibling) && node.parentNode.nextSibling.hasChildNodes())
+                            if (this.CORE_ApplicationMode == enumApplicationMode.HTML && IsHTMLParagraphLikeNode(node.parentNode) && node.parentNode.nextSibling != null && IsHTMLParagraphLikeNode(node.parentNode.nextSibling) && node.parentNode.nextSibling.hasChildNodes())
                             {
                                 if (bOnInsert)
                                 {
@@ -1122,7 +1122,7 @@ namespace MathEdit
                     }
                     else
                     {
-                        if (this.CORE_ApplicationMode == enumEditMode.contentEdit && IsHTMLParagraphLikeNode(node.parentNode) && node.parentNode.nextSibling != null && IsHTMLParagraphLikeNode(node.parentNode.nextSibling) && node.parentNode.nextSibling.hasChildNodes())
+                        if (this.CORE_ApplicationMode == enumApplicationMode.HTML && IsHTMLParagraphLikeNode(node.parentNode) && node.parentNode.nextSibling != null && IsHTMLParagraphLikeNode(node.parentNode.nextSibling) && node.parentNode.nextSibling.hasChildNodes())
                         {
                             if (bOnInsert)
                             {
@@ -1150,7 +1150,7 @@ namespace MathEdit
                 }
 
             EXIT:
-                if (bRet && this.CORE_ApplicationMode == enumEditMode.contentEdit && CORE_SelectedNode.level == 2 && CORE_SelectedNode.mType.MathML_Type != enumType.h_hr && CORE_SelectedNode.caret == 0 && CORE_SelectedNode.hasChildNodes())
+                if (bRet && this.CORE_ApplicationMode == enumApplicationMode.HTML && CORE_SelectedNode.level == 2 && CORE_SelectedNode.mType.MathML_Type != enumType.h_hr && CORE_SelectedNode.caret == 0 && CORE_SelectedNode.hasChildNodes())
                 {
                     //step inside block level
                     navigateRight();

@@ -915,7 +915,7 @@ namespace MathEdit
 			// Static MathML mode never makes brackets stretchy. Otherwise the StretchyBrackets
 			// setting decides.
 			bool bStretchy = true;
-			if (this.CORE_ApplicationMode == enum_ApplicationMode.StaticMathML)
+			if (this.CORE_ApplicationMode == enumApplicationMode.StaticMathML)
 			{
 				bStretchy = false;
 			}

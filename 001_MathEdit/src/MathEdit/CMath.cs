@@ -478,7 +478,7 @@ namespace MathEdit {
 			string sImgFile = sPath+"\\"+sMathImagesDir+"\\"+nameOfFile+"_MathML_"+nCount.ToString()+".jpg";
 			string sImgFileRef = sMathImagesDir+"\\"+nameOfFile+"_MathML_"+nCount.ToString()+".jpg";
 
-			if (node.mType.MathML_Type==MathEdit.MathMLOutputType.Element)
+			if (node.mType.MathML_Type==MathEdit.Types.enumType.m_math)
 			{
 				string xml = "";
 				xml += "<root/>";

@@ -7,7 +7,7 @@ namespace MathEdit
 
 	public enum enumApplicationMode
 	{
-		MathML, HTML, Document, roundtrip, o_HTML, AM_Editor, DesignMode
+		MathML, HTML, Document, roundtrip, o_HTML, AM_Editor, DesignMode, StaticMathML
 	}
 
 	public enum enumInsert
