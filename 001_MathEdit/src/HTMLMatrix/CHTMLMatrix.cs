@@ -420,7 +420,7 @@ namespace HTMLMatrix
 								if (nCell.m_Attributes.width.Length > 0)
 								{
 									CSS.CMarginLength length = new CSS.CMarginLength(nCell.m_Attributes.width);
-									if (length.m_Unit == CSS.enum_unit.percent)
+									if (length.m_Unit == CSS.CMarginLength.enum_unit.percent)
 									{
 										nCell.nDefinedWidth_Percentage = (int)length.m_Value;
 									}
