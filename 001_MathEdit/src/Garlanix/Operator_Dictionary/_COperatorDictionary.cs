@@ -22,7 +22,7 @@ namespace Garlanix.Operator_Dictionary
 		public void load()
 		{
 			XmlDocument doc = new XmlDocument();
-			using (System.IO.Stream stream = CResourceLoader.load("Garlanix.Operator_Dictionary", "OperatorDictionary.xml"))
+			using (System.IO.Stream stream = Garlanix.Tools.Resources.CResourceLoader.load("Garlanix.Operator_Dictionary", "OperatorDictionary.xml"))
 			{
 				doc.Load(stream);
 			}
