@@ -226,7 +226,8 @@ namespace MathEdit.Graphics
 
 		/// <summary>
 		/// A family from the font collection, the collection's stand-in for a named family, or
-		/// the system family of that name.
+		/// the system family of that name. A collection family the device cannot measure (as
+		/// memory fonts under Mono) is taken from the system by its name.
 		/// </summary>
 		private Font createFont(string family, float size, FontStyle style)
 		{
@@ -242,16 +243,14 @@ namespace MathEdit.Graphics
 			}
 			if (ff != null)
 			{
-				if (ff.IsStyleAvailable(style))
-					return new Font(ff, size, style, GraphicsUnit.Point);
+				family = ff.Name;
 				try
 				{
-					return new Font(ff.Name, size, style, GraphicsUnit.Point);
+					Font font = new Font(ff, size, style, GraphicsUnit.Point);
+					font.FontFamily.GetEmHeight(style);
+					return font;
 				}
-				catch
-				{
-					return new Font(ff, size, FontStyle.Regular, GraphicsUnit.Point);
-				}
+				catch {}
 			}
 			return new Font(family, size, style, GraphicsUnit.Point);
 		}

@@ -5,9 +5,10 @@ namespace MathEdit.Node
 		standard, complete, topFrame, page, page_scrolled
 	}
 
+	// perfect is the screen foreground pass (the layouts test either name)
 	public enum enum_printMode
 	{
-		foreground, background, foreground_printer, background_printer, perfect
+		foreground, background, foreground_printer, background_printer, perfect = foreground
 	}
 
 	public enum enumRenderState

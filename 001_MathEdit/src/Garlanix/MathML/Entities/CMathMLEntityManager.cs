@@ -161,7 +161,7 @@ namespace Garlanix.MathML.Entities
 				result.Append(convert(xml.Substring(pos, tag - pos), element));
 				if (tag == xml.Length)
 					break;
-				string close = xml.StartsWith("<!--", tag) ? "-->" : xml.StartsWith("<![CDATA[", tag) ? "]]>" : ">";
+				string close = string.CompareOrdinal(xml, tag, "<!--", 0, 4) == 0 ? "-->" : string.CompareOrdinal(xml, tag, "<![CDATA[", 0, 9) == 0 ? "]]>" : ">";
 				int end = xml.IndexOf(close, tag);
 				end = end == -1 ? xml.Length : end + close.Length;
 				string markup = xml.Substring(tag, end - tag);
