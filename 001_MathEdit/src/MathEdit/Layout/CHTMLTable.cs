@@ -70,6 +70,8 @@ namespace MathEdit.Layout
 				cols = max(cols, col);
 			}
 
+			// A column is as wide as the longest cell content in one line; when the columns do not
+			// fit the width, they shrink in proportion and the cells break their lines again.
 			int[] colW = new int[cols];
 			int[] rowH = new int[rows.Count];
 			for (int r = 0; r < rows.Count; r++)
@@ -77,8 +79,35 @@ namespace MathEdit.Layout
 				for (CNode cell = ((CNode)rows[r]).firstChild; cell != null; cell = cell.nextSibling)
 				{
 					int[] c = (int[])m_Cells[cell];
+					int content = 0;
+					for (CNode n = cell.firstChild; n != null; n = n.nextSibling)
+						content += n.layout.w();
 					if (c[1] == 1)
-						colW[c[0]] = max(colW[c[0]], cell.layout.w());
+						colW[c[0]] = max(colW[c[0]], max(content, cell.layout.w(), 1));
+				}
+			}
+			int sum = 0;
+			foreach (int w in colW)
+				sum += w;
+			int available = m_Width - 2 * m_Border - (cols + 1) * m_Spacing - 2 * cols * m_Padding;
+			if (available > 0 && sum > available)
+			{
+				for (int c = 0; c < cols; c++)
+					colW[c] = max(1, colW[c] * available / sum);
+			}
+			for (int r = 0; r < rows.Count; r++)
+			{
+				for (CNode cell = ((CNode)rows[r]).firstChild; cell != null; cell = cell.nextSibling)
+				{
+					int[] c = (int[])m_Cells[cell];
+					int width = -2 * m_Padding - m_Spacing;
+					for (int i = c[0]; i < c[0] + c[1] && i < cols; i++)
+						width += colW[i] + 2 * m_Padding + m_Spacing;
+					if (cell.layout is CHTMLParagraph)
+					{
+						((CHTMLParagraph)cell.layout).m_TextWidth = width;
+						cell.layout.getSize(cell);
+					}
 					rowH[r] = max(rowH[r], cell.layout.h());
 				}
 			}
@@ -135,11 +164,6 @@ namespace MathEdit.Layout
 				CNode row = (CNode)rows[r];
 				row.layout.w(outerBox.w - 2 * m_Border);
 				row.layout.h(rowH[r]);
-				for (CNode cell = row.firstChild; cell != null; cell = cell.nextSibling)
-				{
-					int[] c = (int[])m_Cells[cell];
-					cell.layout.w(m_ColPos[c[0] + c[1]] - m_ColPos[c[0]] - 2 * m_Padding - m_Spacing);
-				}
 			}
 		}
 
