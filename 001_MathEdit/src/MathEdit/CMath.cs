@@ -10,14 +10,7 @@ using System.Runtime.CompilerServices;
 using System.Runtime.InteropServices;
 using Microsoft.Win32;
 
-using MathEdit.Exceptions;
-using MathEdit.Graph;
 using MathEdit.Node;
-using MathEdit.Structure;
-using MathEdit.InputManager;
-using MathEdit.Matrix;
-using MathEdit.OutputManager;
-using MathEdit.InputManager.EditCommands;
 using MathEdit.Types;
 
 
@@ -47,7 +40,7 @@ namespace MathEdit {
 		private string											m_MathML_Schema						= "";
 		public CPageSettings m_Printer_PageSettings = new CPageSettings() ;
 		public  System.Drawing.Rectangle m_VisibleRectangle			= new System.Drawing.Rectangle() ;
-		public  enumActionType m_ActionType = enumActionType.Standard ;
+		public  enumActionType m_ActionType = enumActionType.standard ;
 
 		private bool											bChangedSinceLoad					= false;
 		private MathEdit.Node.CNode m_SelectedRowNode = null ;
@@ -485,7 +478,7 @@ namespace MathEdit {
 			string sImgFile = sPath+"\\"+sMathImagesDir+"\\"+nameOfFile+"_MathML_"+nCount.ToString()+".jpg";
 			string sImgFileRef = sMathImagesDir+"\\"+nameOfFile+"_MathML_"+nCount.ToString()+".jpg";
 
-			if (node.mType.MathML_Type==MathEdit.MathMLOutputType.Element)
+			if (node.mType.MathML_Type==MathEdit.Types.enumType.m_math)
 			{
 				string xml = "";
 				xml += "<root/>";
