@@ -43,6 +43,20 @@ namespace MathEdit {
 			}catch{}
 		}
 
+		/// <summary>
+		/// Lays out the whole document on the graphics device set before.
+		/// </summary>
+		public void CORE_RenderDocument(){
+			CORE_render();
+		}
+
+		/// <summary>
+		/// Draws the laid out document, background first; rect is the visible part.
+		/// </summary>
+		public void CORE_PrintDocument(System.Drawing.Rectangle rect){
+			CORE_print(rect);
+		}
+
 		public bool CORE_DM{
 			get{ return m_DM; }
 		}
