@@ -73,8 +73,9 @@ namespace Garlanix.MathML.Entities
 					if (node.NodeType != XmlNodeType.Element)
 						continue;
 					CFontTable_Item item = new CFontTable_Item(index++, node);
+					XmlAttribute desc = node.Attributes["desc"];
 					if (!fontItems.ContainsKey(item.UniCode))
-						fontItems[item.UniCode] = new object[]{family, item, node.Attributes["desc"].Value};
+						fontItems[item.UniCode] = new object[]{family, item, desc == null ? "" : desc.Value};
 				}
 			}
 
