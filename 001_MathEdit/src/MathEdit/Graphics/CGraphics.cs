@@ -255,19 +255,21 @@ namespace MathEdit.Graphics
 			return new Font(family, size, style, GraphicsUnit.Point);
 		}
 
-		public Font getFont(CNode node, AM.CStyleAttributes style)
+		private Font cachedFont(string family, float size, FontStyle style)
 		{
-			string family = fontFamily(node, style);
-			float size = fontSize(node, style);
-			FontStyle fs = fontStyle(node, style);
-			string key = family + "|" + size.ToString() + "|" + ((int)fs).ToString();
+			string key = family + "|" + size.ToString() + "|" + ((int)style).ToString();
 			Font font = (Font)m_Fonts[key];
 			if (font == null)
 			{
-				font = createFont(family, size, fs);
+				font = createFont(family, size, style);
 				m_Fonts[key] = font;
 			}
 			return font;
+		}
+
+		public Font getFont(CNode node, AM.CStyleAttributes style)
+		{
+			return cachedFont(fontFamily(node, style), fontSize(node, style), fontStyle(node, style));
 		}
 
 		private float emPixel(Font font)
@@ -378,7 +380,7 @@ namespace MathEdit.Graphics
 
 		public float GetEMSpace(enumSpace space, float fontSize, string fontFamily)
 		{
-			return spaceFactor(space) * emPixel(createFont(fontFamily, fontSize, FontStyle.Regular));
+			return spaceFactor(space) * emPixel(cachedFont(fontFamily, fontSize, FontStyle.Regular));
 		}
 
 		/// <summary>
