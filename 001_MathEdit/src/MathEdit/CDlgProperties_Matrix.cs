@@ -1945,6 +1945,46 @@ namespace MathEdit
 		#region //////////////////////// METHODEN //////////////
 
 		/// <summary>
+		/// Builds the matrix of the mtable node, then the form (its handlers read m_Matrix), the
+		/// grid of buttons and the Table tab's controls, and selects the table.
+		/// </summary>
+		public void load(MathEdit.Node.CNode node)
+		{
+			m_Matrix=new Matrix.CMatrix(node);
+			InitializeComponent();
+
+			m_MATRIX_CellWidth=24;
+			m_MATRIX_CellHeight=24;
+			m_MATRIX_CellDist=10;
+			m_MATRIX_Origin=new Point(pbTable.Left+m_MATRIX_CellWidth, pbTable.Top+m_MATRIX_CellHeight);
+			m_MatrixLeftTop=m_MATRIX_Origin;
+			m_maxRows=m_Matrix.rowCount;
+			m_maxCols=m_Matrix.colCount;
+			MATRIX_Init();
+
+			switch(m_Matrix.m_frameLines)
+			{
+				case AM.enum_lines.solid:	rbTableFrame_Solid.Checked=true;	break;
+				case AM.enum_lines.dashed:	rbTableFrame_Dashed.Checked=true;	break;
+				default:					rbTableFrame_None.Checked=true;		break;
+			}
+			switch(m_Matrix.m_frameAlign)
+			{
+				case AM.enum_align.top:			rbTableAlign_Top.Checked=true;		break;
+				case AM.enum_align.bottom:		rbTableAlign_Bottom.Checked=true;	break;
+				case AM.enum_align.center:		rbTableAlign_Center.Checked=true;	break;
+				case AM.enum_align.baseline:	rbTableAlign_Baseline.Checked=true;	break;
+				case AM.enum_align.axis:		rbTableAlign_Axis.Checked=true;		break;
+			}
+			cbTable_EqualRows.Checked=m_Matrix.m_EqualRows;
+			cbTable_EqualColumns.Checked=m_Matrix.m_EqualColumns;
+			tbTable_Framespacing.Text=m_Matrix.m_frameSpacing;
+
+			selectTable();
+			m_LoadedComplete=true;
+		}
+
+		/// <summary>
 		/// OK: 
 		/// Liest den Wert aus, ob OK im Dialog gedrückt wurde oder nicht 
 		/// </summary>

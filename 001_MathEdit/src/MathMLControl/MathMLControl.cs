@@ -397,7 +397,7 @@ namespace MathMLControl
 
 					if(license != null)
 					{
-						string sLicenseMode		= license.LicenseMode;
+						string sLicenseMode		= license.LicenseMode.ToString();
 						string sLicenseKey		= license.LicenseKey;
 					}
 					else

@@ -4,12 +4,16 @@ using System.Xml;
 namespace Garlanix.EditControl
 {
 	/// <summary>
-	/// Parsed customizing configuration (xml). Malformed xml throws from the constructor.
+	/// The host's customizing settings, given as XML. An element or attribute named
+	/// WebEQ_Compliant with the value true switches on WebEQ compatible MathML.
 	/// </summary>
 	public class CCustomizingConfiguration
 	{
 		public bool m_WebEQ_Compliant = false;
 
+		/// <summary>
+		/// Malformed XML throws, so the caller can keep its previous configuration.
+		/// </summary>
 		public CCustomizingConfiguration(string sXML)
 		{
 			XmlDocument xmlDoc = new XmlDocument();
@@ -17,8 +21,8 @@ namespace Garlanix.EditControl
 			XmlNode node = xmlDoc.SelectSingleNode("//WebEQ_Compliant | //@WebEQ_Compliant");
 			if (node != null)
 			{
-				string s = node.InnerText.Trim().ToLower();
-				m_WebEQ_Compliant = (s == "true" || s == "1" || s == "yes");
+				string sValue = node.InnerText.Trim().ToLower();
+				m_WebEQ_Compliant = (sValue == "true" || sValue == "1" || sValue == "yes");
 			}
 		}
 	}

@@ -303,6 +303,13 @@ namespace Garlanix.EditControl
 			this._Invalidate();
 			this.Focus();
 		}
+    //==================================================
+    public void setFontSize(float percentage)
+    //==================================================
+    {
+			// a percentage of the document font size
+			this.setFontSize((int)Math.Round(this.m_Math.CORE_FontSize * percentage / 100));
+		}
 		#endregion
 
     #region "Table of Contents"

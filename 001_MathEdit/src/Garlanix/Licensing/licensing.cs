@@ -7,6 +7,17 @@ namespace Garlanix.Licensing
 	{
 		#region constructors and destructors
 
+		public CLicense(System.DateTime PurchaseDate, CLicensedSoftware LicensedSoftware, enumLicenseTypes LicenseType, System.DateTime ExpireDate, CLicensor Licensor, CLicensee Licensee)
+		{
+			m_PurchaseDate = PurchaseDate;
+			m_LicensedSoftware = LicensedSoftware;
+			m_LicenseType = LicenseType;
+			m_ExpireDate = ExpireDate;
+			m_Licensor = Licensor;
+			m_Licensee = Licensee;
+			m_UrlList = new CUrlList();
+		}
+
 		#endregion
 		#region member variables
 

@@ -129,6 +129,14 @@ namespace Garlanix.MathML.Entities
 			return s.PadLeft(digits, '0');
 		}
 
+		/// <summary>
+		/// All entities (CMathMLEntity) in table order.
+		/// </summary>
+		public ArrayList Entities
+		{
+			get { return m_Entities; }
+		}
+
 		public CMathMLEntity getEntity_ByEntityName(string name)
 		{
 			return (CMathMLEntity)m_ByName[name];
@@ -161,7 +169,7 @@ namespace Garlanix.MathML.Entities
 				result.Append(convert(xml.Substring(pos, tag - pos), element));
 				if (tag == xml.Length)
 					break;
-				string close = xml.StartsWith("<!--", tag) ? "-->" : xml.StartsWith("<![CDATA[", tag) ? "]]>" : ">";
+				string close = string.CompareOrdinal(xml, tag, "<!--", 0, 4) == 0 ? "-->" : string.CompareOrdinal(xml, tag, "<![CDATA[", 0, 9) == 0 ? "]]>" : ">";
 				int end = xml.IndexOf(close, tag);
 				end = end == -1 ? xml.Length : end + close.Length;
 				string markup = xml.Substring(tag, end - tag);
