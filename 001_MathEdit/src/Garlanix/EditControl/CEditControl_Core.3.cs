@@ -308,7 +308,7 @@ namespace Garlanix.EditControl
     //==================================================
     {
 			// a percentage of the document font size
-			this.setFontSize((int)Math.Round(this.m_Math.CORE_FontSize * percentage / 100));
+			this.setFontSize((int)System.Math.Round(this.m_Math.CORE_FontSize * percentage / 100));
 		}
 		#endregion
 
