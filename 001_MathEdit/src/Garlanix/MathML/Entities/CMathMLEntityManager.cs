@@ -130,6 +130,14 @@ namespace Garlanix.MathML.Entities
 			return s.PadLeft(digits, '0');
 		}
 
+		/// <summary>
+		/// All entities (CMathMLEntity) in table order.
+		/// </summary>
+		public ArrayList Entities
+		{
+			get { return m_Entities; }
+		}
+
 		public CMathMLEntity getEntity_ByEntityName(string name)
 		{
 			return (CMathMLEntity)m_ByName[name];
