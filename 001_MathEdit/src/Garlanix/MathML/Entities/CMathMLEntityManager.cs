@@ -73,8 +73,9 @@ namespace Garlanix.MathML.Entities
 					if (node.NodeType != XmlNodeType.Element)
 						continue;
 					CFontTable_Item item = new CFontTable_Item(index++, node);
+					XmlAttribute desc = node.Attributes["desc"];
 					if (!fontItems.ContainsKey(item.UniCode))
-						fontItems[item.UniCode] = new object[]{family, item, node.Attributes["desc"].Value};
+						fontItems[item.UniCode] = new object[]{family, item, desc == null ? "" : desc.Value};
 				}
 			}
 
@@ -127,6 +128,14 @@ namespace Garlanix.MathML.Entities
 			while (s.Length > digits && s[0] == '0')
 				s = s.Substring(1);
 			return s.PadLeft(digits, '0');
+		}
+
+		/// <summary>
+		/// All entities (CMathMLEntity) in table order.
+		/// </summary>
+		public ArrayList Entities
+		{
+			get { return m_Entities; }
 		}
 
 		public CMathMLEntity getEntity_ByEntityName(string name)
