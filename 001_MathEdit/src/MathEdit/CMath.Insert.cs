@@ -449,7 +449,7 @@ namespace MathEdit
 				{
 					enumType type = node.mType.MathML_Type;
 					bool bIntoText = (type == enumType.m_text || type == enumType.m_literal ||
-									  type == enumType.bradato_word || type == enumType.s4s_word ||
+									  type == enumType.bradato_word ||
 									  (type == enumType.m_num && (char.IsDigit(c) || (c == '.' && node.text.IndexOf('.') == -1))));
 					if (bIntoText && node.text != null)
 					{

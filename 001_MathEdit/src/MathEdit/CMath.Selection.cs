@@ -154,7 +154,6 @@ namespace MathEdit
 				case enumType.m_text:
 				case enumType.m_literal:
 				case enumType.bradato_word:
-				case enumType.s4s_word:
 					return true;
 			}
 			return false;

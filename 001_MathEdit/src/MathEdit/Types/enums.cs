@@ -9,8 +9,11 @@ namespace MathEdit.Types
 		h_h2, h_h3, h_h4, h_h5, h_h6, h_table, h_tbody, h_thead, h_tfoot, h_caption, h_img, h_tr, h_td, h_p,
 		h_div, h_blockquote, h_em, h_strong, h_b, h_i, h_a, h_span, h_pre, h_head, h_title, h_style,
 		h_CDATA, h_COMMENT, h_script, h_meta, h_hr, bradato_word, bradato_whiteSpace_nbsp,
-		bradato_whiteSpace, bradato_newLine, bradato_entity, bradato_unknown, s4s_word, s4s_whiteSpace_nbsp,
-		s4s_whiteSpace, s4s_newLine, s4s_entity, tns_unknown, o_ROOT, Root, NONE_TXT
+		bradato_whiteSpace, bradato_newLine, bradato_entity, bradato_unknown,
+		// the same types under the names of another version of the code
+		s4s_word = bradato_word, s4s_whiteSpace_nbsp = bradato_whiteSpace_nbsp, s4s_whiteSpace = bradato_whiteSpace,
+		s4s_newLine = bradato_newLine, s4s_entity = bradato_entity, tns_unknown = bradato_unknown, o_ROOT = m_math, Root = m_math,
+		NONE_TXT
 	}
 
 	public enum enumNamespace
