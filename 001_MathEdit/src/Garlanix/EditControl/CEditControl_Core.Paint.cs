@@ -101,6 +101,8 @@ namespace Garlanix.EditControl
 		private void _Invalidate(MathEdit.Node.enumRenderMode RenderMode, bool bComplete)
 		{
 			m_Invalidation = new CInvalidation(RenderMode, bComplete);
+			// An edit or a move shows the caret at once; blinking goes on from there.
+			m_CaretVisible = true;
 			if (m_Math != null)
 			{
 				m_Math.UndoStackLOCK = false;
