@@ -91,16 +91,16 @@ namespace Garlanix.EditControl
 		}
 
 		/// <summary>
-		/// The point size given on the math root, or the document font size when the root has
-		/// none.
+		/// The point size given on the math root as mathsize, or the document font size when the
+		/// root has none.
 		/// </summary>
 		public float GetRootNode_PT_FontSize()
 		{
 			CNode root = m_Math.CORE_RootNode;
-			if (root != null && root.styleAttributes != null && root.styleAttributes.bmathsize)
+			if (root != null)
 			{
-				string sSize = root.styleAttributes.fontsize;
-				if (sSize != null && sSize.EndsWith("pt"))
+				string sSize = root.getNamedAttribute("mathsize");
+				if (sSize.EndsWith("pt"))
 				{
 					return float.Parse(sSize.Substring(0, sSize.Length - 2), CultureInfo.InvariantCulture);
 				}
@@ -109,7 +109,8 @@ namespace Garlanix.EditControl
 		}
 
 		/// <summary>
-		/// Gives the math root a point size; a size of zero or less takes it away again.
+		/// Gives the math root a point size, written as its mathsize; a size of zero or less
+		/// takes it away again.
 		/// </summary>
 		public void SetRootNode_PT_FontSize(float fPT_FontSize)
 		{
@@ -118,23 +119,18 @@ namespace Garlanix.EditControl
 			{
 				return;
 			}
-			if (root.styleAttributes == null)
-			{
-				root.styleAttributes = new AM.CStyleAttributes();
-			}
 			if (fPT_FontSize > 0)
 			{
-				root.styleAttributes.bmathsize = true;
-				root.styleAttributes.fontsize = fPT_FontSize.ToString(CultureInfo.InvariantCulture) + "pt";
-				root.styleAttributes.fontSizeFactor = fPT_FontSize / m_Math.CORE_FontSize;
+				if (root.mAttributes == null)
+				{
+					root.mAttributes = new CAttributeList();
+				}
+				root.mAttributes.setAttribute("mathsize", fPT_FontSize.ToString(CultureInfo.InvariantCulture) + "pt");
 			}
-			else
+			else if (root.mAttributes != null && root.mAttributes.getNamedAttribute("mathsize") != null)
 			{
-				root.styleAttributes.bmathsize = false;
-				root.styleAttributes.fontsize = "";
-				root.styleAttributes.fontSizeFactor = 1;
+				root.mAttributes.deleteAttribute(root.mAttributes.getNamedAttribute("mathsize"));
 			}
-			root.styleAttributes.bStyleRoot = true;
 			m_Math.CORE_RenderMode = MathEdit.Node.enumRenderMode.complete;
 			_Invalidate();
 		}
