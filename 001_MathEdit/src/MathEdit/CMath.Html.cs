@@ -32,8 +32,10 @@ namespace MathEdit
 							return enumCP_Cases.math_multiline_copy;
 						}
 					}
+					// A formula of its own is a block only among HTML blocks; in a formula it is
+					// content like any fragment.
 					XmlNode aDisplay = node.Attributes.GetNamedItem("display");
-					if (aDisplay != null && aDisplay.Value == "block")
+					if (aDisplay != null && aDisplay.Value == "block" && CORE_ApplicationMode == enumApplicationMode.HTML)
 					{
 						return enumCP_Cases.math_block;
 					}
