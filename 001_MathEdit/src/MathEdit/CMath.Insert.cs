@@ -470,7 +470,7 @@ namespace MathEdit
 				}
 				if (MathEnvironment == false)
 				{
-					return false;
+					return insertKey_Text(node, c);
 				}
 
 				string sXML = "";
@@ -524,6 +524,35 @@ namespace MathEdit
 			}
 			catch { }
 			return false;
+		}
+
+		/// <summary>
+		/// In text outside math a character that does not extend a word starts a new word at the
+		/// caret.
+		/// </summary>
+		private bool insertKey_Text(CNode node, char c)
+		{
+			CNode word = CreateNode("word");
+			word.text = c.ToString();
+			bool bLinked = false;
+			OnInsert(enumInsert.Insert_Key);
+			if (IsHTMLParagraphLikeNode_or_TD(node) && !node.hasChildNodes())
+			{
+				bLinked = node.appendChild(word);
+			}
+			else if (IsHTMLParagraphLikeNode_or_TD(node.parentNode))
+			{
+				bLinked = node.caretRight ? node.insertAfter(word) : node.insertBefore(word);
+			}
+			if (!bLinked)
+			{
+				return false;
+			}
+			selectNode(word, true);
+			SetRenderState_Changed(word);
+			ChangedSinceLoad = true;
+			SEND_EVENT_AfterInsert(enumInsertMethod.InsertKey);
+			return true;
 		}
 
 		/// <summary>
