@@ -37,8 +37,9 @@ namespace MathEdit
 		{
 			CMathMLPreferences prefs = Preferences;
 			XmlDocument xmlDoc = CORE_MathML_GetXmlDOM(prefs.m_SaveEntitiesAsCodes, false);
+			// The preference decides; the document's own encoding is the fallback.
 			string sEncoding = prefs.m_XMLEncoding;
-			if (m_Encoding.Length > 0)
+			if (sEncoding == null || sEncoding.Length == 0)
 			{
 				sEncoding = m_Encoding;
 			}
