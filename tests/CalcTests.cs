@@ -8,6 +8,9 @@ using System.Xml.Linq;
 using Calc;
 using Xunit;
 
+// Forms on two test threads at once hang under Mono.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
 public class CalcTests
 {
 	const string Square = "<msup><mrow><mi>x</mi></mrow><mrow><mn>2</mn></mrow></msup>";
