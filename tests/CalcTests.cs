@@ -8,9 +8,6 @@ using System.Xml.Linq;
 using Calc;
 using Xunit;
 
-// Forms on two test threads at once hang under Mono.
-[assembly: CollectionBehavior(DisableTestParallelization = true)]
-
 public class CalcTests
 {
 	const string Square = "<msup><mrow><mi>x</mi></mrow><mrow><mn>2</mn></mrow></msup>";
@@ -73,6 +70,8 @@ public class CalcTests
 			Assert.Contains("msup", f.ControlMathML(content));
 			buttons.First(b => b.Text == "Plot").PerformClick();
 			Assert.Equal(Color.Red.ToArgb(), Pixel(f, 340, 120).ToArgb());
+			buttons.First(b => b.Text == "Plus").PerformClick();
+			Assert.Contains(">&#x0002B;</mo>", f.ControlMathML(f.mathMLControl.MC_getContent()));
 		}
 	}
 

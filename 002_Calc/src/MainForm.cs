@@ -98,11 +98,12 @@ namespace Calc
 
 		/// <summary>
 		/// The editor's MathML with the operators and every non-ASCII character as numeric
-		/// entities, the form CalcMathML reads.
+		/// entities, the form CalcMathML reads. The editor names the four operators it computes.
 		/// </summary>
 		internal string ControlMathML(CContent content)
 		{
-			return Regex.Replace(content.XmlDocument.OuterXml, @"(?<=<mo[^>]*>)[^<&]+(?=</mo>)|[^\x00-\x7F]", delegate(Match m) {
+			string xml = content.XmlDocument.OuterXml.Replace("&plus;", "+").Replace("&minus;", "\u2212").Replace("&times;", "\u00D7").Replace("&sol;", "/");
+			return Regex.Replace(xml, @"(?<=<mo[^>]*>)[^<&]+(?=</mo>)|[^\x00-\x7F]", delegate(Match m) {
 				string s = "";
 				foreach(char c in m.Value) s += "&#x" + ((int)c).ToString("X5") + ";";
 				return s;
