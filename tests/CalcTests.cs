@@ -157,6 +157,11 @@ public class CalcTests
 			f.SetMode(null);
 			f.ShowImage();
 			Assert.Equal(Color.Black.ToArgb(), Pixel(f, 500, 300).ToArgb());
+			f.operationMode.OnMouseDown(At(500, 300));
+			f.operationMode.OnMouseMove(At(500, 340));
+			f.operationMode.OnMouseUp(At(500, 340));
+			f.ShowImage();
+			Assert.Equal(Color.Black.ToArgb(), Pixel(f, 500, 340).ToArgb());
 			Click(f.operationMode, 100, 320);
 			Assert.True(f.operationMode.DeleteObject());
 			string svg = Path.Combine(Dir, "out.svg");
@@ -165,7 +170,7 @@ public class CalcTests
 			XElement[] groups = XDocument.Load(svg).Root.Elements(n + "g").ToArray();
 			Assert.Equal(new[] { "coordinate", "mathml", "imageinfo", "horizontalline", "freeline" }, groups.Select(g => g.Element(n + "defs").Element(n + "type").Value));
 			Assert.Contains(" 340,120 ", groups[1].Element(n + "polyline").Attribute("points").Value);
-			Assert.Equal("300", groups[3].Element(n + "line").Attribute("y2").Value);
+			Assert.Equal("340", groups[3].Element(n + "line").Attribute("y2").Value);
 			Assert.Empty(XDocument.Load(svg).Root.Elements(n + "polyline"));
 		}
 	}

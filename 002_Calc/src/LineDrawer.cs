@@ -114,7 +114,8 @@ namespace Calc
         //좌표의 위치를 이동하고자 할때 
         public void SetPos(int dx, int dy)
         {
-            
+            points[0].Offset(dx, dy);
+            points[1].Offset(dx, dy);
         }
 
         //////////좌표에 선을 그림.

@@ -43,10 +43,12 @@ namespace Calc
 		}
 		public void OnMouseUp(MouseEventArgs e){
 			imageHolder.MouseUp();		
+			shapeHolder.MouseUp(e.X, e.Y);
 		}
 
 		public void OnMouseMove(MouseEventArgs e){
 			imageHolder.MouseMove(e.X, e.Y);
+			shapeHolder.MouseMove(e.X, e.Y);
 		}
 		public bool DrawPictureEnable(){
 			return true;

@@ -7,6 +7,8 @@ namespace Calc
 	{
 		private ArrayList ShapeList;
 		private ShapeDrawer SelectedShape;
+		private Point BeforePoint;
+		private bool MoveFlag;
 		public ShapeHolder(){
 			ShapeList = new ArrayList();
 		}
@@ -21,16 +23,24 @@ namespace Calc
 		public void MouseDown(int x, int y){
 			// When shapes overlap, the last matching shape in the list becomes the selection. A
 			// miss does not clear the previous selection.
+			MoveFlag = false;
 			foreach(ShapeDrawer sd in ShapeList){
 				if(sd.IsIncluded(x,y)){
 					SelectedShape = sd;							
+					MoveFlag = true;
 				}
 			}
+			BeforePoint = new Point(x,y);
 		}
 		public void MouseUp(int x, int y){
-
+			MoveFlag = false;
 		}
 		public void MouseMove(int x, int y){
+			// A drag that started on the selected line moves it by the mouse's step.
+			if(MoveFlag && SelectedShape != null){
+				SelectedShape.SetPos(x-BeforePoint.X, y-BeforePoint.Y);
+				BeforePoint = new Point(x,y);
+			}
 		}
 		public void FreeSelectShape(){
 			SelectedShape = null;
