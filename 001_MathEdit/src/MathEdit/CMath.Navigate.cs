@@ -121,7 +121,7 @@ namespace MathEdit
 		/// </summary>
 		private void selectStart(CNode node)
 		{
-			while (isRowLike(node) && firstVisibleChild(node) != null)
+			while ((isRowLike(node) || node.mType.MathML_Type == enumType.m_tr) && firstVisibleChild(node) != null)
 			{
 				node = firstVisibleChild(node);
 			}
@@ -133,7 +133,7 @@ namespace MathEdit
 		/// </summary>
 		private void selectEnd(CNode node)
 		{
-			while (isRowLike(node) && lastVisibleChild(node) != null)
+			while ((isRowLike(node) || node.mType.MathML_Type == enumType.m_tr) && lastVisibleChild(node) != null)
 			{
 				node = lastVisibleChild(node);
 			}
