@@ -773,7 +773,7 @@ namespace Garlanix.EditControl
 				Check256ColorMode(g);
 				// Creates the core on first use, in the same way the draw and bitmap paths do
 				// through RE_Check_Math_Core.
-				if (m_Math_Core == null) m_Math_Core = new CMath_Core();
+				RE_Check_Math_Core();
 				// imgBaseline and error are filled in by the core. On an exception they keep
 				// whatever the core had set so far.
 				siz = m_Math_Core.CORE_Render_Size(MathML,g,m_256ColorMode,fontSize,bold,italic,ref imgBaseline,ref error);
