@@ -414,9 +414,11 @@ namespace Tests
 				Assert.Equal(2, Bands(m, true).Count);
 				Assert.Equal(2, Bands(m, false).Count);
 				// No licence here: the trial reminder comes after 5 s.
-				for (int i = 0; i < 70 && !Opened.Contains("CTrialDialog"); i++)
+				System.Windows.Forms.Timer trial = (System.Windows.Forms.Timer)typeof(IC).GetField("m_Timer", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(c);
+				for (int i = 0; i < 70 && trial.Interval == 5000; i++)
 					Pump(100);
 				Assert.Contains("CTrialDialog", Opened);
+				Assert.Equal(120000, trial.Interval);
 			});
 		}
 
@@ -461,6 +463,59 @@ namespace Tests
 					}
 				}
 			});
+		}
+
+		static int Ink(Bitmap b, Func<Color, bool> test)
+		{
+			int n = 0;
+			for (int y = 0; y < b.Height; y++)
+				for (int x = 0; x < b.Width; x++)
+					if (test(b.GetPixel(x, y)))
+						n++;
+			return n;
+		}
+
+		[Fact]
+		public void C16_AttributesReadForRendering()
+		{
+			Run(delegate(IC c, Control ec)
+			{
+				Func<Color, bool> dark = delegate(Color p) { return p.GetBrightness() < 0.5f; };
+				int plain = Ink(Render(c, "<mi>x</mi>", 24), dark);
+				Assert.True(Ink(Render(c, "<mi mathcolor=\"#ff0000\">x</mi>", 24), delegate(Color p) { return p.R > 200 && p.G < 80; }) > plain / 2);
+				Assert.True(Ink(Render(c, "<mi mathvariant=\"bold\">x</mi>", 24), dark) > plain * 5 / 4);
+				Assert.True(Ink(Render(c, "<mstyle mathsize=\"200%\"><mi>x</mi></mstyle>", 24), dark) > plain * 3);
+				Assert.Equal(2, Bands(Render(c, "<mfrac linethickness=\"0\"><mi>a</mi><mi>b</mi></mfrac>", 24), true).Count);
+			});
+		}
+
+		[Theory]
+		[InlineData("1in", 96)]
+		[InlineData("12pt", 16)]
+		[InlineData("2em", 20)]
+		[InlineData("1ex", 5)]
+		[InlineData("50%", 4)]
+		[InlineData("thickmathspace", 3)]
+		[InlineData("wide", 8)]
+		public void C16_LengthUnits(string value, int pixels)
+		{
+			// em height 10, 96 dpi, default 8.
+			Assert.Equal(pixels, inner::AM.CAttributeManager.calcUnit(10, 96, value, 8));
+		}
+
+		[Fact]
+		public void C11_EntityLookups()
+		{
+			inner::Garlanix.MathML.Entities.CMathMLEntityManager m = new inner::Garlanix.MathML.Entities.CMathMLEntityManager(new inner::Garlanix.MCoreLib.CFontLoader().InstallFontCollection());
+			Assert.Equal("003B1", m.getEntity_ByEntityName("alpha").Unicode);
+			Assert.Equal("alpha", m.getEntity_ByUnicode("x3B1").Name);
+			string r = "";
+			Assert.True(m.convertEntityNameToCode("<mi>&alpha;</mi><mo>&lt;</mo>", ref r));
+			Assert.Equal("<mi>&#x003B1;</mi><mo>&lt;</mo>", r);
+			Assert.True(m.convertEntityCodeToName("<mo>&#8594;</mo><mo>&#x3C;</mo>", ref r));
+			Assert.Equal("<mo>&rarr;</mo><mo>&#x3C;</mo>", r);
+			Assert.True(m.convertBasicOperators("<mo>\u00D7</mo><mi>\u00D7</mi>", ref r));
+			Assert.Equal("<mo>&times;</mo><mi>\u00D7</mi>", r);
 		}
 	}
 }
