@@ -326,6 +326,29 @@ namespace Tests
 			});
 		}
 
+		[Fact]
+		public void C16_FractionDialogReadsAndSavesAttributes()
+		{
+			Run(delegate(IC c, Control ec)
+			{
+				c.pub_LoadXML("<math><mfrac linethickness=\"3\"><mi>a</mi><mi>b</mi></mfrac></math>");
+				Pump(50);
+				for (int i = 0; i < 4 && !c.pub_Prop_Fraction_Active(); i++)
+					Press(ec, Keys.Right);
+				decimal shown = 0;
+				OnDialog = delegate(Form f)
+				{
+					shown = ((NumericUpDown)f.Controls.Find("box_linethickness", true)[0]).Value;
+					((CheckBox)f.Controls.Find("box_bevelled", true)[0]).Checked = true;
+					((Button)f.Controls.Find("pbOk", true)[0]).PerformClick();
+					return true;
+				};
+				c.pub_ShowPropertiesDialog();
+				Assert.Equal(3, shown);
+				Assert.StartsWith("<mfrac linethickness=\"3\" bevelled=\"true\">", Xml(c));
+			});
+		}
+
 		[Theory]
 		[InlineData("fraction", "CDlgProperties_Fraction")]
 		[InlineData("matrix", "CDlgProperties_Matrix")]
@@ -407,8 +430,9 @@ namespace Tests
 				List<int[]> two = Bands(sup.Clone(new Rectangle(cols[1][0], 0, sup.Width - cols[1][0], sup.Height), sup.PixelFormat), true);
 				Assert.True(two[0][1] < x[0][1] - 5 && two[0][0] < x[0][0]);
 				// Radical: the sign and its bar over the x make one connected mark, taller than x.
-				Assert.Single(Bands(Render(c, "<msqrt><mi>x</mi></msqrt>", 24), false));
-				Assert.True(Bands(Render(c, "<msqrt><mi>x</mi></msqrt>", 24), true)[0][1] - Bands(Render(c, "<msqrt><mi>x</mi></msqrt>", 24), true)[0][0] > x[0][1] - x[0][0] + 5);
+				Bitmap root = Render(c, "<msqrt><mi>x</mi></msqrt>", 24);
+				Assert.Single(Bands(root, false));
+				Assert.True(Bands(root, true)[0][1] - Bands(root, true)[0][0] > x[0][1] - x[0][0] + 5);
 				// Matrix: two rows and two columns of entries.
 				Bitmap m = Render(c, "<mtable><mtr><mtd><mn>1</mn></mtd><mtd><mn>2</mn></mtd></mtr><mtr><mtd><mn>3</mn></mtd><mtd><mn>4</mn></mtd></mtr></mtable>", 24);
 				Assert.Equal(2, Bands(m, true).Count);
