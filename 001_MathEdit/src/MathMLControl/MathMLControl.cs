@@ -657,14 +657,14 @@ namespace MathMLControl
                     path_mi = "UnicodeCategories_Filter_mi.xml";
                     path_mo = "UnicodeCategories_Filter_mo.xml";
 
-                    path = sPath + "\\" + path_mi;
+                    path = Path.Combine(sPath, path_mi);
                     if (File.Exists(path))
                     {
                         m_EditControl.m_MathMLEntityManager.m_UnicodeCategories_Filter_mi
                             .load_UnicodeCategories_Filter(sPath, path_mi);
                     }
 
-                    path = sPath + "\\" + path_mo;
+                    path = Path.Combine(sPath, path_mo);
                     if (File.Exists(path))
                     {
                         m_EditControl.m_MathMLEntityManager.m_UnicodeCategories_Filter_mo

@@ -31,7 +31,7 @@ namespace Garlanix.MathML.Entities
 		{	try
 			{	string pathFileName = "";
 
-				pathFileName = path + "\\" + fileName;
+				pathFileName = Path.Combine(path, fileName);
 
 				XmlDocument UnicodeCategories_Filter_XmlDoc = (XmlDocument)new XmlDocument();
 				XmlNode nodeDoc = UnicodeCategories_Filter_XmlDoc.CreateNode(XmlNodeType.Element, "UnicodeCategories_Filter","");
@@ -79,7 +79,7 @@ namespace Garlanix.MathML.Entities
 		{	try
 			{	string pathFileName = ""; ;
 
-				pathFileName = path + "\\" + fileName;
+				pathFileName = Path.Combine(path, fileName);
 
 				if(File.Exists(pathFileName))
 				{	XmlDocument XmlDoc = (XmlDocument)new XmlDocument();
