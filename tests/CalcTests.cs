@@ -8,6 +8,7 @@ using System.Xml.Linq;
 using Calc;
 using Xunit;
 
+[Collection("Forms")]
 public class CalcTests
 {
 	const string Square = "<msup><mrow><mi>x</mi></mrow><mrow><mn>2</mn></mrow></msup>";

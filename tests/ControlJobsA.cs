@@ -10,6 +10,7 @@ namespace Tests
 	/// <summary>
 	/// Jobs C1-C15 through the outer control on a Form: toolbar buttons clicked, keys typed into the editor.
 	/// </summary>
+	[Collection("Forms")] // forms on two threads at once crash under Mono
 	public class ControlJobsA
 	{
 		const BindingFlags NP = BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public;

@@ -9,6 +9,7 @@ namespace Tests
 	/// <summary>
 	/// The outer control as a host uses it: on a shown Form, driven through its public MC_ members.
 	/// </summary>
+	[Collection("Forms")]
 	public class ControlTests
 	{
 		internal static MathMLControl.MathMLControl Host(enum_Toolbar preset, out Form form)
