@@ -87,7 +87,14 @@ namespace MathEdit
 		public string FileName
 		{
 			get { return CORE_FileName; }
-			set { CORE_FileName = value; }
+			set
+			{
+				// A new name reaches the host through the mode event, which carries the name.
+				if (CORE_FileName == value) return;
+				CORE_FileName = value;
+				try { if (m_ApplicationModeChanged != null) m_ApplicationModeChanged(this, new ApplicationMode_EventArgs(applicationMode, value, XHTML_plus_MathImages, Encoding)); }
+				catch { }
+			}
 		}
 
 		public string Encoding

@@ -36,7 +36,7 @@ namespace MathEdit
 		public void save(string sFile, bool bMathImages)
 		{
 			CMathMLPreferences prefs = Preferences;
-			XmlDocument xmlDoc = CORE_MathML_GetXmlDOM(prefs.m_SaveEntitiesAsCodes, false);
+			XmlDocument xmlDoc = CORE_MathML_GetXmlDOM(false, false);
 			// The preference decides; the document's own encoding is the fallback.
 			string sEncoding = prefs.m_XMLEncoding;
 			if (sEncoding == null || sEncoding.Length == 0)
@@ -60,7 +60,13 @@ namespace MathEdit
 				}
 				catch { }
 			}
-			sb.Append(xmlDoc.DocumentElement.OuterXml);
+			string sXml = xmlDoc.DocumentElement.OuterXml;
+			// A DOM keeps characters, not references: the codes go into the written text.
+			if (prefs.m_SaveEntitiesAsCodes)
+			{
+				CORE_MathMLEntityManager.convertEntityNameToCode(xmlDoc.DocumentElement.OuterXml, ref sXml);
+			}
+			sb.Append(sXml);
 
 			using (StreamWriter sw = new StreamWriter(sFile, false, encoding))
 			{

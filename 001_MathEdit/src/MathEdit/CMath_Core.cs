@@ -1677,8 +1677,8 @@ namespace MathEdit {
                 if(sExt.ToUpper() != "JPG"){
                     sExt = "jpg";
                 }
-                // The path is joined with a backslash, so the directory part must not end in one.
-                string jpgFileName = sPath + @"\" + sFileName + "." + sExt;                
+                // The path is joined with the platform separator.
+                string jpgFileName = Path.Combine(sPath, sFileName + "." + sExt);                
                 Bitmap bmpSaved    = null;
                 string bmpError = "";
                 bmpSaved        = this.CORE_MathML2Bitmap(MathML,

@@ -491,6 +491,7 @@ namespace MathMLControl
 
 				m_Configuration								= new MathEdit.Configuration();
 				m_MathMLPreferences							= new CMathMLPreferences();
+				m_MathMLPreferences.m_SaveEntitiesAsCodes	= m_EntityHandling_File == enum_EntityHandling.NumericEntities;
 
 
  
