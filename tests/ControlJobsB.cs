@@ -18,7 +18,11 @@ namespace Tests
 
 		static MathMLControl.MathMLControl Host(out Form form)
 		{
-			return ControlTests.Host(enum_Toolbar.complete, out form);
+			// A trial reminder (also one due from an earlier control) is answered meanwhile.
+			Timer t = Answer(f => false);
+			MathMLControl.MathMLControl c = ControlTests.Host(enum_Toolbar.complete, out form);
+			form.FormClosed += delegate { t.Stop(); };
+			return c;
 		}
 
 		static string Xml(MathMLControl.MathMLControl c)
@@ -57,11 +61,6 @@ namespace Tests
 			Application.DoEvents();
 		}
 
-		static void Shot(string name)
-		{
-			try { System.Diagnostics.Process.Start("import", "-window root /tmp/jb/" + name + ".png").WaitForExit(); } catch { }
-		}
-
 		// Answers modal windows as a user would: act gets each open modal form of this thread
 		// (the trial reminder is closed), returns true when it has answered it.
 		static Timer Answer(Func<Form, bool> act)
@@ -76,7 +75,7 @@ namespace Tests
 				foreach (Form f in Application.OpenForms)
 					if (!f.InvokeRequired && f.Visible && f.Modal) top = f;
 				// Answered after this tick, so a window it opens is answered in turn.
-				if (top != null) { Shot(top.GetType().Name); top.BeginInvoke((MethodInvoker)delegate { act(top); }); }
+				if (top != null) top.BeginInvoke((MethodInvoker)delegate { act(top); });
 			};
 			t.Start();
 			return t;
@@ -124,17 +123,17 @@ namespace Tests
 		[InlineData("<mtable><mtr><mtd><mi>a</mi></mtd></mtr></mtable>", "Matrix Properties", "CDlgProperties_Matrix")]
 		[InlineData("<mfenced><mi>a</mi></mfenced>", "Fenced Properties", "CDlgProperties_Fenced")]
 		[InlineData("<maction actiontype='toggle'><mi>a</mi><mi>b</mi></maction>", "Action Properties", "CDlgProperties_MAction")]
-		[InlineData("<mi>a</mi>", "Style Properties", "DlgStyle")]
+		[InlineData("<mi>a</mi><mi>b</mi>", "Style Properties", "DlgStyle")]
 		public void C16_PropertyDialogs(string mml, string item, string dialog)
 		{
 			Form form;
 			MathMLControl.MathMLControl c = Host(out form);
 			c.MC_insert_MathML(M + mml + "</math>", true);
+			if (mml.StartsWith("<mi>")) { Key(c, Keys.Shift | Keys.Left); Key(c, Keys.Shift | Keys.Left); }
 			string seen = "";
 			Timer t = Answer(delegate (Form f) { seen += f.GetType().Name; f.DialogResult = DialogResult.OK; return true; });
 			Assert.True(RightClick(c, item));
 			t.Stop();
-			Console.WriteLine("C16 " + seen + " " + Xml(c));
 			form.Close();
 			Assert.Equal(dialog, seen);
 		}
@@ -149,7 +148,6 @@ namespace Tests
 			string x = Xml(c);
 			Key(c, Keys.Control | Keys.I);
 			Key(c, Keys.Control | Keys.U);
-			Console.WriteLine("C16k " + x + " " + Xml(c));
 			form.Close();
 			Assert.Contains("bold", x);
 		}
@@ -182,7 +180,6 @@ namespace Tests
 			c.MC_FontSize = 20;
 			Key(c, Keys.Control | Keys.Add);
 			float zoomed = c.MC_FontSize;
-			Console.WriteLine("C18 " + x + " " + zoomed);
 			form.Close();
 			Assert.Contains("24", x);
 			Assert.Equal(22f, zoomed, 1);
@@ -201,7 +198,6 @@ namespace Tests
 			c.MC_insert_MathML(M + "<mi>x</mi></math>", true);
 			Key(c, Keys.Control | Keys.B);
 			string noShortcut = Xml(c);
-			Console.WriteLine("C19 " + closing + " " + noShortcut + " " + c.MC_EnableStretchyBrackets + c.MC_EnableInsertClosingBrackets + " [" + c.MC_Configuration + "]");
 			form.Close();
 			Assert.Contains("rpar", closing);
 			Assert.DoesNotContain("bold", noShortcut);
@@ -232,7 +228,6 @@ namespace Tests
 			Button(c, "TB_File_Button1");
 			t.Stop();
 			string x = Xml(c);
-			Console.WriteLine("C20 " + seen + " " + x);
 			form.Close();
 			Assert.NotEqual("", seen);
 			Assert.DoesNotContain("<mi", x);
@@ -279,7 +274,6 @@ namespace Tests
 			Button(c, "TB_File_Button3");
 			t.Stop();
 			string saved = File.ReadAllText(file);
-			Console.WriteLine("C22 " + c.MC_EntityHandling_File + " " + named + " " + saved);
 			form.Close();
 			Assert.Equal(file, named);
 			Assert.Contains("&#x0002B;", saved);
@@ -292,14 +286,13 @@ namespace Tests
 			MathMLControl.MathMLControl c = Host(out form);
 			string file = Path.Combine(Path.GetTempPath(), "c23.jpg");
 			c.MC_insert_MathML(M + "<msup><mi>e</mi><mi>x</mi></msup></math>", true);
-			string before = Xml(c);
+			string before = c.MC_getContent().XmlDocument.DocumentElement.InnerXml;
 			int bl = 0;
 			Assert.True(c.MC_saveAsJPEG(file, 20, enum_ImageResolution._96dpi, ref bl));
 			c.MC_Enable_BuiltIn_SaveChangesDialog = false;
 			Button(c, "TB_File_Button1");
 			Assert.True(c.MC_loadFromJPEG(file));
-			string after = Xml(c);
-			Console.WriteLine("C23 " + bl + " " + before + " " + after);
+			string after = c.MC_getContent().XmlDocument.DocumentElement.InnerXml;
 			form.Close();
 			Assert.Equal(before, after);
 		}
@@ -328,8 +321,6 @@ namespace Tests
 			Key(c, Keys.Left);
 			Control box = Find(form, k => k.GetType().Name == "CInfoBox");
 			string text = (string)box.GetType().GetProperty("InfoText1").GetValue(box, null);
-			Shot("c28");
-			Console.WriteLine("C28 " + text + " " + box.Visible);
 			form.Close();
 			Assert.True(box.Visible);
 			Assert.NotEqual("", text);
@@ -365,13 +356,13 @@ namespace Tests
 			Editor(c).Focus();
 			Application.DoEvents();
 			c.MC_insert_MathML(M + "<mi>x</mi></math>", true);
+			Key(c, Keys.Shift | Keys.Left);
 			Button(c, "TB_File_Button7");
-			c.MC_insert_MathML(M + "<mi>x</mi><mfrac/></math>", true);
+			c.MC_insert_MathML("<msqrt><mi>b</mi></msqrt>", true);
 			TextBox other = new TextBox();
 			form.Controls.Add(other);
 			other.Focus();
 			Application.DoEvents();
-			Console.WriteLine("C30 " + log);
 			form.Close();
 			foreach (string ev in new string[] { "sel", "undoTrue", "redoTrue", "got", "lost", "invalid" })
 				Assert.Contains(ev + " ", log);
@@ -390,31 +381,34 @@ namespace Tests
 			form.Close();
 			Assert.Contains("<mfrac>", source);
 		}
+		static bool Inked(Bitmap b)
+		{
+			for (int x = 0; x < b.Width; x++)
+				for (int y = 0; y < b.Height; y++)
+					if (b.GetPixel(x, y).GetBrightness() < 0.5f) return true;
+			return false;
+		}
+
 		[Fact]
 		public void C24_RenderForHost()
 		{
 			Form form;
 			MathMLControl.MathMLControl c = Host(out form);
-			string m = "<math><mfrac><mi>x</mi><mn>2</mn></mfrac></math>";
-			int baseline = 0;
+			string m = M + "<mfrac><mi>x</mi><mn>2</mn></mfrac></math>";
+			int baseline = 0, measured = 0;
 			Bitmap b = c.RE_CreateBitmap(m, 24, false, false, Color.Black, Color.White, 96, ref baseline);
-			b.Save("/tmp/jb/c24.png");
-			Size s;
-			using (Graphics g = form.CreateGraphics())
-			{
-				int bl2 = 0;
-				s = c.RE_Measure(m, g, 24, false, false, ref bl2);
-				Console.WriteLine("C24 " + b.Size + " bl " + baseline + " measure " + s + " " + bl2);
-			}
 			Bitmap d = new Bitmap(200, 100);
+			Size s;
 			using (Graphics g = Graphics.FromImage(d))
 			{
 				g.Clear(Color.White);
+				s = c.RE_Measure(m, g, 24, false, false, ref measured);
 				c.RE_Draw(m, g, new Rectangle(0, 0, 200, 100), 24, false, false, Color.Black, Color.White);
 			}
-			d.Save("/tmp/jb/c24draw.png");
 			form.Close();
+			Assert.Equal(b.Size, s);
+			Assert.True(baseline > 0 && baseline == measured && baseline < b.Height);
+			Assert.True(Inked(b) && Inked(d));
 		}
-
 	}
 }
