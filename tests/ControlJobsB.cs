@@ -6,6 +6,9 @@ using System.Windows.Forms;
 using MathMLControl;
 using Xunit;
 
+// Windows Forms under Mono takes one UI thread at a time: test classes must not run side by side.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
 namespace Tests
 {
 	/// <summary>
@@ -18,11 +21,9 @@ namespace Tests
 
 		static MathMLControl.MathMLControl Host(out Form form)
 		{
-			// A trial reminder (also one due from an earlier control) is answered meanwhile.
-			Timer t = Answer(f => false);
-			MathMLControl.MathMLControl c = ControlTests.Host(enum_Toolbar.complete, out form);
-			form.FormClosed += delegate { t.Stop(); };
-			return c;
+			// Trial reminders (one due from any control so far) are answered, also after the test.
+			Answer(f => false);
+			return ControlTests.Host(enum_Toolbar.complete, out form);
 		}
 
 		static string Xml(MathMLControl.MathMLControl c)
