@@ -11,6 +11,8 @@ using Xunit;
 [Collection("Forms")]
 public class CalcTests
 {
+	public CalcTests() { Tests.TrialReminder.Answer(); }
+
 	const string Square = "<msup><mrow><mi>x</mi></mrow><mrow><mn>2</mn></mrow></msup>";
 	const string Sin = "<mi>sin</mi><mrow><mo>&#x00028;</mo><mi>x</mi><mo>&#x00029;</mo></mrow>";
 	static readonly string Dir = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "calctests")).FullName;

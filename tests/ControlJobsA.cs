@@ -115,6 +115,7 @@ namespace Tests
 			MathMLControl.MathMLControl c = ControlTests.Host(enum_Toolbar.complete, out form);
 			// The inner editor comes from the embedded resource, not from a file.
 			Assert.Equal("", ((Type)Field(c, "m_MyControlType")).Assembly.Location);
+			form.Activate();
 			Editor(c).Focus();
 			Assert.True(Editor(c).Focused, "focus");
 			bool shown = false;

@@ -7,7 +7,6 @@ using MathMLControl;
 using Xunit;
 
 // Windows Forms under Mono takes one UI thread at a time: test classes must not run side by side.
-[assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 namespace Tests
 {

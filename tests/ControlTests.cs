@@ -14,6 +14,7 @@ namespace Tests
 	{
 		internal static MathMLControl.MathMLControl Host(enum_Toolbar preset, out Form form)
 		{
+			TrialReminder.Answer();
 			form = new Form();
 			form.Width = 900;
 			form.Height = 600;

@@ -166,10 +166,10 @@ namespace Tests
 			Run(delegate(IC c, Control ec)
 			{
 				Write(ec, "x+2");
-				Assert.Equal("<mi>x</mi><mo>&plus;</mo><mn>2</mn>", Xml(c));
-				// The outer control asks for numeric entities.
-				c.MC_EntityHandling_File = 1;
+				// Numeric entities by default (as the outer control asks); names on request.
 				Assert.Equal("<mi>x</mi><mo>+</mo><mn>2</mn>", Xml(c));
+				c.MC_EntityHandling_File = 0;
+				Assert.Equal("<mi>x</mi><mo>&plus;</mo><mn>2</mn>", Xml(c));
 			});
 		}
 
@@ -292,7 +292,7 @@ namespace Tests
 				c.pub_Copy();
 				Press(ec, Keys.End);
 				c.pub_Paste();
-				Assert.Equal("<mi>x</mi><mo>&plus;</mo><mn>2</mn><mi>x</mi><mo>&plus;</mo><mn>2</mn>", Xml(c));
+				Assert.Equal("<mi>x</mi><mo>+</mo><mn>2</mn><mi>x</mi><mo>+</mo><mn>2</mn>", Xml(c));
 			});
 		}
 
@@ -301,6 +301,7 @@ namespace Tests
 		{
 			Run(delegate(IC c, Control ec)
 			{
+				c.MC_EntityHandling_File = 0;
 				string doc = "<msup><mi>e</mi><mrow><mi>i</mi><mi>&pi;</mi></mrow></msup>";
 				Assert.True(c.pub_LoadXML("<math xmlns=\"http://www.w3.org/1998/Math/MathML\">" + doc + "</math>"));
 				Assert.Equal(doc, Xml(c));

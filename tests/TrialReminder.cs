@@ -3,39 +3,40 @@ using System.Linq;
 using System.Threading;
 using System.Windows.Forms;
 
-namespace System.Runtime.CompilerServices
-{
-	[AttributeUsage(AttributeTargets.Method)]
-	sealed class ModuleInitializerAttribute : Attribute { }
-}
-
 namespace Tests
 {
 	/// <summary>
 	/// Without a licence the editor shows its modal trial reminder 5 s after start and every 2
-	/// minutes. The tests answer it as a user does: they close it, on its own thread.
+	/// minutes, on the thread of its control, also for a control of an earlier test. The tests
+	/// answer it as a user does: a watcher closes it on its own thread once it has been open for
+	/// half a second.
 	/// </summary>
 	static class TrialReminder
 	{
-		[System.Runtime.CompilerServices.ModuleInitializer]
+		static Thread s_Watcher;
+
 		internal static void Answer()
 		{
-			Thread watcher = new Thread(() =>
+			if (s_Watcher != null) return;
+			s_Watcher = new Thread(() =>
 			{
 				while (true)
 				{
-					Thread.Sleep(200);
+					Thread.Sleep(500);
 					try
 					{
 						foreach (Form f in Application.OpenForms.Cast<Form>().ToArray())
 							if (f.GetType().Name == "CTrialDialog" && f.Visible)
-								f.BeginInvoke(new MethodInvoker(f.Close));
+							{
+								if (f.Tag != null) f.BeginInvoke(new MethodInvoker(f.Close));
+								else f.Tag = s_Watcher;
+							}
 					}
 					catch { }
 				}
 			});
-			watcher.IsBackground = true;
-			watcher.Start();
+			s_Watcher.IsBackground = true;
+			s_Watcher.Start();
 		}
 	}
 }
