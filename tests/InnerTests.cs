@@ -23,6 +23,7 @@ namespace Tests
 		static Control ui;
 		static Func<Form, bool> OnDialog;
 		static List<string> Opened = new List<string>();
+		static Dictionary<Form, int> Late = new Dictionary<Form, int>();
 
 		static void Start()
 		{
@@ -40,8 +41,12 @@ namespace Tests
 						forms.Add(f);
 					foreach (Form f in forms)
 					{
-						if (f.Modal && !Opened.Contains(f.GetType().Name + f.GetHashCode()))
+						// A window answered before its modal loop started is still open: close it.
+						if (f.Modal && f.Visible && Opened.Contains(f.GetType().Name + f.GetHashCode()) && ++Late[f] > 6)
+							f.Close();
+						else if (f.Modal && f.Visible && !Opened.Contains(f.GetType().Name + f.GetHashCode()))
 						{
+							Late[f] = 0;
 							Opened.Add(f.GetType().Name + f.GetHashCode());
 							Opened.Add(f.GetType().Name);
 							if (f.GetType().Name == "CTrialDialog")
