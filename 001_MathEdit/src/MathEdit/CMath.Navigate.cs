@@ -154,7 +154,7 @@ namespace MathEdit
 				}
 				else if (isRowLike(node))
 				{
-					moveAfter(node);
+					moveBeside(node, true);
 				}
 				else
 				{
@@ -185,7 +185,7 @@ namespace MathEdit
 				}
 				else if (isRowLike(node))
 				{
-					moveBefore(node);
+					moveBeside(node, false);
 				}
 				else
 				{
@@ -203,60 +203,30 @@ namespace MathEdit
 		}
 
 		/// <summary>
-		/// One step right from the position after node: into or over the next sibling, to the
-		/// next slot of a structure, or behind the structure when its last slot ends.
+		/// One step right from the position after node (or left from the position before it):
+		/// into or over the next sibling, to the next slot of a structure, or beside the structure
+		/// when its last slot ends.
 		/// </summary>
-		private bool moveAfter(CNode node)
+		private bool moveBeside(CNode node, bool right)
 		{
 			while (node != null)
 			{
 				CNode parent = node.parentNode;
-				CNode next = nextVisibleSibling(node);
+				CNode next = right ? nextVisibleSibling(node) : previousVisibleSibling(node);
 				if (next != null && !isNavigationTop(node))
 				{
 					if (isRowLike(parent))
 					{
-						stepIntoFromLeft(next);
+						if (right) stepIntoFromLeft(next);
+						else stepIntoFromRight(next);
 					}
-					else
+					else if (right)
 					{
 						selectStart(next);
 					}
-					return true;
-				}
-				if (parent == null || isNavigationTop(parent) || isNavigationTop(node))
-				{
-					return false;
-				}
-				if (isRowLike(parent) || parent.mType.MathML_Type == enumType.m_tr)
-				{
-					node = parent;
-					continue;
-				}
-				selectNode(parent, true);
-				return true;
-			}
-			return false;
-		}
-
-		/// <summary>
-		/// One step left from the position before node, the mirror of moveAfter.
-		/// </summary>
-		private bool moveBefore(CNode node)
-		{
-			while (node != null)
-			{
-				CNode parent = node.parentNode;
-				CNode prev = previousVisibleSibling(node);
-				if (prev != null && !isNavigationTop(node))
-				{
-					if (isRowLike(parent))
-					{
-						stepIntoFromRight(prev);
-					}
 					else
 					{
-						selectEnd(prev);
+						selectEnd(next);
 					}
 					return true;
 				}
@@ -269,7 +239,7 @@ namespace MathEdit
 					node = parent;
 					continue;
 				}
-				selectNode(parent, false);
+				selectNode(parent, right);
 				return true;
 			}
 			return false;
@@ -324,7 +294,7 @@ namespace MathEdit
 					}
 					return true;
 				}
-				return moveAfter(node);
+				return moveBeside(node, true);
 			}
 			catch { }
 			return false;
@@ -372,7 +342,7 @@ namespace MathEdit
 					}
 					return true;
 				}
-				return moveBefore(node);
+				return moveBeside(node, false);
 			}
 			catch { }
 			return false;
