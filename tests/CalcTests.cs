@@ -147,6 +147,10 @@ public class CalcTests
 		{
 			f.Plot(Mml("square.mml", Square), true);
 			f.AddPicture(Picture());
+			// The 40x20 picture is resized at its bottom-right corner to 60x40.
+			f.operationMode.OnMouseDown(At(40, 20));
+			f.operationMode.OnMouseMove(At(60, 40));
+			f.operationMode.OnMouseUp(At(60, 40));
 			f.SetMode(new HorizonLineDrawer());
 			Click(f.operationMode, 400, 300);
 			f.operationMode.OnMouseMove(At(500, 330));
@@ -173,6 +177,7 @@ public class CalcTests
 			XElement[] groups = XDocument.Load(svg).Root.Elements(n + "g").ToArray();
 			Assert.Equal(new[] { "coordinate", "mathml", "imageinfo", "horizontalline", "freeline" }, groups.Select(g => g.Element(n + "defs").Element(n + "type").Value));
 			Assert.Contains(" 340,120 ", groups[1].Element(n + "polyline").Attribute("points").Value);
+			Assert.Equal(new[] { "60", "40" }, new[] { "width", "height" }.Select(a => groups[2].Element(n + "image").Attribute(a).Value));
 			Assert.Equal("340", groups[3].Element(n + "line").Attribute("y2").Value);
 			Assert.Empty(XDocument.Load(svg).Root.Elements(n + "polyline"));
 		}

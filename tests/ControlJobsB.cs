@@ -301,14 +301,26 @@ namespace Tests
 		public void C27_ToolbarConfigDialog()
 		{
 			Form form;
-			MathMLControl.MathMLControl c = Host(out form);
+			Answer(f => false);
+			MathMLControl.MathMLControl c = ControlTests.Host(enum_Toolbar.compact, out form);
 			string seen = "";
-			Timer t = Answer(delegate (Form f) { seen = f.GetType().Name; f.Close(); return true; });
+			// The user unticks Arrows, ticks GreekUpper (compact hides it) and presses Ok.
+			Timer t = Answer(delegate (Form f)
+			{
+				seen = f.GetType().Name;
+				foreach (ListViewItem i in ((ListView)Find(f, k => k.Name == "listView1")).Items)
+					if (i.Text == "Arrows" || i.Text == "GreekUpper") i.Checked = !i.Checked;
+				((Button)Find(f, k => k.Name == "pbOk")).PerformClick();
+				return true;
+			});
 			// The designer's verb opens it (MyControlDesigner).
 			typeof(MathMLControl.MathMLControl).GetMethod("Show_ToolbarsConfigurator", Any, null, System.Type.EmptyTypes, null).Invoke(c, null);
 			t.Stop();
+			string layout = c.MC_ToolBarRuntimeLayout_Save();
 			form.Close();
 			Assert.Equal("CDlgToolbarConfig", seen);
+			Assert.DoesNotContain("'Arrows'", layout);
+			Assert.Contains("'GreekUpper'", layout);
 		}
 
 		[Fact]

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using System.Windows.Forms;
 using System.Xml;
 using MathMLControl;
@@ -51,6 +52,21 @@ namespace Tests
 			Assert.Equal(17 - (hidden.Length == 0 ? 0 : hidden.Split(' ').Length), vis.Count);
 			foreach (KeyValuePair<string, bool> tb in vis)
 				Assert.True(tb.Value && !(" " + hidden + " ").Contains(" " + tb.Key + " "), tb.Key);
+		}
+
+		[Fact]
+		public void C25_NoneHidesTheToolbars()
+		{
+			Form formA, formB;
+			// none from the start, and none chosen while the toolbars show: no toolbar is left.
+			MathMLControl.MathMLControl a = Host(enum_Toolbar.none, out formA);
+			MathMLControl.MathMLControl b = Host(enum_Toolbar.complete, out formB);
+			b.MC_Toolbar = enum_Toolbar.none;
+			Application.DoEvents();
+			bool[] shown = new[] { a, b }.Select(c => c.Controls.Cast<Control>().Any(k => k.GetType().Name == "ToolBarContainer")).ToArray();
+			formA.Close();
+			formB.Close();
+			Assert.Equal(new[] { false, false }, shown);
 		}
 
 		[Fact]

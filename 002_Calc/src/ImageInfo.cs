@@ -165,10 +165,8 @@ namespace Calc
             SVGWriter.WriteStartElement("image");
             SVGWriter.WriteAttributeString("x",TopLeft.X.ToString());
             SVGWriter.WriteAttributeString("y", TopLeft.Y.ToString());
-            // Width and height come from the source bitmap, not the draw size, so after a resize
-            // the image element can differ from the JPEG and from the defs values.
-            SVGWriter.WriteAttributeString("width", TextImage.Width.ToString());
-            SVGWriter.WriteAttributeString("height", TextImage.Height.ToString());
+            SVGWriter.WriteAttributeString("width", DrawWidth.ToString());
+            SVGWriter.WriteAttributeString("height", DrawHeight.ToString());
             // This writes the literal name "xlink:href" with no namespace declaration.
             SVGWriter.WriteAttributeString("xlink:href", ImagePath);
             SVGWriter.WriteEndElement();

@@ -47,23 +47,23 @@ namespace MathMLControl
 			m_ToolbarControl.Dock = DockStyle.Top;
 			m_ToolbarControl.Width = Width;
 
-			TB_File = _NewToolbar("TB_File", "File", TB_imageList_File, 8, 0);
-			TB_SymbolDictionary = _NewToolbar("TB_SymbolDictionary", "Dictionaries", TB_imageList_SymbolDialog, 2, 0);
-			TB_MathTemplates = _NewToolbar("TB_MathTemplates", "Templates", TB_imageList_Mathematical_Temlates, 16, 0);
-			TB_Matrices = _NewToolbar("TB_Matrices", "Matrices", TB_imageList_Matrix, 7, 0);
-			TB_Brackets = _NewToolbar("TB_Brackets", "Brackets", TB_imageList_STANDARD, 15, 1);
-			TB_Summations = _NewToolbar("TB_Summations", "Sums and Products", TB_imageList_SUM, 25, 1);
-			TB_Integrals = _NewToolbar("TB_Integrals", "Integrals", TB_imageList_INT, 26, 2);
-			TB_Vectors = _NewToolbar("TB_Vectors", "Accents", TB_imageList_Vectors, 22, 2);
-			TB_StretchyArrows = _NewToolbar("TB_StretchyArrows", "Stretchy Arrows", TB_imageList_LongArrow, 21, 2);
-			TB_Operators = _NewToolbar("TB_Operators", "Operators", TB_imageList_BasicOperators, 36, 3);
-			TB_Relations = _NewToolbar("TB_Relations", "Relations", TB_imageList_Relations, 18, 3);
-			TB_NegatedRelations = _NewToolbar("TB_NegatedRelations", "Negated Relations", TB_imageList_NegatedRelations, 35, 3);
-			TB_Arrows = _NewToolbar("TB_Arrows", "Arrows", TB_imageList_Arrows, 39, 4);
-			TB_MiscellaneousSymbols = _NewToolbar("TB_MiscellaneousSymbols", "Miscellaneous Symbols", TB_imageList_Symbols, 36, 4);
-			TB_GreekLower = _NewToolbar("TB_GreekLower", "Greek Lower Case", TB_imageList_GreekSmall, 26, 5);
-			TB_GreekUpper = _NewToolbar("TB_GreekUpper", "Greek Upper Case", TB_imageList_Greek_Big, 11, 5);
-			TB_DoubleStruck = _NewToolbar("TB_DoubleStruck", "Double-Struck", TB_imageList_Opf2, 26, 5);
+			TB_File = _NewToolbar("TB_File", "File", TB_imageList_File, 8, 0, "2360a455-7b99-48a2-b73f-a55c560bb0b0");
+			TB_SymbolDictionary = _NewToolbar("TB_SymbolDictionary", "Dictionaries", TB_imageList_SymbolDialog, 2, 0, "c9eb9763-f2ea-4708-8f59-c2974630a23e");
+			TB_MathTemplates = _NewToolbar("TB_MathTemplates", "Templates", TB_imageList_Mathematical_Temlates, 16, 0, "3cbe8397-f869-4f4e-b76b-cee2f7f24b79");
+			TB_Matrices = _NewToolbar("TB_Matrices", "Matrices", TB_imageList_Matrix, 7, 0, "be371214-5401-4ffd-b598-bc61974db25a");
+			TB_Brackets = _NewToolbar("TB_Brackets", "Brackets", TB_imageList_STANDARD, 15, 1, "9646f826-1013-4068-8a94-976721a8486d");
+			TB_Summations = _NewToolbar("TB_Summations", "Sums and Products", TB_imageList_SUM, 25, 1, "cda98eab-467e-479e-a27b-ae6e38af7a96");
+			TB_Integrals = _NewToolbar("TB_Integrals", "Integrals", TB_imageList_INT, 26, 2, "5f855918-31a2-473a-9e50-3f67be9e420a");
+			TB_Vectors = _NewToolbar("TB_Vectors", "Accents", TB_imageList_Vectors, 22, 2, "a15f50b2-ec73-457a-b8fc-6d7acf0f8b79");
+			TB_StretchyArrows = _NewToolbar("TB_StretchyArrows", "Stretchy Arrows", TB_imageList_LongArrow, 21, 2, "77fa235a-a23c-4fdf-b1b3-e3d0e5c79ad3");
+			TB_Operators = _NewToolbar("TB_Operators", "Operators", TB_imageList_BasicOperators, 36, 3, "2cb8f6fa-eac1-46d9-9196-19049214f242");
+			TB_Relations = _NewToolbar("TB_Relations", "Relations", TB_imageList_Relations, 18, 3, "a43bc4a2-7790-44be-8b84-2e101432077c");
+			TB_NegatedRelations = _NewToolbar("TB_NegatedRelations", "Negated Relations", TB_imageList_NegatedRelations, 35, 3, "9fa21b88-e45f-4910-ae5a-997bebdb905e");
+			TB_Arrows = _NewToolbar("TB_Arrows", "Arrows", TB_imageList_Arrows, 39, 4, "4b7c4e3b-cabd-4152-bb61-55f42a22aa50");
+			TB_MiscellaneousSymbols = _NewToolbar("TB_MiscellaneousSymbols", "Miscellaneous Symbols", TB_imageList_Symbols, 36, 4, "a7816e1a-a1fb-4307-b958-266b46139eb7");
+			TB_GreekLower = _NewToolbar("TB_GreekLower", "Greek Lower Case", TB_imageList_GreekSmall, 26, 5, "ec46f197-647c-4490-a071-31ff8b66a901");
+			TB_GreekUpper = _NewToolbar("TB_GreekUpper", "Greek Upper Case", TB_imageList_Greek_Big, 11, 5, "3d05777b-e101-4665-a174-a6bc91c3e3de");
+			TB_DoubleStruck = _NewToolbar("TB_DoubleStruck", "Double-Struck", TB_imageList_Opf2, 26, 5, "9e274eea-7dd8-4a36-9eed-c02aaa7403ee");
 
 			TB_File_Button1 = TB_File.Buttons[0];
 			TB_File_Button2 = TB_File.Buttons[1];
@@ -220,11 +220,12 @@ namespace MathMLControl
 			TB_GreekUpper_Button11 = TB_GreekUpper.Buttons[10];
 		}
 
-		private ToolBar _NewToolbar(string name, string title, ImageList imageList, int buttonCount, int dockLine)
+		private ToolBar _NewToolbar(string name, string title, ImageList imageList, int buttonCount, int dockLine, string guid)
 		{
 			ToolBar toolbar = new ToolBar();
 			toolbar.SuspendLayout();
 			toolbar.Name = name;
+			toolbar.Guid = new System.Guid(guid);
 			toolbar.Title = title;
 			for (int i = 0; i < buttonCount; i++)
 			{

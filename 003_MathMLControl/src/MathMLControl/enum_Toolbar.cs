@@ -14,6 +14,6 @@ namespace MathMLControl
         web,
         custom,
         user,
-        hidden
+        hidden = none
     }
 }
