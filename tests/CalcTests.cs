@@ -78,6 +78,29 @@ public class CalcTests
 		}
 	}
 
+	// A window message as the mouse or the keyboard sends it.
+	static void Send(Control c, int msg, int w, int l) { typeof(Control).GetMethod("WndProc", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(c, new object[] { Message.Create(c.Handle, msg, (IntPtr)w, (IntPtr)l) }); }
+
+	[Fact]
+	public void C2_ClickIntoEditorTakesKeyboard()
+	{
+		using (MainForm f = new MainForm())
+		{
+			f.Show();
+			Control ed = Tests.ControlJobsA.Editor(f.mathMLControl);
+			// The user closes the XML view (F4), clicks Sin, then into the editor, and types x+1 there.
+			Tests.ControlJobsA.Answer("DlgSourceView", d => d.Close(), () => Tests.ControlJobsA.Keys(f.mathMLControl, Keys.F4));
+			foreach (Control c in new[] { f.Controls.OfType<Button>().First(b => b.Text == "Sin"), ed })
+			{
+				Send(c, 0x201, 1, 10 << 16 | 20);
+				Send(c, 0x202, 0, 10 << 16 | 20);
+			}
+			Assert.True(ed.Focused, "the click gives the editor the keyboard");
+			foreach (char ch in "x+1") Send(ed, 0x102, ch, 1);
+			Assert.Contains("<mi>x</mi><mo>&#x0002B;</mo><mn selection=\"StartEnd\">1</mn>", f.ControlMathML(f.mathMLControl.MC_getContent()));
+		}
+	}
+
 	[Fact]
 	public void K3_K4_PlotFromFilesAndDeleteByIndex()
 	{

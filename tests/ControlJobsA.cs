@@ -161,6 +161,42 @@ namespace Tests
 			Assert.Contains("<mi selection=\"StartEnd\">y</mi><mi>x</mi>", Math(c));
 		}
 
+		// How many columns of the editor the selection highlight fills.
+		static int Highlight(Control c)
+		{
+			Control ed = Editor(c);
+			using (System.Drawing.Bitmap b = new System.Drawing.Bitmap(ed.Width, ed.Height))
+			{
+				ed.DrawToBitmap(b, ed.ClientRectangle);
+				int n = 0;
+				for (int x = 0; x < b.Width; x++)
+					for (int y = 0; y < b.Height; y++)
+						if (b.GetPixel(x, y).ToArgb() == System.Drawing.Color.LightBlue.ToArgb()) { n++; break; }
+				return n;
+			}
+		}
+
+		[Fact]
+		public void C2_SelectionHighlightCoversTheSelection()
+		{
+			Form form;
+			MathMLControl.MathMLControl c = Host(out form);
+			Type(c, "cd");
+			Keys(c, System.Windows.Forms.Keys.Home, System.Windows.Forms.Keys.Shift | System.Windows.Forms.Keys.Right, System.Windows.Forms.Keys.Shift | System.Windows.Forms.Keys.Right);
+			int cd = Highlight(c);
+			// With ab typed before it, from ab|cd: Shift+Right twice selects cd, Shift+Left then c, once more nothing.
+			Keys(c, System.Windows.Forms.Keys.Home);
+			Type(c, "ab");
+			Keys(c, System.Windows.Forms.Keys.Shift | System.Windows.Forms.Keys.Right, System.Windows.Forms.Keys.Shift | System.Windows.Forms.Keys.Right);
+			Assert.Equal(cd, Highlight(c));
+			Keys(c, System.Windows.Forms.Keys.Shift | System.Windows.Forms.Keys.Left);
+			int ch = Highlight(c);
+			Keys(c, System.Windows.Forms.Keys.Shift | System.Windows.Forms.Keys.Left);
+			Assert.Equal(0, Highlight(c));
+			form.Close();
+			Assert.InRange(ch, 1, cd - 1);
+		}
+
 		[Fact]
 		public void C3_GreekMode()
 		{

@@ -1105,6 +1105,9 @@ namespace Garlanix.EditControl
 
 		protected override void OnMouseDown(MouseEventArgs e)
 		{
+			// A click takes the keyboard, as a click into a UserControl does on Windows: Mono only
+			// names the editor its container's ActiveControl, which leaves the focus where it was.
+			Focus();
 
 			try
 			{

@@ -305,7 +305,9 @@ namespace Garlanix.EditControl
 			for (int i = 0; i < nodes.Length; i++)
 			{
 				CNode node = nodes.getNodebyIndex(i);
-				if (node != null && node.layout != null)
+				// The first node holds the start caret and the last the end caret: one the selection
+				// only touches at its edge (start at its end, end at its start) has nothing selected.
+				if (node != null && node.layout != null && !(SC != null && nodes.Length > 1 && (i == 0 && SC.m_CaretPos_Start == node.caretMax || i == nodes.Length - 1 && SC.m_CaretPos_End == 0)))
 				{
 					g.FillRectangle(m_SelectBrush, node.layout.x() + origin.X, node.layout.y() + origin.Y, Math.Max(1, node.layout.w()), Math.Max(1, node.layout.h()));
 				}
