@@ -397,7 +397,8 @@ namespace Tests
 			Type(c, "a");
 			Click(c, "Symbol_Identifier", "alpha");
 			Keys(c, System.Windows.Forms.Keys.Shift | System.Windows.Forms.Keys.Home);
-			c.MC_EntityHandling_Clipboard = enum_EntityHandling.NumericEntities;
+			// Numeric from the start, as the property reports.
+			Assert.Equal(enum_EntityHandling.NumericEntities, c.MC_EntityHandling_Clipboard);
 			Click(c, "Edit_Copy");
 			Assert.Contains("&#x", Clipboard.GetText());
 			c.MC_EntityHandling_Clipboard = enum_EntityHandling.EntityNames;

@@ -222,14 +222,25 @@ namespace Tests
 		{
 			Form form;
 			MathMLControl.MathMLControl c = Host(out form);
+			string file = Path.Combine(Path.GetTempPath(), "c20.mml");
+			File.WriteAllText(file, M + "<msqrt><mi>y</mi></msqrt></math>");
+			DialogResult answer = DialogResult.Cancel;
+			Func<Form, bool> open = FileDialog(file);
+			Timer t = Answer(delegate (Form f) { if (f.GetType().Name != "MessageBoxForm") return open(f); f.DialogResult = answer; return true; });
+			Button(c, "TB_File_Button2");
 			c.MC_insert_MathML(M + "<mi>x</mi></math>", true);
-			string seen = "";
-			Timer t = Answer(delegate (Form f) { seen += f.Text; f.DialogResult = DialogResult.No; return true; });
+			// Cancel stops New and Open; Yes saves to the file, then New goes on.
+			Button(c, "TB_File_Button1");
+			open = FileDialog(file);
+			Button(c, "TB_File_Button2");
+			string kept = Xml(c);
+			answer = DialogResult.Yes;
 			Button(c, "TB_File_Button1");
 			t.Stop();
 			string x = Xml(c);
 			form.Close();
-			Assert.NotEqual("", seen);
+			Assert.Contains("<mi>x</mi>", kept);
+			Assert.Contains("<mi>x</mi>", File.ReadAllText(file));
 			Assert.DoesNotContain("<mi", x);
 		}
 
@@ -274,7 +285,14 @@ namespace Tests
 			Button(c, "TB_File_Button3");
 			t.Stop();
 			string saved = File.ReadAllText(file);
+			// New and Open change the name too.
+			Button(c, "TB_File_Button1");
+			string cleared = named;
+			t = Answer(FileDialog(file));
+			Button(c, "TB_File_Button2");
+			t.Stop();
 			form.Close();
+			Assert.Equal("", cleared);
 			Assert.Equal(file, named);
 			Assert.Contains("&#x0002B;", saved);
 		}
@@ -289,6 +307,7 @@ namespace Tests
 			string before = c.MC_getContent().XmlDocument.DocumentElement.InnerXml;
 			int bl = 0;
 			Assert.True(c.MC_saveAsJPEG(file, 20, enum_ImageResolution._96dpi, ref bl));
+			Assert.False(c.MC_saveAsJPEG(Path.Combine(Path.GetTempPath(), "no_such_dir", "c23.jpg"), 20, enum_ImageResolution._96dpi, ref bl));
 			c.MC_Enable_BuiltIn_SaveChangesDialog = false;
 			Button(c, "TB_File_Button1");
 			Assert.True(c.MC_loadFromJPEG(file));

@@ -848,7 +848,7 @@ namespace MathEdit
 
                     m_UndoStack.Clear();
                     m_RedoStack.Clear();
-                    CORE_FileName = "";
+                    FileName = "";
                 }
                 catch (Exception)
                 {

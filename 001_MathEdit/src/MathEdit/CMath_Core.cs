@@ -1556,13 +1556,6 @@ namespace MathEdit {
                         
                         this.CORE_LoadMathML_Inner(xr);
 
-                        // The file name is remembered only when the content came from a file.
-                        // Loading from a string clears it, so CORE_FilePath returns "" afterwards.
-                        if(bExists == true){
-                            this.m_FileName = sFileName;
-                        }else{
-                            this.m_FileName = "";
-                        }
                         CORE_JpegImageResolution = tmp_dpi;
                         returnValue = enum_LoadResult.ok;                          
                     }catch(Exception e){

@@ -492,6 +492,7 @@ namespace MathMLControl
 				m_Configuration								= new MathEdit.Configuration();
 				m_MathMLPreferences							= new CMathMLPreferences();
 				m_MathMLPreferences.m_SaveEntitiesAsCodes	= m_EntityHandling_File == enum_EntityHandling.NumericEntities;
+				m_MathMLPreferences.m_Clipboard_SaveEntitiesAsCodes	= m_EntityHandling_Clipboard == enum_EntityHandling.NumericEntities;
 
 
  
@@ -1455,13 +1456,10 @@ namespace MathMLControl
             bool bResult = false;
             try
             {
-                m_EditControl.API_SaveAsJPEG(fileName, fontSize,
+                bResult = m_EditControl.API_SaveAsJPEG(fileName, fontSize,
                     ForeColor, BackColor, false, false,
                     PixelFormat, ImgResolution,
                     ref ImgBaseline);
-                // Success means only that API_SaveAsJPEG did not throw. Any exception is reported
-                // as false.
-                bResult = true;
             }
             catch
             {

@@ -433,7 +433,7 @@ namespace Garlanix.EditControl
         {
 					// Unsaved changes are offered for saving before the current document is
 					// replaced.
-					SaveBeforeNew();
+					if(!SaveBeforeNew()) return;
 					this.Cursor=System.Windows.Forms.Cursors.WaitCursor;
 					//=================================
 					this.Cursor=System.Windows.Forms.Cursors.WaitCursor;
@@ -504,7 +504,7 @@ namespace Garlanix.EditControl
 		public void NewMathMLDocument()
     //==============================================================
 		{
-			this.SaveBeforeNew();
+			if(!this.SaveBeforeNew()) return;
 			
 			// An empty formula with display='block'; the inline variant leaves the attribute out.
 			string xmlHeader="<?xml version='1.0' ?><math xmlns='http://www.w3.org/1998/Math/MathML' display='block'><mrow/></math>"; 
@@ -516,7 +516,7 @@ namespace Garlanix.EditControl
 		public void NewMathMLDocument_Inline()
     //=========================================================================
 		{
-			this.SaveBeforeNew();
+			if(!this.SaveBeforeNew()) return;
 			// Unlike the block variant, this clears FileName before loading; LoadMathML clears it
 			// as well on success.
 			this.FileName="";
@@ -677,7 +677,7 @@ namespace Garlanix.EditControl
 					if(f.validateForLoad())
 					{
 						//===============================
-						this.SaveBeforeNew();
+						if(!this.SaveBeforeNew()) return;
 						this.Cursor=System.Windows.Forms.Cursors.WaitCursor;
 						//===============================
 
@@ -1122,7 +1122,7 @@ namespace Garlanix.EditControl
 		
 		#region "SaveBeforeNew()"
     //===================================================
-    public void SaveBeforeNew()
+    public bool SaveBeforeNew()
     //===================================================
     {
 			//=======================
@@ -1204,11 +1204,13 @@ namespace Garlanix.EditControl
 						else
 							message = "Save changes?";
 						//=========================
-				   	if(System.Windows.Forms.MessageBox.Show(this, message, "MathML .NET Control", System.Windows.Forms.MessageBoxButtons.YesNoCancel, System.Windows.Forms.MessageBoxIcon.Exclamation)==System.Windows.Forms.DialogResult.Yes)
+						System.Windows.Forms.DialogResult answer = System.Windows.Forms.MessageBox.Show(this, message, "MathML .NET Control", System.Windows.Forms.MessageBoxButtons.YesNoCancel, System.Windows.Forms.MessageBoxIcon.Exclamation);
+						// Cancel stops the action that follows; only Yes saves, No just goes on.
+						if(answer==System.Windows.Forms.DialogResult.Cancel)
+							return false;
+				   	if(answer==System.Windows.Forms.DialogResult.Yes)
 			   	  //=======
 			   	  {
-	        	// Only Yes saves; No and Cancel both just go on, and Cancel does not stop the
-	        	// action that follows.
 	        	if(this.FileName=="")
     	  	  	  this.SaveAs();
 		      	  else
@@ -1220,6 +1222,7 @@ namespace Garlanix.EditControl
 	     	this.ChangedSinceLoad=false;
 	     	//=========================
       }
+      return true;
     }
 		#endregion    
     #endregion
