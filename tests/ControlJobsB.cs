@@ -203,6 +203,40 @@ namespace Tests
 			Assert.DoesNotContain("bold", noShortcut);
 		}
 
+		[Fact]
+		public void C18_RootMathsizeSetsDrawnSize()
+		{
+			Form form;
+			MathMLControl.MathMLControl c = Host(out form);
+			int b = 0;
+			Size plain, big;
+			using (Graphics g = c.CreateGraphics())
+			{
+				plain = c.RE_Measure(M + "<mi>x</mi></math>", g, 12, false, false, ref b);
+				big = c.RE_Measure(M.Replace("'>", "' mathsize='24pt'>") + "<mi>x</mi></math>", g, 12, false, false, ref b);
+			}
+			form.Close();
+			Assert.True(big.Height > plain.Height * 3 / 2, plain + " " + big);
+		}
+
+		[Fact]
+		public void C19_UnstretchyBracketsKeepSize()
+		{
+			Form form;
+			MathMLControl.MathMLControl c = Host(out form);
+			string f = M + "<mrow><mo{0}>(</mo><mfrac><mi>a</mi><mi>b</mi></mfrac><mo{0}>)</mo></mrow></math>";
+			int b = 0;
+			Size stretched, kept;
+			using (Graphics g = c.CreateGraphics())
+			{
+				stretched = c.RE_Measure(string.Format(f, ""), g, 24, false, false, ref b);
+				kept = c.RE_Measure(string.Format(f, " stretchy='false'"), g, 24, false, false, ref b);
+			}
+			form.Close();
+			// A stretched bracket is drawn wider than its glyph.
+			Assert.True(kept.Width < stretched.Width, stretched + " " + kept);
+		}
+
 		// Fills the file dialog's name box and presses its accept button; any window after that
 		// (a complaint, the dialog again) is closed.
 		static Func<Form, bool> FileDialog(string path)

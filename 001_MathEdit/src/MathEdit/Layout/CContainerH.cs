@@ -77,7 +77,7 @@ namespace MathEdit.Layout
 					for (int n = 0; n < l.Length; n++)
 					{
 						CNode child = l.getNodebyIndex (n);
-						if (m_Graphics.FENCE_HasFenceEntity (child))
+						if (m_Graphics.FENCE_HasFenceEntity (child) && child.getNamedAttribute ("stretchy") != "false")
 						{
 							int w_er = child.layout.w ();
 							int h_er = child.layout.h ();

@@ -2097,6 +2097,15 @@ namespace MathEdit.Node
 				{
 					nodes = this.getChildNodes();
 					theChild = nodes.getNextNode();
+					// The root's mathsize is read anew on each pass and converted below as an
+					// mstyle's is. A root keeps its style, so a removed mathsize goes back to 1.
+					if(this.parentNode == null && (this.styleAttributes != null || this.getNamedAttribute("mathsize").Length > 0))
+					{
+						if(this.styleAttributes == null)
+							this.styleAttributes = new AM.CStyleAttributes();
+						this.styleAttributes.fontSizeFactor = 1;
+						this.styleAttributes.fontsize = this.getNamedAttribute("mathsize");
+					}
 					if(this.styleAttributes != null)
 					{
 						// A CSS font size is turned into a factor relative to the base font and
