@@ -316,9 +316,11 @@ namespace Tests
 			// The designer's verb opens it (MyControlDesigner).
 			typeof(MathMLControl.MathMLControl).GetMethod("Show_ToolbarsConfigurator", Any, null, System.Type.EmptyTypes, null).Invoke(c, null);
 			t.Stop();
+			bool tiled = ControlTests.Tiled(c);
 			string layout = c.MC_ToolBarRuntimeLayout_Save();
 			form.Close();
 			Assert.Equal("CDlgToolbarConfig", seen);
+			Assert.True(tiled);
 			Assert.DoesNotContain("'Arrows'", layout);
 			Assert.Contains("'GreekUpper'", layout);
 		}

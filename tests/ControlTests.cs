@@ -28,6 +28,17 @@ namespace Tests
 			return control;
 		}
 
+		// The toolbars shown lie inside their container in rows that follow each other, none
+		// overlapping another or left without width.
+		internal static bool Tiled(MathMLControl.MathMLControl c)
+		{
+			Control box = c.Controls.Cast<Control>().First(k => k.GetType().Name == "ToolBarContainer");
+			Control[] bars = box.Controls.Cast<Control>().Where(k => k.Visible).ToArray();
+			return bars.All(b => b.Width > 0 && b.Left >= 0 && b.Right <= box.Width && b.Bottom <= box.Height
+				&& (b.Top == 0 || bars.Any(o => o.Bottom == b.Top)) && !bars.Any(o => o != b && o.Bounds.IntersectsWith(b.Bounds)))
+				&& bars.Max(b => b.Bottom) == box.Height;
+		}
+
 		static Dictionary<string, bool> Visibility(string layout)
 		{
 			XmlDocument doc = new XmlDocument();
@@ -59,13 +70,17 @@ namespace Tests
 		{
 			Form formA, formB;
 			// none from the start, and none chosen while the toolbars show: no toolbar is left.
+			// Before that, compact turned complete shows every toolbar, tiled.
 			MathMLControl.MathMLControl a = Host(enum_Toolbar.none, out formA);
-			MathMLControl.MathMLControl b = Host(enum_Toolbar.complete, out formB);
+			MathMLControl.MathMLControl b = Host(enum_Toolbar.compact, out formB);
+			b.MC_Toolbar = enum_Toolbar.complete;
+			bool tiled = Tiled(b);
 			b.MC_Toolbar = enum_Toolbar.none;
 			Application.DoEvents();
 			bool[] shown = new[] { a, b }.Select(c => c.Controls.Cast<Control>().Any(k => k.GetType().Name == "ToolBarContainer")).ToArray();
 			formA.Close();
 			formB.Close();
+			Assert.True(tiled);
 			Assert.Equal(new[] { false, false }, shown);
 		}
 

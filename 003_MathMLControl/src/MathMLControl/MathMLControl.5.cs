@@ -525,6 +525,10 @@ namespace MathMLControl
 						catch { }
 
 						m_ToolbarControl.StopUpdate = false;
+						// Each bar sizes itself before the container places it: a bar shown here
+						// for the first time was loaded under StopUpdate and was never laid out.
+						for (int i = 0; i < m_ToolbarControl.ToolBars.Count; i++)
+							m_ToolbarControl.ToolBars[i].DoLayout(false);
 						try { m_ToolbarControl.DoLayout(); }
 						catch { }
 					}

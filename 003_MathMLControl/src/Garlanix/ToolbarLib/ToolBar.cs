@@ -547,7 +547,7 @@ namespace Garlanix.ToolbarLib
 			}
 		}
 
-		private int m_FixedWidth;
+		private int m_FixedWidth = -1;
 		private int m_MinWidth;
 		private int m_MaxWidth;
 		
