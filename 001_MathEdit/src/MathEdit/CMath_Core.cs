@@ -1355,7 +1355,6 @@ namespace MathEdit {
 			try{
 				//load core                                
                 this.CORE_RenderMode   = enumRenderMode.complete;
-				bool bExists           = false;
 				nErrorLine             = 1;
 				nErrorPos              = 1;  
                 // The resolution is cleared while loading so that a failed load leaves it at 0.
@@ -1364,7 +1363,6 @@ namespace MathEdit {
                 CORE_JpegImageResolution = 0;
 
                 if(sFileName.Length > 0){
-                    bExists = true;
                     CFilePath filePath;
                     try{
                         filePath = new CFilePath(sFileName);
