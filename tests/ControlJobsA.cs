@@ -193,8 +193,16 @@ namespace Tests
 			int ch = Highlight(c);
 			Keys(c, System.Windows.Forms.Keys.Shift | System.Windows.Forms.Keys.Left);
 			Assert.Equal(0, Highlight(c));
+			// Inside one token only the selected characters: of 123 all selected, 12|3 and Shift+Left the 2 alone.
+			Keys(c, System.Windows.Forms.Keys.End);
+			Type(c, "123");
+			Keys(c, System.Windows.Forms.Keys.Shift | System.Windows.Forms.Keys.Left, System.Windows.Forms.Keys.Shift | System.Windows.Forms.Keys.Left, System.Windows.Forms.Keys.Shift | System.Windows.Forms.Keys.Left);
+			int all = Highlight(c);
+			Keys(c, System.Windows.Forms.Keys.End, System.Windows.Forms.Keys.Left, System.Windows.Forms.Keys.Shift | System.Windows.Forms.Keys.Left);
+			int two = Highlight(c);
 			form.Close();
 			Assert.InRange(ch, 1, cd - 1);
+			Assert.InRange(two, 1, all / 2);
 		}
 
 		[Fact]

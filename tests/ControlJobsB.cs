@@ -153,6 +153,20 @@ namespace Tests
 		}
 
 		[Fact]
+		public void C16_BoldOnSelectionFormatsItAlone()
+		{
+			Form form;
+			MathMLControl.MathMLControl c = Host(out form);
+			// a|bcd, b and c selected: the d the selection ends at stays as it was.
+			Type(c, "abcd");
+			foreach (Keys k in new Keys[] { Keys.Home, Keys.Right, Keys.Shift | Keys.Right, Keys.Shift | Keys.Right, Keys.Control | Keys.B })
+				Key(c, k);
+			string x = System.Text.RegularExpressions.Regex.Replace(Xml(c), " selection=\"\\w+\"", "");
+			form.Close();
+			Assert.Contains("<mi>a</mi><mstyle mathvariant=\"bold-italic\"><mi>b</mi><mi>c</mi></mstyle><mi>d</mi>", x);
+		}
+
+		[Fact]
 		public void C17_InsertMathML()
 		{
 			Form form;

@@ -378,7 +378,7 @@ namespace MathEdit
 				CSelection_Collection SC = getSelectedNodes();
 				if (SC != null)
 				{
-					nodes = SC.m_nodes;
+					nodes = SC.selectedNodes();
 				}
 			}
 			else

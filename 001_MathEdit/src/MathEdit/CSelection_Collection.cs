@@ -53,6 +53,24 @@ namespace MathEdit
             }
         }
 
+        /// <summary>
+        /// The nodes with something selected: the first node holds the start caret and the last the
+        /// end caret, and one the selection only touches at its edge (start at its end, end at its
+        /// start) is left out.
+        /// </summary>
+        public MathEdit.Node.CNodeList selectedNodes()
+        {
+            MathEdit.Node.CNodeList nodes = new MathEdit.Node.CNodeList();
+            for (int i = 0; i < m_nodes.Length; i++)
+            {
+                if (!(m_nodes.Length > 1 && (i == 0 && m_CaretPos_Start == m_nodes.getNodebyIndex(i).caretMax || i == m_nodes.Length - 1 && m_CaretPos_End == 0)))
+                {
+                    nodes.appendItem(m_nodes.getNodebyIndex(i));
+                }
+            }
+            return nodes;
+        }
+
         public void add(MathEdit.Node.CNode node)
         {
             m_nodes.appendItem(node);

@@ -287,7 +287,7 @@ namespace Garlanix.EditControl
 			MathEdit.CSelection_Collection SC = m_Math.getSelectedNodes();
 			if (SC != null)
 			{
-				nodes = SC.m_nodes;
+				nodes = SC.selectedNodes();
 			}
 			else if (m_Math.MultiLineSelection && m_Math.m_MultiLineSelection_Collection != null)
 			{
@@ -305,11 +305,20 @@ namespace Garlanix.EditControl
 			for (int i = 0; i < nodes.Length; i++)
 			{
 				CNode node = nodes.getNodebyIndex(i);
-				// The first node holds the start caret and the last the end caret: one the selection
-				// only touches at its edge (start at its end, end at its start) has nothing selected.
-				if (node != null && node.layout != null && !(SC != null && nodes.Length > 1 && (i == 0 && SC.m_CaretPos_Start == node.caretMax || i == nodes.Length - 1 && SC.m_CaretPos_End == 0)))
+				if (node != null && node.layout != null)
 				{
-					g.FillRectangle(m_SelectBrush, node.layout.x() + origin.X, node.layout.y() + origin.Y, Math.Max(1, node.layout.w()), Math.Max(1, node.layout.h()));
+					int x = node.layout.x(), w = node.layout.w();
+					// The first node holds the start caret and the last the end caret: of a text node
+					// they cut, only the characters between them are filled, placed as the caret is.
+					int start = SC != null && node == SC.firstNode ? SC.m_CaretPos_Start : 0;
+					int end = SC != null && node == SC.lastNode ? SC.m_CaretPos_End : node.caretMax;
+					if (m_Math.IsEditableText(node) && node.text != null && (start > 0 || end < node.text.Length))
+					{
+						int q = node.layout is MathEdit.Layout.CStringLiteral ? ((MathEdit.Layout.CStringLiteral)node.layout).lquote_w : 0;
+						x += q + m_Math.CORE_Graphics.MeasureStringWidth(node, node.styleAttributes, node.text.Substring(0, start));
+						w = node.layout.x() + q + m_Math.CORE_Graphics.MeasureStringWidth(node, node.styleAttributes, node.text.Substring(0, end)) - x;
+					}
+					g.FillRectangle(m_SelectBrush, x + origin.X, node.layout.y() + origin.Y, Math.Max(1, w), Math.Max(1, node.layout.h()));
 				}
 			}
 		}
