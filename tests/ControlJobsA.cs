@@ -253,6 +253,22 @@ namespace Tests
 		}
 
 		[Fact]
+		public void C5_ScriptsAtTopLevel()
+		{
+			Form form;
+			MathMLControl.MathMLControl c = Host(out form);
+			foreach (string s in new[] { "xH2", "yL3", "zJ4" })
+			{
+				Type(c, s.Substring(0, 1));
+				Keys(c, System.Windows.Forms.Keys.Control | (System.Windows.Forms.Keys)s[1]);
+				Type(c, s.Substring(2));
+				Keys(c, System.Windows.Forms.Keys.Right);
+			}
+			form.Close();
+			Assert.Contains("<msup><mrow><mi>x</mi></mrow><mrow><mn>2</mn></mrow></msup><msub><mrow><mi>y</mi></mrow><mrow><mn>3</mn></mrow></msub><msubsup><mrow><mi>z</mi></mrow><mrow><mn>4</mn></mrow><mrow selection=\"StartEnd\" /></msubsup>", Math(c));
+		}
+
+		[Fact]
 		public void C6_Matrices()
 		{
 			Form form;

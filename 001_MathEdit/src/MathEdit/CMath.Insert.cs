@@ -386,7 +386,7 @@ namespace MathEdit
 					{
 						baseNode = node.previousSibling;
 					}
-					if (baseNode != null && (baseNode.mType.Namespace != enumNamespace.mathML || baseNode.level <= 1))
+					if (baseNode != null && (baseNode.mType.Namespace != enumNamespace.mathML || isMathElement(baseNode)))
 					{
 						baseNode = null;
 					}
