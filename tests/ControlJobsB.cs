@@ -157,13 +157,32 @@ namespace Tests
 		{
 			Form form;
 			MathMLControl.MathMLControl c = Host(out form);
+			// A top-level mstyle is drawn with its colour, as when it is loaded: into the empty
+			// document (green) and after content (blue).
+			c.MC_insert_MathML(M + "<mstyle mathcolor='lime'><mi>x</mi></mstyle></math>", true);
 			c.MC_insert_MathML(M + "<mfrac><mi>a</mi><mn>2</mn></mfrac></math>", true);
 			// Validation refuses a fragment outside the MathML namespace.
 			c.MC_insert_MathML("<msqrt><mi>b</mi></msqrt>", true);
 			string x = Xml(c);
+			Key(c, Keys.End);
+			c.MC_insert_MathML(M + "<mstyle mathcolor='blue'><mi>y</mi></mstyle></math>", true);
+			Control e = Editor(c);
+			int green = 0, blue = 0;
+			using (Bitmap b = new Bitmap(e.Width, e.Height))
+			{
+				e.DrawToBitmap(b, e.ClientRectangle);
+				for (int i = 0; i < b.Width; i++)
+					for (int j = 0; j < b.Height; j++)
+					{
+						Color p = b.GetPixel(i, j);
+						if (p.G > 150 && p.R < 100 && p.B < 100) green++;
+						if (p.B > 150 && p.R < 100 && p.G < 100) blue++;
+					}
+			}
 			form.Close();
 			Assert.Contains("<mfrac", x);
 			Assert.DoesNotContain("msqrt", x);
+			Assert.True(green > 0 && blue > 0, green + " " + blue);
 		}
 
 		[Fact]

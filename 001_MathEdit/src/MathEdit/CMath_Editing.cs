@@ -1686,6 +1686,26 @@ namespace MathEdit
 						{
 							node_child = node.ChildNodes[i];
 
+							// A top-level mstyle is not kept as a node, as when it is loaded: its
+							// content, loaded with its style, goes in its place.
+							if (node_child.Name == "mstyle")
+							{
+								string sCSS = "";
+								NODE_tempX = CreateNode("mrow");
+								m_nMML_Last = NODE_tempX.loadFromXMLNode_mStyle(node_child, CORE_Types, CORE_IDList, CORE_MathMLEntityManager, true, null, ref sCSS, ref sCSS, 0);
+								for (m_nl_MML = NODE_tempX.getChildNodes(); (node_array = m_nl_MML.getNextNode()) != null; m_AfterNode = node_array)
+								{
+									m_AfterNode.insertAfter(node_array);
+								}
+								if (m_nMML_Last != null)
+								{
+									selectNode(m_nMML_Last, m_nMML_Last.caretRight);
+									bNewLineEnd = true;
+									bSelectedAfter = true;
+								}
+								continue;
+							}
+
 							m_n = new CNode();
 							// Each child is created without its subtree, placed after the previous
 							// one, and then filled by a second load. The second load returns the
@@ -1774,6 +1794,25 @@ namespace MathEdit
 						for (i = 0; i < iU; i++)
 						{
 							node_child = node.ChildNodes[i];
+
+							// A top-level mstyle is loaded as in the branch above.
+							if (node_child.Name == "mstyle")
+							{
+								string sCSS = "";
+								NODE_tempX = CreateNode("mrow");
+								m_nMML = NODE_tempX.loadFromXMLNode_mStyle(node_child, CORE_Types, CORE_IDList, CORE_MathMLEntityManager, true, null, ref sCSS, ref sCSS, 0);
+								for (m_node_list = NODE_tempX.getChildNodes(); (node_array = m_node_list.getNextNode()) != null; )
+								{
+									NodeToInsertAt.insertBefore(node_array);
+								}
+								if (m_nMML != null)
+								{
+									selectNode(m_nMML, m_nMML.caretRight);
+									bSelectedAfter = true;
+									bNewLineEnd = true;
+								}
+								continue;
+							}
 
 							m_n = new CNode();
 							m_n.loadFromXMLNode(node_child, CORE_Types, CORE_IDList, CORE_MathMLEntityManager, false, null);
