@@ -166,12 +166,31 @@ namespace Tests
 			Assert.DoesNotContain("msqrt", x);
 		}
 
+		// How many rows of the editor hold ink.
+		static int InkRows(MathMLControl.MathMLControl c)
+		{
+			Control e = Editor(c);
+			using (Bitmap b = new Bitmap(e.Width, e.Height))
+			{
+				e.DrawToBitmap(b, e.ClientRectangle);
+				int n = 0;
+				for (int y = 0; y < b.Height; y++)
+					for (int x = 0; x < b.Width; x++)
+						if (b.GetPixel(x, y).GetBrightness() < 0.5f) { n++; break; }
+				return n;
+			}
+		}
+
 		[Fact]
 		public void C18_FontSizeDisplayStyleZoom()
 		{
 			Form form;
 			MathMLControl.MathMLControl c = Host(out form);
 			c.MC_insert_MathML(M + "<mi>x</mi></math>", true);
+			// The size reported at start is the one drawn: setting it changes nothing.
+			int drawn = InkRows(c);
+			c.MC_FontSize = c.MC_FontSize;
+			int redrawn = InkRows(c);
 			c.MC_rootNode_SetFontSize(24);
 			c.MC_rootNode_SetDisplayStyle(true);
 			Assert.Equal(24f, c.MC_rootNode_GetFontSize());
@@ -183,6 +202,7 @@ namespace Tests
 			form.Close();
 			Assert.Contains("24", x);
 			Assert.Equal(22f, zoomed, 1);
+			Assert.Equal(drawn, redrawn);
 		}
 
 		[Fact]
@@ -209,14 +229,17 @@ namespace Tests
 			Form form;
 			MathMLControl.MathMLControl c = Host(out form);
 			int b = 0;
-			Size plain, big;
+			Size plain, big, px;
 			using (Graphics g = c.CreateGraphics())
 			{
 				plain = c.RE_Measure(M + "<mi>x</mi></math>", g, 12, false, false, ref b);
 				big = c.RE_Measure(M.Replace("'>", "' mathsize='24pt'>") + "<mi>x</mi></math>", g, 12, false, false, ref b);
+				// 36px at 4px per mm is 9mm, about 25.5pt.
+				px = c.RE_Measure(M.Replace("'>", "' mathsize='36px'>") + "<mi>x</mi></math>", g, 12, false, false, ref b);
 			}
 			form.Close();
 			Assert.True(big.Height > plain.Height * 3 / 2, plain + " " + big);
+			Assert.True(px.Height > plain.Height * 3 / 2, plain + " " + px);
 		}
 
 		[Fact]

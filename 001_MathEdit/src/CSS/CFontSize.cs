@@ -190,8 +190,8 @@ namespace CSS
                     case 10: //"PX":
                         m_sUnit = "px";
                         m_Unit = enum_unit.px;
-                        // The value is divided by pixels per millimetre, so 16px gives 4.
-                        m_PTSize = m_Value / dPixelPerMillimeter;
+                        // Pixels become millimetres, then points: 36px at 4px per mm is 9mm, about 25.5pt.
+                        m_PTSize = mm2Pt(m_Value / dPixelPerMillimeter);
                         m_RelativeSize = m_PTSize / BasePTSize;
                         break;
                     case 11: //"EM":

@@ -37,7 +37,7 @@ namespace MathEdit {
 			if(m_MathMLEntityManager != null){
 				m_Graphics.setMathMLEntityManager(m_MathMLEntityManager);
 			}
-			m_Graphics.setTextSize(m_FontSize);
+			CORE_FontSize = m_DocumentProperties.General_Text.Font_Size;
 			try{
 				m_Graphics.setFontStyle(m_DocumentProperties);
 			}catch{}
