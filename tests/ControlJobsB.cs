@@ -270,12 +270,22 @@ namespace Tests
 			string kept = Xml(c);
 			answer = DialogResult.Yes;
 			Button(c, "TB_File_Button1");
-			t.Stop();
 			string x = Xml(c);
+			// Unnamed now: Yes opens Save As; cancelling it stops New, the edit stays and New asks again.
+			c.MC_insert_MathML(M + "<mi>z</mi></math>", true);
+			int asked = 0;
+			open = delegate (Form f) { asked++; f.Close(); return true; };
+			Button(c, "TB_File_Button1");
+			answer = DialogResult.Cancel;
+			Button(c, "TB_File_Button1");
+			string unsaved = Xml(c);
+			t.Stop();
 			form.Close();
 			Assert.Contains("<mi>x</mi>", kept);
 			Assert.Contains("<mi>x</mi>", File.ReadAllText(file));
 			Assert.DoesNotContain("<mi", x);
+			Assert.Equal(1, asked);
+			Assert.Contains(">z</mi>", unsaved);
 		}
 
 		[Theory]

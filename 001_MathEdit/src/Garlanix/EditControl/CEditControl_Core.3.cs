@@ -1205,7 +1205,8 @@ namespace Garlanix.EditControl
 							message = "Save changes?";
 						//=========================
 						System.Windows.Forms.DialogResult answer = System.Windows.Forms.MessageBox.Show(this, message, "MathML .NET Control", System.Windows.Forms.MessageBoxButtons.YesNoCancel, System.Windows.Forms.MessageBoxIcon.Exclamation);
-						// Cancel stops the action that follows; only Yes saves, No just goes on.
+						// Cancel stops the action that follows; only Yes saves, No just goes on; a Yes
+						// whose save did not happen (Save As cancelled) stops it too.
 						if(answer==System.Windows.Forms.DialogResult.Cancel)
 							return false;
 				   	if(answer==System.Windows.Forms.DialogResult.Yes)
@@ -1215,6 +1216,7 @@ namespace Garlanix.EditControl
     	  	  	  this.SaveAs();
 		      	  else
 		      	    this.save();
+		      	  if(this.ChangedSinceLoad) return false;
 		      	}
 					}//mathEditor
 				}//show dialog
