@@ -105,8 +105,15 @@ public class CalcTests
 	public void K3_K4_PlotFromFilesAndDeleteByIndex()
 	{
 		using (MainForm f = new MainForm())
+		using (Timer t = new Timer { Interval = 300, Enabled = true })
 		{
+			bool shown = false;
+			t.Tick += delegate { foreach (Form m in Application.OpenForms) if (m.GetType().Name == "MessageBoxForm") { shown = true; m.Close(); break; } };
 			f.Plot(Mml("square.mml", Square), true);
+			// −3+x is not computed (no unary minus): after its message it is not kept, and Calc goes on.
+			f.Plot(Mml("minus.mml", "<mo>&#x02212;</mo><mn>3</mn><mo>&#x0002B;</mo><mi>x</mi>"), true);
+			Assert.True(shown);
+			f.SetMode(null);
 			f.Plot(Mml("sin.mml", Sin), true);
 			Assert.Equal(Color.Red.ToArgb(), Pixel(f, 340, 120).ToArgb());
 			Assert.Equal(Color.Red.ToArgb(), Pixel(f, 331, 180).ToArgb());

@@ -125,7 +125,8 @@ namespace Calc
 				mathML.ParseMathML();
 				operationMode.AddMathML(mathML);
 				formulaCount++;
-				Redraw();
+				// A formula that cannot be computed is dropped again before its message.
+				try{ Redraw(); }catch{ DeleteFormula(formulaCount - 1); throw; }
 			}catch(Exception ex){
 				MessageBox.Show(this, ex.Message, "Calc");
 			}
