@@ -1,6 +1,7 @@
 using System;
 using System.Drawing;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
 using MathMLControl;
@@ -180,18 +181,11 @@ namespace Tests
 			string x = Xml(c);
 			Key(c, Keys.End);
 			c.MC_insert_MathML(M + "<mstyle mathcolor='blue'><mi>y</mi></mstyle></math>", true);
-			Control e = Editor(c);
-			int green = 0, blue = 0;
-			using (Bitmap b = new Bitmap(e.Width, e.Height))
+			int green, blue;
+			using (Bitmap b = Drawn(c))
 			{
-				e.DrawToBitmap(b, e.ClientRectangle);
-				for (int i = 0; i < b.Width; i++)
-					for (int j = 0; j < b.Height; j++)
-					{
-						Color p = b.GetPixel(i, j);
-						if (p.G > 150 && p.R < 100 && p.B < 100) green++;
-						if (p.B > 150 && p.R < 100 && p.G < 100) blue++;
-					}
+				green = InnerTests.Ink(b, p => p.G > 150 && p.R < 100 && p.B < 100);
+				blue = InnerTests.Ink(b, p => p.B > 150 && p.R < 100 && p.G < 100);
 			}
 			form.Close();
 			Assert.Contains("<mfrac", x);
@@ -199,19 +193,20 @@ namespace Tests
 			Assert.True(green > 0 && blue > 0, green + " " + blue);
 		}
 
+		// The editor as it is drawn.
+		static Bitmap Drawn(MathMLControl.MathMLControl c)
+		{
+			Control e = Editor(c);
+			Bitmap b = new Bitmap(e.Width, e.Height);
+			e.DrawToBitmap(b, e.ClientRectangle);
+			return b;
+		}
+
 		// How many rows of the editor hold ink.
 		static int InkRows(MathMLControl.MathMLControl c)
 		{
-			Control e = Editor(c);
-			using (Bitmap b = new Bitmap(e.Width, e.Height))
-			{
-				e.DrawToBitmap(b, e.ClientRectangle);
-				int n = 0;
-				for (int y = 0; y < b.Height; y++)
-					for (int x = 0; x < b.Width; x++)
-						if (b.GetPixel(x, y).GetBrightness() < 0.5f) { n++; break; }
-				return n;
-			}
+			using (Bitmap b = Drawn(c))
+				return InnerTests.Bands(b, true).Sum(r => r[1] - r[0] + 1);
 		}
 
 		[Fact]

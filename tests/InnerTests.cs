@@ -402,7 +402,7 @@ namespace Tests
 		/// <summary>
 		/// The runs of rows (or columns) that hold ink, as start and end pairs.
 		/// </summary>
-		static List<int[]> Bands(Bitmap b, bool rows)
+		internal static List<int[]> Bands(Bitmap b, bool rows)
 		{
 			List<int[]> bands = new List<int[]>();
 			int n = rows ? b.Height : b.Width, m = rows ? b.Width : b.Height;
@@ -495,7 +495,7 @@ namespace Tests
 			});
 		}
 
-		static int Ink(Bitmap b, Func<Color, bool> test)
+		internal static int Ink(Bitmap b, Func<Color, bool> test)
 		{
 			int n = 0;
 			for (int y = 0; y < b.Height; y++)
