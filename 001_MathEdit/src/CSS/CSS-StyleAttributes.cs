@@ -423,15 +423,26 @@ namespace CSS
 			sTextDecoration=CSS.CStyleAttribute.getStyleAttribute(sStyle,"text-decoration");
 			if(sColor.Length>0)
 			{
-				// FromHtml throws on a malformed colour and nothing catches it, so the constructor
-				// fails.
-				m_color=System.Drawing.ColorTranslator.FromHtml(sColor);
-				bColor=true;
+				// A colour that FromHtml cannot read leaves the default colour and the flag false.
+				try
+				{
+					m_color=System.Drawing.ColorTranslator.FromHtml(sColor);
+					bColor=true;
+				}
+				catch
+				{
+				}
 			}
 			if(sBackColor.Length>0)
 			{
-				m_bgkcolor=System.Drawing.ColorTranslator.FromHtml(sBackColor);
-				bBackColor=true;
+				try
+				{
+					m_bgkcolor=System.Drawing.ColorTranslator.FromHtml(sBackColor);
+					bBackColor=true;
+				}
+				catch
+				{
+				}
 			}
 			if(sFontFamily.Length>0)
 			{
