@@ -573,7 +573,7 @@ using System.Collections;
 						}else if(m_cols[i].fixedWidth>0){
 							//Type defini comme fixe en largeur
 							
-							if(m_cols[i].fixedWidth<m_cols[i].minWidth){
+							if(m_cols[i].fixedWidth>m_cols[i].minWidth){
 								m_ColWidth[i]=m_cols[i].fixedWidth;
 							}else{
 								m_ColWidth[i]=m_cols[i].minWidth;
