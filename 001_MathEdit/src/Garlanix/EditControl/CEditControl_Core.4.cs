@@ -311,14 +311,14 @@ namespace Garlanix.EditControl
         public void show_Dialog_Image()
         {
             // Image and heading properties are handled by the host through
-            // Event_OnShowPropertiesDialog. Both use the current selection; the heading overload
-            // ignores its node argument.
+            // Event_OnShowPropertiesDialog. The image dialog uses the current selection; the
+            // heading overload uses its node argument.
             ShowPropertiesDialog_EditControl();
         }
 
         public void show_Dialog_Atributes_SectionHeading(CNode node)
         {
-            ShowPropertiesDialog_EditControl();
+            ShowPropertiesDialog_EditControl(node);
         }
 
         private void ShowPropertiesDialog_EditControl()
