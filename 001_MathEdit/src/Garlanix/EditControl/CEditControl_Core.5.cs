@@ -979,7 +979,7 @@ namespace Garlanix.EditControl
                         else
                             if (e.Y + m_OffsetY < m_TheoremSelection.Min)
                             {
-                                m_TheoremSelection.Pos = m_TheoremSelection.Min - 1;
+                                m_TheoremSelection.Pos = m_TheoremSelection.Min + 1;
 
                                 m_TheoremSelection.Bottom = m_Math.Theorem_GetArea(m_TheoremSelection.Pos, m_TheoremSelection.Theorem);
 
