@@ -122,12 +122,12 @@ namespace Garlanix.EditControl
                     m_Math.Theorem_ChangeArea(m_TheoremSelection.Pos, m_TheoremSelection.Theorem);
                     _Invalidate();
                 }
-                else if (m_Math.MultiSelect)
+                else if (m_Math != null && m_Math.MultiSelect)
                 {
                     m_Math.checkMultiSelect();
                 }
             }
-            else if (m_Math.MultiSelect)
+            else if (m_Math != null && m_Math.MultiSelect)
             {
                 m_Math.checkMultiSelect();
             }
