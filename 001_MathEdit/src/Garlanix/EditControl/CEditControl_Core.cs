@@ -441,6 +441,14 @@ namespace Garlanix.EditControl
       {
         try
         {
+          Microsoft.Win32.SystemEvents.UserPreferenceChanged -= new Microsoft.Win32.UserPreferenceChangedEventHandler(SystemEvents_UserPreferenceChanged);
+        }
+        catch (Exception)
+        {
+        }
+
+        try
+        {
           m_OperatorDictionary = null;
           m_Entities = null;
           m_Types = null;
