@@ -15,6 +15,8 @@ namespace Garlanix.FontCollection
         // Handles for Font collection
         private Hashtable m_FontHashTable;
         private PrivateFontCollection m_PrivateFontCollection = null;
+        // Unmanaged buffers handed to AddMemoryFont; they must outlive the collection.
+        private List<IntPtr> m_FontMemory = new List<IntPtr>();
 
         /// <summary>
         /// The families and the collection are disposed here, and all exceptions are swallowed
@@ -40,6 +42,11 @@ namespace Garlanix.FontCollection
                             ((FontFamily)FC_enumerator.Current).Dispose();
                         }
                         m_PrivateFontCollection.Dispose();
+                        foreach (IntPtr ptr in m_FontMemory)
+                        {
+                            Marshal.FreeHGlobal(ptr);
+                        }
+                        m_FontMemory.Clear();
                     }
                 }
                 m_PrivateFontCollection = null;
@@ -59,7 +66,7 @@ namespace Garlanix.FontCollection
             IntPtr ptrData = Marshal.AllocHGlobal(Marshal.SizeOf(typeof(byte)) * fontdata.Length);
             Marshal.Copy(fontdata, 0, ptrData, fontdata.Length);
             m_PrivateFontCollection.AddMemoryFont(ptrData, fontdata.Length);
-            Marshal.FreeHGlobal(ptrData);
+            m_FontMemory.Add(ptrData);
 
             try
             {
