@@ -126,6 +126,7 @@ namespace Garlanix.SciWriter_DocumentProperties
 				try
 				{
 					XmlDocument doc=new XmlDocument();
+					doc.XmlResolver=null;
 					doc.LoadXml(xml);
 					XmlNode root = doc.DocumentElement;
 					XmlNode attr=null;
