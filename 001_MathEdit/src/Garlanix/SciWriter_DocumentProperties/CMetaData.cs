@@ -118,6 +118,7 @@ namespace Garlanix.SciWriter_DocumentProperties
 				try
 				{
 					XmlDocument doc=new XmlDocument();
+					doc.XmlResolver=null;
 					// Malformed XML throws here and the whole load is skipped, leaving every field
 					// as it was.
 					doc.LoadXml(xml);
