@@ -544,6 +544,7 @@ namespace Garlanix.SciWriter_DocumentProperties
 				{
 					s = value;
 					XmlDocument doc = new XmlDocument();
+					doc.XmlResolver = null;
 					doc.LoadXml(s);
 					XmlNode nodeBody = doc.DocumentElement;
 					XmlNode nodeCur;
@@ -1135,9 +1136,8 @@ namespace Garlanix.SciWriter_DocumentProperties
 					// only http-equiv. Either one serves as the insertion point.
 					if( nodeAnyMeta == null) nodeAnyMeta = nodeHead.SelectSingleNode("ns:meta",nsMgr);
 
-					// A new meta element is inserted only after an existing meta element. A head
-					// with no meta at all gets nothing, and the value is dropped without notice.
-					if( nodeAnyMeta != null)
+					// A new meta element is inserted after an existing meta element. A head
+					// with no meta at all gets it appended as its last child.
 					{
 						nodeMetaXt      = xmlDoc.CreateNode(XmlNodeType.Element,"meta", "http://www.w3.org/1999/xhtml");
 						XmlAttribute newAttr = null;
@@ -1149,7 +1149,8 @@ namespace Garlanix.SciWriter_DocumentProperties
 						newAttr.Value   = sValue;
 						nodeMetaXt.Attributes.Append(newAttr);
 						
-						nodeHead.InsertAfter(nodeMetaXt, nodeAnyMeta);
+						if( nodeAnyMeta != null) nodeHead.InsertAfter(nodeMetaXt, nodeAnyMeta);
+						else nodeHead.AppendChild(nodeMetaXt);
 					}
 				}
 			}
