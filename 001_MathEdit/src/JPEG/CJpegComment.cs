@@ -189,7 +189,7 @@ namespace JPEG
 
 				// The segment length field is two bytes and also counts itself, so longer text
 				// leaves the file unchanged.
-				if (newCommentLength > 65535)
+				if (newCommentLength > 65533)
 					return;
 
 
