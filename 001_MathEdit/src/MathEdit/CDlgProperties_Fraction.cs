@@ -73,6 +73,10 @@ namespace MathEdit
 					m_FractionAttributes = new CFractionAttributes();
 				}
 			}
+			else
+			{
+				m_FractionAttributes = new CFractionAttributes();
+			}
 		}
 
 		/// <summary>
