@@ -336,9 +336,10 @@ namespace MathEdit
                                                         if (rNode_section_body.hasChildNodes())
                                                         {
                                                             Block.RootNode.bDeleted = false;
-                                                            rNode_section_body.firstChild.insertBefore(Block.RootNode);
-                                                            Block.RootNode.downNode = rNode_section_body.firstChild;
-                                                            rNode_section_body.firstChild.upNode = Block.RootNode;
+                                                            CNode oldFirstRow = rNode_section_body.firstChild;
+                                                            oldFirstRow.insertBefore(Block.RootNode);
+                                                            Block.RootNode.downNode = oldFirstRow;
+                                                            oldFirstRow.upNode = Block.RootNode;
                                                             Block.RootNode.upNode = null;
                                                             rNode = Block.RootNode;
                                                             if (k == UndoBuffer.Blocks.Count - 1)
