@@ -458,9 +458,9 @@ namespace MathEdit
                 {
                     string sTempFileFolder_fmp = "";
                     // m_TempFile holds the user's own file path whenever no prolog was stripped,
-                    // so only a file whose name starts with TEMP_ (any case) and is longer than
-                    // five characters is deleted. A failed delete is ignored.
-                    if (LoadResult.m_TempFile.Length > 0)
+                    // so only a file other than the caller's whose name starts with TEMP_ (any
+                    // case) and is longer than five characters is deleted. A failed delete is ignored.
+                    if (LoadResult.m_TempFile.Length > 0 && LoadResult.m_TempFile != sFileName)
                     {
                         sTempFileFolder_fmp = Path.GetFileNameWithoutExtension(LoadResult.m_TempFile);
                         if (sTempFileFolder_fmp.Length > 5)
