@@ -546,7 +546,7 @@ namespace MathEdit
 						{
 							CNode NodeRow = Selected_node.firstChild;
 							CNode newSelectNode = null;
-							newSelectNode = FindNode_in_Parent(NodeRow, x, y, result);
+							newSelectNode = FindNode_in_Parent(NodeRow, pos.X, pos.Y, result);
 							if(newSelectNode != null)
 							{
 								Selected_node = newSelectNode;
