@@ -548,6 +548,25 @@ namespace MathEdit
 			}
 		}
 
+		private ArrayList m_StructureNumbers_Old = null;
+
+		private string DocumentStructure_GetNumber(CNode node)
+		{
+			if (node == null)
+			{
+				return "";
+			}
+			if (node.HTML_HeaderLevel > 0)
+			{
+				return Update_SectionNumbering_GetAttribute(node, "s4s_section_number");
+			}
+			if (node.isTheorem && node.Theorem != null)
+			{
+				return node.Theorem.Number;
+			}
+			return "";
+		}
+
 		private void DocumentStructure_Init()
 		{
 			try
@@ -607,6 +626,12 @@ namespace MathEdit
 
 								_node = (CNode)m_StructureNodes[i];
 								_node_old = (CNode)m_StructureNodes_Old[i];
+
+								if (m_StructureNumbers_Old != null && i < m_StructureNumbers_Old.Count &&
+									DocumentStructure_GetNumber(_node) != (string)m_StructureNumbers_Old[i])
+								{
+									bSend = true;
+								}
 
 								if (_node == null || _node_old == null)
 								{
@@ -682,6 +707,12 @@ namespace MathEdit
 					// references in the same order.
 					m_StructureNodes_Old = new ArrayList();
 					m_StructureNodes_Old = (ArrayList)m_StructureNodes.Clone();
+					// The numbers are copied separately, because the shared nodes are updated in place.
+					m_StructureNumbers_Old = new ArrayList();
+					foreach (object o in m_StructureNodes)
+					{
+						m_StructureNumbers_Old.Add(DocumentStructure_GetNumber(o as CNode));
+					}
 					if (bSend)
 					{
 						m_DocumentStructureChanged(this, new DocumentStructure_EventArgs(m_StructureNodes, RowNode));
