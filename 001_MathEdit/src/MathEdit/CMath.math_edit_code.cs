@@ -84,7 +84,7 @@ namespace MathEdit
                 {
                     // Only the root's second child is searched for the body, and the scan is
                     // linear over the body's direct children.
-                    bodyNode = CORE_RootNode.firstChild.nextSibling;
+                    bodyNode = BodyNode;
                     if (bodyNode != null && bodyNode.mType.MathML_Type == enumType.h_body)
                     {
                         CNode tmpNode = null;
@@ -404,6 +404,10 @@ namespace MathEdit
                                                                                              CORE_LastSelectedNode,
                                                                                              CORE_ApplicationMode);
                                             LastBlockNode = m_SelectedRowNode;
+                                            if (UndoRedoBuffer_Block != null)
+                                            {
+                                                UndoRedoBuffer.Blocks.Add(UndoRedoBuffer_Block);
+                                            }
                                         }
                                     }
                                     catch { }
