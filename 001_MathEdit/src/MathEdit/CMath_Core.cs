@@ -1683,6 +1683,10 @@ namespace MathEdit {
                                                           ImgResolution,
                                                           ref ImgBaseLine,
                                                           ref bmpError);                
+                if(bmpError.Length > 0){
+                    Error = bmpError;
+                    return false;
+                }
                 if(bmpSaved != null){
                     bmpSaved.Save(jpgFileName,ImageFormat.Jpeg);
                     /* fetch jpg dimensions */
