@@ -1885,11 +1885,11 @@ namespace MathEdit
 										}
 										if ((iU > 1) && (i == iU - 1) && (iMLoopIndex == XMLFragmentNodes.Length - 1))
 										{
-											bIs_FirstNode = true;
+											bIs_LastNode = true;
 										}
 										else
 										{
-											bIs_FirstNode = false;
+											bIs_LastNode = false;
 										}
 										NODE_Fragment = XMLFragmentNodes.getNodebyIndex(iMLoopIndex);
 
