@@ -85,9 +85,17 @@ namespace MathEdit
 
 			tbFontsize.Text = m_StyleAttributes.getMathsize();
 			
-			// Only these exact factors map to a size button. Any other factor leaves small, normal
-			// and big all unchecked.
-			if (m_StyleAttributes.fontSizeFactor == 1.25)
+			// A stored named size, or else only these exact factors, map to a size button. Any
+			// other factor leaves small, normal and big all unchecked.
+			if (m_StyleAttributes.bmathsize && m_StyleAttributes.fontsize == "big")
+			{
+				m_Size_Big =true;
+			}
+			else if (m_StyleAttributes.bmathsize && m_StyleAttributes.fontsize == "small")
+			{
+				m_Size_Small =true;
+			}
+			else if (m_StyleAttributes.fontSizeFactor == 1.25)
 			{
 				m_Size_Big =true;
 			}
