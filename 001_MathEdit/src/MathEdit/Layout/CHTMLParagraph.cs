@@ -28,6 +28,7 @@ namespace MathEdit.Layout
 		int m_ItemList_Label_B = 0;
 		int m_ItemList_Label_W = 0;
 		int m_bulletW = 8;
+		int m_AbstractMargin = 0;
 		public CHTMLParagraph(CNode node, int width, CGraphics g) : base(g)
 		{
 			CalcSectionNumber(node);
@@ -252,16 +253,20 @@ namespace MathEdit.Layout
 			outerBox.h = 0;
 			outerBox.b = 0;
 			int nHeaderH = 0;
+			m_Margin_Left -= m_AbstractMargin;
+			m_Margin_Right -= m_AbstractMargin;
+			m_AbstractMargin = 0;
 			if (containerNode.isTheorem && containerNode.Theorem.Type.ToUpper() == "ABSTRACT")
 			{
-				// An abstract's width narrows by two em on each side; the margins are fields, so
-				// every call to getSize adds to them again.
-				m_Margin_Left += 2 * (int)(m_Graphics.GetEMHeight_in_Pixel(containerNode, (AM.CStyleAttributes)null));
-				m_Margin_Right += 2 * (int)(m_Graphics.GetEMHeight_in_Pixel(containerNode, (AM.CStyleAttributes)null));
+				// An abstract's width narrows by two em on each side; the amount is kept so the
+				// next call to getSize takes it off again first.
+				m_AbstractMargin = 2 * (int)(m_Graphics.GetEMHeight_in_Pixel(containerNode, (AM.CStyleAttributes)null));
+				m_Margin_Left += m_AbstractMargin;
+				m_Margin_Right += m_AbstractMargin;
 			}
 			// Each list level indents by one list margin, taken from both the text width and the
 			// start x.
-			int tmpTextW = m_TextWidth - m_Margin_Left - m_ItemList_Level * m_ItemList_Margin;
+			int tmpTextW = m_TextWidth - m_Margin_Left - m_Margin_Right - m_ItemList_Level * m_ItemList_Margin;
 			int tmpX = m_Margin_Left + m_ItemList_Level * m_ItemList_Margin;
 			// A paragraph with no children only holds its number, caption or list label, and
 			// returns right away with the margins added.
@@ -501,15 +506,16 @@ namespace MathEdit.Layout
 					bFirstStringOfLine = false;
 				}
 				strW += child.layout.w();
+				int nLineDescent = Math.Max(maxTotalStrH - maxStrB, child.layout.h() - child.layout.b());
 				if (child.layout.b() > maxStrB)
 				{
 					maxStrB = child.layout.b();
 				}
 				// Line height grows as the largest ascent plus the largest descent, which are
 				// tracked apart, so a tall-ascent node and a deep-descent node both fit.
-				if (child.layout.h() - child.layout.b() > maxTotalStrH - maxStrB)
+				if (maxStrB + nLineDescent > maxTotalStrH)
 				{
-					maxTotalStrH = maxStrB + (child.layout.h() - child.layout.b());
+					maxTotalStrH = maxStrB + nLineDescent;
 				}
 				// The number or caption sits before the first child, so its width pushes the first
 				// child right, except in an abstract, whose caption is centered above the text.
