@@ -182,15 +182,15 @@ namespace MathEdit.Layout
 			}
 			else
 			{
-				// With no visible content, a table-of-contents table widens by 30, and any other
-				// table gets a 20x20 placeholder.
+				// With no visible content, a table-of-contents table is as wide as its label plus
+				// 30, and any other table gets a 20x20 placeholder.
 				if (node.Class == "bradato-toc-table")
 				{
 					AM.CStyleAttributes attributes = new AM.CStyleAttributes();
 					attributes.fontFamily = "Courier New";
 					attributes.bBold = true;
 					SizeF size = m_Graphics.MeasureString(node, attributes, "Table of Contents");
-					node.layout.w(node.layout.w() + 30);
+					outerBox.w = (int)Math.Ceiling(size.Width) + 30;
 				}
 				else
 				{
