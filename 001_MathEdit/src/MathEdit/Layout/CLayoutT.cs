@@ -150,7 +150,7 @@ namespace MathEdit.Layout
 								// + 45.
 								left = outerBox.x + m_Matrix.m_ColPos[columnIndex] - m_Matrix.m_ColSpace[columnIndex - 1] / 2;
 							}
-							if (columnIndex == m_Matrix.colCount - 1)
+							if (columnIndex + cell.m_colspan - 1 == m_Matrix.colCount - 1)
 							{
 								right = outerBox.x + m_Matrix.m_Width;
 							}
