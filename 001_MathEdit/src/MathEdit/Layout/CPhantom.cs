@@ -25,13 +25,14 @@ namespace MathEdit.Layout
 			// Sizing and placement work as in CStyle: a horizontal run aligned on a shared
 			// baseline.
 			outerBox.w += childNode.layout.w();
-			if (childNode.layout.b() > outerBox.b)
-			{
-				outerBox.b = childNode.layout.b();
-			}
 			if ((childNode.layout.h() - childNode.layout.b()) > (outerBox.h - outerBox.b))
 			{
 				outerBox.h = outerBox.b + (childNode.layout.h() - childNode.layout.b());
+			}
+			if (childNode.layout.b() > outerBox.b)
+			{
+				outerBox.h += childNode.layout.b() - outerBox.b;
+				outerBox.b = childNode.layout.b();
 			}
 		}
 
