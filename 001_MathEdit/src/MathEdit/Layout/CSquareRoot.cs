@@ -44,15 +44,17 @@ public class CSquareRoot : BCLayout
         //AddWidth
         outerBox.w = outerBox.w + childNode.layout.w();
 
+        int depth = outerBox.h - outerBox.b;
         if(childNode.layout.b() > outerBox.b)
         {
             outerBox.b = childNode.layout.b();
         }
 
-        if ((childNode.layout.h() - childNode.layout.b()) > (outerBox.h - outerBox.b))
+        if ((childNode.layout.h() - childNode.layout.b()) > depth)
         {
-            outerBox.h = outerBox.b + (childNode.layout.h() - childNode.layout.b());
+            depth = childNode.layout.h() - childNode.layout.b();
         }
+        outerBox.h = outerBox.b + depth;
 
         setRowSkip(childNode, true);
     }
