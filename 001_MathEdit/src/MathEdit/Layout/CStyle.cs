@@ -31,6 +31,7 @@ namespace MathEdit.Layout
 			outerBox.w += childNode.layout.w();
 			if (childNode.layout.b() > outerBox.b)
 			{
+				outerBox.h += childNode.layout.b() - outerBox.b;
 				outerBox.b = childNode.layout.b();
 			}
 			if ((childNode.layout.h() - childNode.layout.b()) > (outerBox.h - outerBox.b))
