@@ -30,13 +30,13 @@ namespace MathEdit.Types
             m_EntityList.Add(new CMathEntity('a',    "alpha", "[Ctrl][G] 'a'",   "003B1",   'α', enumMathFont.greek,       enumSymbolCategory.greek));
             m_EntityList.Add(new CMathEntity('b',    "beta",  "[Ctrl][G] 'b'",   "003B2",   'β', enumMathFont.greek,       enumSymbolCategory.greek));
             m_EntityList.Add(new CMathEntity('c',    "chi",   "[Ctrl][G] 'c'",   "003C7",   'χ', enumMathFont.greek,       enumSymbolCategory.greek));
-            m_EntityList.Add(new CMathEntity('d',    "delta", "[Ctrl][G] 'd'",   "003D4",   'δ', enumMathFont.greek,       enumSymbolCategory.greek));
+            m_EntityList.Add(new CMathEntity('d',    "delta", "[Ctrl][G] 'd'",   "003B4",   'δ', enumMathFont.greek,       enumSymbolCategory.greek));
             m_EntityList.Add(new CMathEntity('e',    "epsiv", "[Ctrl][G] 'e'",   "0025B",   'ɛ', enumMathFont.greek,       enumSymbolCategory.greek));
             m_EntityList.Add(new CMathEntity('f',    "phi",   "[Ctrl][G] 'f'",   "003C6",   'φ', enumMathFont.greek,       enumSymbolCategory.greek));
             m_EntityList.Add(new CMathEntity('g',    "gamma", "[Ctrl][G] 'g'",   "003B3",   'γ', enumMathFont.greek,       enumSymbolCategory.greek));
             m_EntityList.Add(new CMathEntity('h',    "eta",   "[Ctrl][G] 'h'",   "003B7",   'η', enumMathFont.greek,       enumSymbolCategory.greek));
             m_EntityList.Add(new CMathEntity('i',    "iota",  "[Ctrl][G] 'i'",   "003B9",   'ι', enumMathFont.greek,       enumSymbolCategory.greek));
-            m_EntityList.Add(new CMathEntity('j',    "phiv",  "[Ctrl][G] 'j'",   "003B5",   'ϕ', enumMathFont.greek,       enumSymbolCategory.greek));
+            m_EntityList.Add(new CMathEntity('j',    "phiv",  "[Ctrl][G] 'j'",   "003D5",   'ϕ', enumMathFont.greek,       enumSymbolCategory.greek));
             m_EntityList.Add(new CMathEntity('k',    "kappa", "[Ctrl][G] 'k'",   "003BA",   'κ', enumMathFont.greek,       enumSymbolCategory.greek));
             m_EntityList.Add(new CMathEntity('l',    "lambda","[Ctrl][G] 'l'",   "003BB",   'λ', enumMathFont.greek,       enumSymbolCategory.greek));
             m_EntityList.Add(new CMathEntity('m',    "mu",    "[Ctrl][G] 'm'",   "003BC",   'μ', enumMathFont.greek,       enumSymbolCategory.greek));
@@ -55,10 +55,10 @@ namespace MathEdit.Types
             
             m_EntityList.Add(new CMathEntity('D',    "Delta", "[Ctrl][G][Shift] 'D'",   "00394", 'Δ', enumMathFont._Greek,       enumSymbolCategory._Greek));
             m_EntityList.Add(new CMathEntity('F',    "Phi",   "[Ctrl][G][Shift] 'F'",   "003A6", 'Φ', enumMathFont._Greek,       enumSymbolCategory._Greek));
-            m_EntityList.Add(new CMathEntity('G',    "Gamma", "[Ctrl][G][Shift] 'G'",   "003DC", 'Ϝ', enumMathFont._Greek,       enumSymbolCategory._Greek));
+            m_EntityList.Add(new CMathEntity('G',    "Gamma", "[Ctrl][G][Shift] 'G'",   "00393", 'Γ', enumMathFont._Greek,       enumSymbolCategory._Greek));
             m_EntityList.Add(new CMathEntity('L',    "Lambda","[Ctrl][G][Shift] 'L'",   "0039B", 'Λ', enumMathFont._Greek,       enumSymbolCategory._Greek));
             m_EntityList.Add(new CMathEntity('P',    "Pi",    "[Ctrl][G][Shift] 'P'",   "003A0", 'Π', enumMathFont._Greek,       enumSymbolCategory._Greek));
-            m_EntityList.Add(new CMathEntity('Q',    "Theta", "[Ctrl][G][Shift] 'Q'",   "00389", 'Ή', enumMathFont._Greek,       enumSymbolCategory._Greek));
+            m_EntityList.Add(new CMathEntity('Q',    "Theta", "[Ctrl][G][Shift] 'Q'",   "00398", 'Θ', enumMathFont._Greek,       enumSymbolCategory._Greek));
             m_EntityList.Add(new CMathEntity('S',    "Sigma", "[Ctrl][G][Shift] 'S'",   "003A3", 'Σ', enumMathFont._Greek,       enumSymbolCategory._Greek));
             m_EntityList.Add(new CMathEntity('U',    "Upsi",  "[Ctrl][G][Shift] 'U'",   "003D2", 'ϒ', enumMathFont._Greek,       enumSymbolCategory._Greek));
             m_EntityList.Add(new CMathEntity('W',    "Omega", "[Ctrl][G][Shift] 'W'",   "003A9", 'Ω', enumMathFont._Greek,       enumSymbolCategory._Greek));
