@@ -472,6 +472,8 @@ namespace MathEditor
 		/// </summary>
 		private void setOpen()
 		{
+			if(m_FencedAttributes == null)
+				return;
 			if(rbopen1.Checked)
 				m_FencedAttributes.open = "(";
 			else
@@ -493,6 +495,8 @@ namespace MathEditor
 
 		private void setClose()
 		{
+			if(m_FencedAttributes == null)
+				return;
 			if(rbclose1.Checked)
 				m_FencedAttributes.close = ")";
 			else
@@ -594,6 +598,8 @@ namespace MathEditor
 
 		private void tbSeparators_TextChanged(object sender, System.EventArgs e)
 		{
+			if(m_FencedAttributes == null)
+				return;
 			if(tbSeparators.Text == "")
 				m_FencedAttributes.separators = "NONE";
 			else
