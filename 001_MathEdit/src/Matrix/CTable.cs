@@ -702,6 +702,8 @@ namespace Matrix
 						flag_unify = false;
 					}
 				}
+				if (flag_unify)
+					last = cRow.m_colalign[0];
 			}
 
 			if (flag_unify)
@@ -1064,7 +1066,7 @@ namespace Matrix
                     break;
                 case enum_selection.cell:
                     cell = getCell(m_selectedRowIndex, m_selectedColIndex);
-                    cell.m_rowalign = rowalign;
+                    if (cell != null) cell.m_rowalign = rowalign;
                     break;
                 case enum_selection.label:
                     CRow cRow2 = getRow(m_selectedRowIndex);
