@@ -94,7 +94,7 @@ namespace VALIDATION
 				{	return ValidateXHTML(sFileContent); }
 			}					
 
-			return m_bValid;
+			return m_SchemaCollection != null && m_bValid;
 		}
 
 		/// <summary>
