@@ -79,15 +79,20 @@ namespace Calc
             Graphics g = Graphics.FromImage(ImageDraw);
             foreach (ImageInfo imageInfo in ImageArrList)
             {
-                g.DrawImageUnscaled(imageInfo.getDrawImage(),imageInfo.ImageTopLeft.X,imageInfo.ImageTopLeft.Y);  
+                using (Image drawImage = imageInfo.getDrawImage())
+                {
+                    g.DrawImageUnscaled(drawImage,imageInfo.ImageTopLeft.X,imageInfo.ImageTopLeft.Y);
+                }
             }
 
             // The red frame is drawn after every picture so that no other picture covers it; it
             // uses the resized width and height.
             if (ImageSelected())
             {
-                // A new scaled bitmap is built for each of the two size reads.
-                g.DrawRectangle(new Pen(Color.Red), SelectedImageInfo.ImageTopLeft.X, SelectedImageInfo.ImageTopLeft.Y, SelectedImageInfo.getDrawImage().Width, SelectedImageInfo.getDrawImage().Height);
+                using (Image drawImage = SelectedImageInfo.getDrawImage())
+                {
+                    g.DrawRectangle(new Pen(Color.Red), SelectedImageInfo.ImageTopLeft.X, SelectedImageInfo.ImageTopLeft.Y, drawImage.Width, drawImage.Height);
+                }
             }
         
         }
