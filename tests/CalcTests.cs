@@ -110,10 +110,14 @@ public class CalcTests
 			bool shown = false;
 			t.Tick += delegate { foreach (Form m in Application.OpenForms) if (m.GetType().Name == "MessageBoxForm") { shown = true; m.Close(); break; } };
 			f.Plot(Mml("square.mml", Square), true);
-			// −3+x is not computed (no unary minus): after its message it is not kept, and Calc goes on.
-			f.Plot(Mml("minus.mml", "<mo>&#x02212;</mo><mn>3</mn><mo>&#x0002B;</mo><mi>x</mi>"), true);
+			// sin without an argument is not computed: after its message it is not kept, and Calc goes on.
+			f.Plot(Mml("sinonly.mml", "<mi>sin</mi>"), true);
 			Assert.True(shown);
 			f.SetMode(null);
+			// A leading minus is read as subtraction from zero: −3+x passes (5, 2).
+			f.Plot(Mml("minus.mml", "<mo>&#x02212;</mo><mn>3</mn><mo>&#x0002B;</mo><mi>x</mi>"), true);
+			Assert.Equal(Color.Red.ToArgb(), Pixel(f, 400, 160).ToArgb());
+			f.DeleteFormula(1);
 			f.Plot(Mml("sin.mml", Sin), true);
 			Assert.Equal(Color.Red.ToArgb(), Pixel(f, 340, 120).ToArgb());
 			Assert.Equal(Color.Red.ToArgb(), Pixel(f, 331, 180).ToArgb());
@@ -227,6 +231,11 @@ public class CalcTests
 		Assert.False(ok);
 		Eval("<mfrac><mrow><mn>1</mn></mrow><mrow><mi>x</mi><mo>&#x02212;</mo><mn>1</mn></mrow></mfrac>", 1, out ok);
 		Assert.False(ok);
+		// Plain token children of mfrac and msup, a function before a plain x, and bars around x.
+		Assert.Equal(10.5, Eval("<mfrac><mi>x</mi><mn>2</mn></mfrac><mo>&#x0002B;</mo><msup><mi>x</mi><mn>2</mn></msup>", 3, out ok));
+		Assert.True(ok);
+		Assert.Equal(System.Math.Sin(2), Eval("<mi>sin</mi><mi>x</mi>", 2, out ok));
+		Assert.Equal(5, Eval("<mn>3</mn><mo>&#x0002B;</mo><mo>&verbar;</mo><mi>x</mi><mo>&verbar;</mo>", -2, out ok));
 
 		MathML m = new MathML(Doc(Sin), false, null);
 		m.ParseMathML();

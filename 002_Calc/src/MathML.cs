@@ -133,12 +133,22 @@ namespace Calc
             ArrayList Ary = new ArrayList();
             ArrayList Numerator = new ArrayList();
             ArrayList Denominator = new ArrayList();
-            AddArrayList(ref Numerator, (XmlElement)MFracElmt.ChildNodes.Item(0));
-            AddArrayList(ref Denominator, (XmlElement)MFracElmt.ChildNodes.Item(1));
+            AddElement(ref Numerator, (XmlElement)MFracElmt.ChildNodes.Item(0));
+            AddElement(ref Denominator, (XmlElement)MFracElmt.ChildNodes.Item(1));
             Ary.Add(Numerator);
             Ary.Add("divide");
             Ary.Add(Denominator);
             return Ary;
+        }
+
+        /// <summary>
+        /// Adds Elmt itself, not only its children, by parsing a detached copy inside a wrapper.
+        /// </summary>
+        private void AddElement(ref ArrayList Target, XmlElement Elmt)
+        {
+            XmlElement Wrap = Elmt.OwnerDocument.CreateElement("mrow");
+            Wrap.AppendChild(Elmt.CloneNode(true));
+            AddArrayList(ref Target, Wrap);
         }
         #endregion //mfracをパース
         #region 画像情報の線をクリックしたときの判定
@@ -187,8 +197,8 @@ namespace Calc
             ArrayList Ary = new ArrayList();
             ArrayList Bottom = new ArrayList();
             ArrayList Index = new ArrayList();
-            AddArrayList(ref Bottom, (XmlElement)MSupElmt.ChildNodes.Item(0));
-            AddArrayList(ref Index, (XmlElement)MSupElmt.ChildNodes.Item(1));
+            AddElement(ref Bottom, (XmlElement)MSupElmt.ChildNodes.Item(0));
+            AddElement(ref Index, (XmlElement)MSupElmt.ChildNodes.Item(1));
             Ary.Add(Bottom);
             Ary.Add("^");
             Ary.Add(Index);
@@ -359,8 +369,8 @@ namespace Calc
                                 Target.Add(Child);
                             break;
                         case "abs":
-                            // "abs" is added as a token here, but Calc has no case for that
-                            // string. Only the list that follows it is evaluated.
+                            // "abs" is added as a token here, and Calc applies the absolute
+                            // value to the list that follows it.
                             Target.Add("abs");
                             Child = ParseMathMLRecursive((XmlElement)n);
                             if (Child.Count > 0)
@@ -440,9 +450,9 @@ namespace Calc
                     switch ((string)o)
                     {
                         case "sqrt":
-                            // Each function consumes the next token as its argument and casts it
-                            // to ArrayList. A function name at the end of the list, or followed by
-                            // a non-list token, fails here.
+                            // Each function consumes the next token as its argument. sqrt casts it
+                            // to ArrayList; named functions also accept a single non-list token.
+                            // A function name at the end of the list fails here.
                             i.MoveNext();
                             o = i.Current;
                             double X = Calc((ArrayList)o, XValue, ref SuccessFlag);
@@ -461,7 +471,7 @@ namespace Calc
                             // Reset so that a failure in an earlier token does not poison this
                             // argument's evaluation.
                             SuccessFlag = true;
-                            double sin = Calc((ArrayList)o, XValue, ref SuccessFlag);
+                            double sin = Calc(AsList(o), XValue, ref SuccessFlag);
                             if (SuccessFlag)
                                 Result = Math.Sin(sin);
                             else
@@ -476,7 +486,7 @@ namespace Calc
                             i.MoveNext();
                             o = i.Current;
                             SuccessFlag = true;
-                            double cos = Calc((ArrayList)o, XValue, ref SuccessFlag);
+                            double cos = Calc(AsList(o), XValue, ref SuccessFlag);
                             if (SuccessFlag)
                                 Result = Math.Cos(cos);
                             else
@@ -490,7 +500,7 @@ namespace Calc
                             i.MoveNext();
                             o = i.Current;
                             SuccessFlag = true;
-                            double tan = Calc((ArrayList)o, XValue, ref SuccessFlag);
+                            double tan = Calc(AsList(o), XValue, ref SuccessFlag);
                             if (SuccessFlag)
                                 Result = Math.Tan(tan);
                             else
@@ -504,7 +514,7 @@ namespace Calc
                             i.MoveNext();
                             o = i.Current;
                             SuccessFlag = true;
-                            double sinh = Calc((ArrayList)o, XValue, ref SuccessFlag);
+                            double sinh = Calc(AsList(o), XValue, ref SuccessFlag);
                             if (SuccessFlag)
                                 Result = Math.Sinh(sinh);
                             else
@@ -518,7 +528,7 @@ namespace Calc
                             i.MoveNext();
                             o = i.Current;
                             SuccessFlag = true;
-                            double cosh = Calc((ArrayList)o, XValue, ref SuccessFlag);
+                            double cosh = Calc(AsList(o), XValue, ref SuccessFlag);
                             if (SuccessFlag)
                                 Result = Math.Cosh(cosh);
                             else
@@ -532,7 +542,7 @@ namespace Calc
                             i.MoveNext();
                             o = i.Current;
                             SuccessFlag = true;
-                            double tanh = Calc((ArrayList)o, XValue, ref SuccessFlag);
+                            double tanh = Calc(AsList(o), XValue, ref SuccessFlag);
                             if (SuccessFlag)
                                 Result = Math.Tanh(tanh);
                             else
@@ -546,7 +556,7 @@ namespace Calc
                             i.MoveNext();
                             o = i.Current;
                             SuccessFlag = true;
-                            double asin = Calc((ArrayList)o, XValue, ref SuccessFlag);
+                            double asin = Calc(AsList(o), XValue, ref SuccessFlag);
                             // Arguments outside [-1, 1] are reported as undefined rather than
                             // passed on to produce NaN.
                             if (SuccessFlag && Math.Abs(asin) <= 1)
@@ -562,7 +572,7 @@ namespace Calc
                             i.MoveNext();
                             o = i.Current;
                             SuccessFlag = true;
-                            double acos = Calc((ArrayList)o, XValue, ref SuccessFlag);
+                            double acos = Calc(AsList(o), XValue, ref SuccessFlag);
                             if (SuccessFlag && Math.Abs(acos) <= 1)
                                 Result = Math.Acos(acos);
                             else
@@ -576,7 +586,7 @@ namespace Calc
                             i.MoveNext();
                             o = i.Current;
                             SuccessFlag = true;
-                            double atan = Calc((ArrayList)o, XValue, ref SuccessFlag);
+                            double atan = Calc(AsList(o), XValue, ref SuccessFlag);
                             if (SuccessFlag)
                                 Result = Math.Atan(atan);
                             else
@@ -590,7 +600,7 @@ namespace Calc
                             i.MoveNext();
                             o = i.Current;
                             SuccessFlag = true;
-                            double log = Calc((ArrayList)o, XValue, ref SuccessFlag);
+                            double log = Calc(AsList(o), XValue, ref SuccessFlag);
                             // log is base 10 and ln is natural. Both require a strictly positive
                             // argument.
                             if (SuccessFlag && log > 0.0)
@@ -606,7 +616,7 @@ namespace Calc
                             i.MoveNext();
                             o = i.Current;
                             SuccessFlag = true;
-                            double ln = Calc((ArrayList)o, XValue, ref SuccessFlag);
+                            double ln = Calc(AsList(o), XValue, ref SuccessFlag);
                             if (SuccessFlag && ln > 0.0)
                                 Result = Math.Log(ln);
                             else
@@ -620,9 +630,24 @@ namespace Calc
                             i.MoveNext();
                             o = i.Current;
                             SuccessFlag = true;
-                            double sgn = Calc((ArrayList)o, XValue, ref SuccessFlag);
+                            double sgn = Calc(AsList(o), XValue, ref SuccessFlag);
                             if (SuccessFlag)
                                 Result = Math.Sign(sgn);
+                            else
+                            {
+                                Result = 1;
+                                SuccessFlag = false;
+                            }
+                            isOperand = false;
+                            break;
+
+                        case "abs":
+                            i.MoveNext();
+                            o = i.Current;
+                            SuccessFlag = true;
+                            double absValue = Calc(AsList(o), XValue, ref SuccessFlag);
+                            if (SuccessFlag)
+                                Result = Math.Abs(absValue);
                             else
                             {
                                 Result = 1;
@@ -810,6 +835,9 @@ namespace Calc
                 Before = isOperand;
             }
 
+            // A leading minus is read as subtraction from zero.
+            if (CalcArray.Count > 0 && CalcArray[0].Equals(TOperator.SUB))
+                CalcArray.Insert(0, 0.0);
             int ArraySize = CalcArray.Count;
             // An empty list, for example an empty group, is treated as undefined and returns 0.0.
             if (ArraySize == 0)
@@ -916,6 +944,17 @@ namespace Calc
                 IsCountable = SuccessFlag;
                 return OperList[0];
             }
+        }
+        /// <summary>
+        /// Returns o itself when it is a list, otherwise a one-token list holding o.
+        /// </summary>
+        private ArrayList AsList(object o)
+        {
+            if (o is ArrayList)
+                return (ArrayList)o;
+            ArrayList Ary = new ArrayList();
+            Ary.Add(o);
+            return Ary;
         }
         #endregion //数式の計算
 
