@@ -184,9 +184,8 @@ namespace Calc
 							}else if(tmpList.Length==1){
 								drawed=true;
 								gObj.DrawRectangle(penFunct,tmpList[0].X-1,tmpList[0].Y-1,2,2);
-								BeginDraw=true;
+								BeginDraw=false;
 								tempPList.Clear();
-								tempPList.Enqueue(ptList[ii]);
 							}
 
 						}
