@@ -1163,9 +1163,9 @@ namespace Garlanix.ToolbarLib
 
 			ret = xd.OuterXml;
 			// Double quotes are swapped for single quotes, for example vis="True" becomes
-			// vis='True', so the string can be embedded in double-quoted text. Any literal double
-			// quote in a title is changed as well.
-			ret = ret.Replace("\"", "'");
+			// vis='True', so the string can be embedded in double-quoted text. Apostrophes are
+			// escaped first, so a title holding one still loads.
+			ret = ret.Replace("'", "&apos;").Replace("\"", "'");
 			return ret;
 		}
 		#endregion				
