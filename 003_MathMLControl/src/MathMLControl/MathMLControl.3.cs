@@ -490,8 +490,8 @@ namespace MathMLControl
 				sXml = xDOM.OuterXml;
 				// Every attribute delimiter becomes a single quote, e.g. name="Edit" turns into
 				// name='Edit'. XmlDocument still escapes quote characters inside attribute values,
-				// so the result still loads with LoadXml.
-				sXml = sXml.Replace("\"", "'");
+				// and apostrophes are escaped first, so the result still loads with LoadXml.
+				sXml = sXml.Replace("'", "&apos;").Replace("\"", "'");
 			}
 			catch
 			{
