@@ -94,6 +94,7 @@ namespace MathMLControl
 				}
 
 				retVal = xmlDoc_Xml.OuterXml;
+				retVal = retVal.Replace( "'", "&apos;" );
 				// Attributes come out single-quoted, e.g. <TB vis='True' guid='...'/>. LoadXml
 				// accepts either quote style.
 				retVal = retVal.Replace( @"""", "'" );
