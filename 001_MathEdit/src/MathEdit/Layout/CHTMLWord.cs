@@ -70,6 +70,7 @@ namespace MathEdit.Layout
             if(childNode.layout.b() > outerBox.b)
             {
                 // b o x
+                outerBox.h += childNode.layout.b() - outerBox.b;
                 outerBox.b = childNode.layout.b();
             }
 

@@ -270,6 +270,7 @@ namespace MathEdit.Layout
 
 			if (childNode.layout.b() > outerBox.b)
 			{
+				outerBox.h += childNode.layout.b() - outerBox.b;
 				outerBox.b = childNode.layout.b();
 			}
 
@@ -321,6 +322,7 @@ namespace MathEdit.Layout
 
 			if (childNode.layout.b() > outerBox.b)
 			{
+				outerBox.h += childNode.layout.b() - outerBox.b;
 				outerBox.b = childNode.layout.b();
 			}
 
@@ -369,6 +371,7 @@ namespace MathEdit.Layout
 
 			if (childNode.layout.b() > outerBox.b)
 			{
+				outerBox.h += childNode.layout.b() - outerBox.b;
 				outerBox.b = childNode.layout.b();
 			}
 
