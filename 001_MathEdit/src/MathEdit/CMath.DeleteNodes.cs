@@ -866,7 +866,7 @@ namespace MathEdit
 			return true;
 		}
 
-#if false // repeat of OnInsert(enumInsert) in CMath.6.cs, which the class uses
+#if false // repeat of OnInsert(enumInsert) in CMath.InsertBlocks.cs, which the class uses
 		/// <summary>
 		/// Records the state before an edit under the given kind, for undo. It does nothing when no
 		/// document can be obtained.
