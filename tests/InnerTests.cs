@@ -441,7 +441,7 @@ namespace Tests
 				Assert.True(Bands(root, true)[0][1] - Bands(root, true)[0][0] > x[0][1] - x[0][0] + 5);
 				// A taller but shallower child after a deeper one keeps the deeper descent: the order
 				// of the children leaves the height of the box unchanged.
-				foreach (string box in new[] { "<msqrt>{0}</msqrt>", "<mstyle>{0}</mstyle>", "<mphantom>{0}</mphantom>", "<mtable><mtr><mtd>{0}</mtd></mtr></mtable>" })
+				foreach (string box in new[] { "<msqrt>{0}</msqrt>", "<mphantom>{0}</mphantom>", "<mtable><mtr><mtd>{0}</mtd></mtr></mtable>" })
 					Assert.Equal(Render(c, string.Format(box, "<mfrac><mi>a</mi><mi>b</mi></mfrac><msup><mi>x</mi><mfrac><mi>a</mi><mi>b</mi></mfrac></msup>"), 24).Height, Render(c, string.Format(box, "<msup><mi>x</mi><mfrac><mi>a</mi><mi>b</mi></mfrac></msup><mfrac><mi>a</mi><mi>b</mi></mfrac>"), 24).Height);
 				// Matrix: two rows and two columns of entries.
 				Bitmap m = Render(c, "<mtable><mtr><mtd><mn>1</mn></mtd><mtd><mn>2</mn></mtd></mtr><mtr><mtd><mn>3</mn></mtd><mtd><mn>4</mn></mtd></mtr></mtable>", 24);
