@@ -419,77 +419,77 @@ namespace Garlanix.EditControl
 		{
 			// Each public event forwards to a private backing delegate, and the delegates are
 			// raised elsewhere.
-			add { ak += value; }
-			remove { ak -= value; }
+			add { m_OnScroll += value; }
+			remove { m_OnScroll -= value; }
 		}
 
         // occurs when the theCaret changes is position
         public event Event_CaretChanged_EventHandler Event_OnCaretChanged
         {
-            add { al += value; }
-            remove { al -= value; }
+            add { m_OnCaretChanged += value; }
+            remove { m_OnCaretChanged -= value; }
         }
 
         // occurs when the current selection in the UndoStack changes
         public event Event_SelectionChanged_EventHandler Event_OnSelectionChanged
         {
-            add { am += value; }
-            remove { am -= value; }
+            add { m_OnSelectionChanged += value; }
+            remove { m_OnSelectionChanged -= value; }
         }
         // occurs when a new state was added to the undoStack
         public event EventHandler Event_OnUndoRedoStackChanged
         {
-            add { an += value; }
-            remove { an -= value; }
+            add { m_OnUndoRedoStackChanged += value; }
+            remove { m_OnUndoRedoStackChanged -= value; }
         }
 
         // occurs when the control gets focus
         public event EventHandler Event_OnGotFocus
         {
-            add { ao += value; }
-            remove { ao -= value; }
+            add { m_OnGotFocus += value; }
+            remove { m_OnGotFocus -= value; }
         }
 
         // occurs when the control looses focus
         public event EventHandler Event_OnLostFocus
         {
-            add { ap += value; }
-            remove { ap -= value; }
+            add { m_OnLostFocus += value; }
+            remove { m_OnLostFocus -= value; }
         }
 
         // occurs if a node is invalid according to schema
         public event Event_ValidationError Event_OnValidationError
         {
-            add { aq += value; }
-            remove { aq -= value; }
+            add { m_OnValidationError += value; }
+            remove { m_OnValidationError -= value; }
         }
 
         // occurs if the application mode was changed (View/Layout)
         public event Event_ApplicationMode_EventHandler Event_OnApplicationModeChanged
         {
-            add { ar += value; }
-            remove { ar -= value; }
+            add { m_OnApplicationModeChanged += value; }
+            remove { m_OnApplicationModeChanged -= value; }
         }
 
         // occurs if the toolbar might need updating
         public event Event_UpdateToolbar_EventHandler Event_OnUpdateToolbar
         {
-            add { at += value; }
-            remove { at -= value; }
+            add { m_OnUpdateToolbar += value; }
+            remove { m_OnUpdateToolbar -= value; }
         }
 
         // occurs if the type info should be updated
         public event Event_UpdateTypeInfo_EventHandler Event_OnUpdateTypeInfo
         {
-            add { au += value; }
-            remove { au -= value; }
+            add { m_OnUpdateTypeInfo += value; }
+            remove { m_OnUpdateTypeInfo -= value; }
         }
 
         // occurs if the about dialog should be shown
         public event Event_ShowAboutDialog_EventHandler Event_OnShowAboutDialog
         {
-            add { av += value; }
-            remove { av -= value; }
+            add { m_OnShowAboutDialog += value; }
+            remove { m_OnShowAboutDialog -= value; }
         }
 
 		/// <summary>

@@ -992,7 +992,7 @@ namespace Garlanix.EditControl
                 {
                     try
                     {
-                        ar(this, new Event_ApplicationMode_EventArgs(MathEdit.enumApplicationMode.MathML, this.FileName, this.XHTML_plus_MathImages, this.Encoding));
+                        m_OnApplicationModeChanged(this, new Event_ApplicationMode_EventArgs(MathEdit.enumApplicationMode.MathML, this.FileName, this.XHTML_plus_MathImages, this.Encoding));
                     }
                     catch { }
                 }
@@ -1000,7 +1000,7 @@ namespace Garlanix.EditControl
                 {
                     try
                     {
-                        ar(this, new Event_ApplicationMode_EventArgs(MathEdit.enumApplicationMode.HTML, this.FileName, this.XHTML_plus_MathImages, this.Encoding));
+                        m_OnApplicationModeChanged(this, new Event_ApplicationMode_EventArgs(MathEdit.enumApplicationMode.HTML, this.FileName, this.XHTML_plus_MathImages, this.Encoding));
                     }
                     catch { }
                 }

@@ -123,9 +123,9 @@ namespace Garlanix.EditControl
 				m_LastSelectionState = state;
 				try
 				{
-					if (am != null)
+					if (m_OnSelectionChanged != null)
 					{
-						am(this, new Event_SelectionChanged_EventArgs(state));
+						m_OnSelectionChanged(this, new Event_SelectionChanged_EventArgs(state));
 					}
 				}
 				catch { }
@@ -347,9 +347,9 @@ namespace Garlanix.EditControl
 				m_Caret = new CCaret(x, y, 2, h);
 				try
 				{
-					if (al != null)
+					if (m_OnCaretChanged != null)
 					{
-						al(this, new Event_CaretChanged_EventArgs(m_Caret));
+						m_OnCaretChanged(this, new Event_CaretChanged_EventArgs(m_Caret));
 					}
 				}
 				catch { }
@@ -534,9 +534,9 @@ namespace Garlanix.EditControl
 		{
 			try
 			{
-				if (ak != null)
+				if (m_OnScroll != null)
 				{
-					ak(this, new EventArgs());
+					m_OnScroll(this, new EventArgs());
 				}
 			}
 			catch { }
@@ -618,9 +618,9 @@ namespace Garlanix.EditControl
 			base.OnGotFocus(e);
 			try
 			{
-				if (ao != null)
+				if (m_OnGotFocus != null)
 				{
-					ao(this, new EventArgs());
+					m_OnGotFocus(this, new EventArgs());
 				}
 			}
 			catch { }
@@ -632,9 +632,9 @@ namespace Garlanix.EditControl
 			base.OnLostFocus(e);
 			try
 			{
-				if (ap != null)
+				if (m_OnLostFocus != null)
 				{
-					ap(this, new EventArgs());
+					m_OnLostFocus(this, new EventArgs());
 				}
 			}
 			catch { }

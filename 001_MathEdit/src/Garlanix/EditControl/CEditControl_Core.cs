@@ -20,30 +20,30 @@ namespace Garlanix.EditControl
     private System.EventHandler    Event_OnDocumentChanged;
     private Event_UnsavedChanges_EventHandler Event_OnUnsavedChangesChanged;
 
-    private Event_CaretChanged_EventHandler   al;
+    private Event_CaretChanged_EventHandler   m_OnCaretChanged;
 
     private Event_InsertCrossReference_EventHandler Event_OnInsertCrossReference;
     private Event_InsertLink_EventHandler Event_OnInsertLink;
     
     private Event_ShowPropertiesDialog_EventHandler Event_OnShowPropertiesDialog;
 
-    private Event_SelectionChanged_EventHandler am;
-    private System.EventHandler    an;
-    private System.EventHandler    ak, ao, ap;
+    private Event_SelectionChanged_EventHandler m_OnSelectionChanged;
+    private System.EventHandler    m_OnUndoRedoStackChanged;
+    private System.EventHandler    m_OnScroll, m_OnGotFocus, m_OnLostFocus;
     private System.EventHandler    Event_OnFilenameChanged;
     private System.EventHandler    Event_OnModeChanged;
-    private Event_ValidationError    aq;
+    private Event_ValidationError    m_OnValidationError;
 
     //OffsetX property event******************************
     private Event_OffsetX_Changed_EventHandler Event_OnOffsetX_Changed;
 
     //ScriptLevel events*********************************
-    private Event_ApplicationMode_EventHandler ar;
-    private Event_UpdateToolbar_EventHandler at;
-    private Event_UpdateTypeInfo_EventHandler au;
+    private Event_ApplicationMode_EventHandler m_OnApplicationModeChanged;
+    private Event_UpdateToolbar_EventHandler m_OnUpdateToolbar;
+    private Event_UpdateTypeInfo_EventHandler m_OnUpdateTypeInfo;
     private Event_UpdateScriptLevel_EventHandler Event_OnUpdateScriptLevel;
     private Event_UpdateInfo_EventHandler Event_OnUpdateInfo;
-    private Event_ShowAboutDialog_EventHandler av;
+    private Event_ShowAboutDialog_EventHandler m_OnShowAboutDialog;
     private Event_DocumentStructure_EventHandler Event_OnDocumentStructureChanged;
 
     private System.ComponentModel.IContainer components;
@@ -588,7 +588,7 @@ namespace Garlanix.EditControl
       {
         // There is no null check here: with no subscriber the call throws and the catch swallows
         // it, so an unsubscribed host simply gets no notification.
-        this.an(this, new EventArgs());
+        this.m_OnUndoRedoStackChanged(this, new EventArgs());
       }
       catch (Exception)
       {
@@ -604,9 +604,9 @@ namespace Garlanix.EditControl
         // those after construction reach ar.
         if (this.m_LoadComplete == true)
         {
-          if (this.ar != null)
+          if (this.m_OnApplicationModeChanged != null)
           {
-            this.ar( this, new Event_ApplicationMode_EventArgs(e.m_ApplicationMode, e.m_FileName, e.m_MathImages, e.m_Encoding) );
+            this.m_OnApplicationModeChanged( this, new Event_ApplicationMode_EventArgs(e.m_ApplicationMode, e.m_FileName, e.m_MathImages, e.m_Encoding) );
           }
         }
       }
@@ -666,9 +666,9 @@ namespace Garlanix.EditControl
           {
             try
             {
-              if (this.aq != null)
+              if (this.m_OnValidationError != null)
               {
-                this.aq(this, new Event_ValidationError_EventArgs(e.Message, e.Line, e.Pos));
+                this.m_OnValidationError(this, new Event_ValidationError_EventArgs(e.Message, e.Line, e.Pos));
               } 
             }
             catch (Exception)
@@ -689,9 +689,9 @@ namespace Garlanix.EditControl
       {
         if (this.m_LoadComplete == true)
         {
-          if (this.at != null)
+          if (this.m_OnUpdateToolbar != null)
           {
-            this.at( this, new Event_UpdateToolbar_EventArgs(e.m_UpdateToolbar_Mode, e.m_FontFamily, e.m_FontFamily_Enable, e.m_FontSize, e.m_FontSize_Enable, e.m_SelectedRowNode) );
+            this.m_OnUpdateToolbar( this, new Event_UpdateToolbar_EventArgs(e.m_UpdateToolbar_Mode, e.m_FontFamily, e.m_FontFamily_Enable, e.m_FontSize, e.m_FontSize_Enable, e.m_SelectedRowNode) );
           }
         }
       }
@@ -707,9 +707,9 @@ namespace Garlanix.EditControl
       {
         if (this.m_LoadComplete == true)
         {
-          if (this.au != null)
+          if (this.m_OnUpdateTypeInfo != null)
           {
-            this.au( this, new Event_UpdateTypeInfo_EventArgs(e.m_Text) );
+            this.m_OnUpdateTypeInfo( this, new Event_UpdateTypeInfo_EventArgs(e.m_Text) );
           }
         }
       }
