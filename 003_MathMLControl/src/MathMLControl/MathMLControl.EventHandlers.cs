@@ -358,7 +358,7 @@ namespace MathMLControl
 						tSelectionState = enum_SelectionState.None;
 						break;
 				}
-				aa(this, new MC_SelectionChangedEventArgs(tSelectionState));
+				m_OnSelectionChanged(this, new MC_SelectionChangedEventArgs(tSelectionState));
 			}
 			catch{}
 		}
@@ -376,7 +376,7 @@ namespace MathMLControl
 				m_Prev_CanUndo_State = bNewState;
 				try
 				{
-					ab(this, new MC_CanUndoChangedEventArgs(bNewState));
+					m_OnCanUndoChanged(this, new MC_CanUndoChangedEventArgs(bNewState));
 				}
 				catch{}
 				try
@@ -397,7 +397,7 @@ namespace MathMLControl
 				m_Prev_CanRedo_State = bNewState;
 				try
 				{
-					ac(this, new MC_CanRedoChangedEventArgs(bNewState));
+					m_OnCanRedoChanged(this, new MC_CanRedoChangedEventArgs(bNewState));
 				}
 				catch{}
 				try
@@ -1025,7 +1025,7 @@ namespace MathMLControl
                         // Control, the cast throws and no menu notification is raised.
                         iMathML_Left = ((Control)this.m_MyControl).Location.X;
                         iMathML_Top = ((Control)this.m_MyControl).Location.Y;
-                        ah(this, new MC_ContextMenuEventArgs(e.X + iMathML_Left, e.Y + iMathML_Top, bAllow_CopyMathML, bAllow_Cut, bAllow_Copy, bAllow_CopyImage, bAllow_Paste, bAllow_SelectAll, bAllow_LaunchMathMLEditor, bAllow_LaunchDocumentationDialog, bAllow_Ungroup));
+                        m_OnContextMenu(this, new MC_ContextMenuEventArgs(e.X + iMathML_Left, e.Y + iMathML_Top, bAllow_CopyMathML, bAllow_Cut, bAllow_Copy, bAllow_CopyImage, bAllow_Paste, bAllow_SelectAll, bAllow_LaunchMathMLEditor, bAllow_LaunchDocumentationDialog, bAllow_Ungroup));
                     }
                     catch { }
                 }
@@ -1049,7 +1049,7 @@ namespace MathMLControl
 
 			try
 			{
-				ag(this, new MC_FileNameChangedEventArgs(MC_FileName));
+				m_OnFileNameChanged(this, new MC_FileNameChangedEventArgs(MC_FileName));
 			}
 			catch{}
 		}

@@ -98,80 +98,80 @@ namespace MathMLControl
 		{
 			[MethodImplAttribute(MethodImplOptions.Synchronized )]
 
-			add{ aa += value; }
+			add{ m_OnSelectionChanged += value; }
 			[MethodImplAttribute(MethodImplOptions.Synchronized)]
 
-			remove{ aa -= value; }
+			remove{ m_OnSelectionChanged -= value; }
 		}
 
 		public event MC_EventHandler_OnCanUndoChanged MC_Event_OnCanUndoChanged
 		{
 			[MethodImplAttribute(MethodImplOptions.Synchronized )]
 
-			add{ ab += value; }
+			add{ m_OnCanUndoChanged += value; }
 			[MethodImplAttribute(MethodImplOptions.Synchronized)]
 
-			remove{ ab -= value; }
+			remove{ m_OnCanUndoChanged -= value; }
 		}
 
 		public event MC_EventHandler_OnCanRedoChanged MC_Event_OnCanRedoChanged
 		{
 			[MethodImplAttribute(MethodImplOptions.Synchronized )]
 
-			add{ ac += value; }
+			add{ m_OnCanRedoChanged += value; }
 			[MethodImplAttribute(MethodImplOptions.Synchronized)]
 
-			remove{ ac -= value; }
+			remove{ m_OnCanRedoChanged -= value; }
 		}
 
 		public event System.EventHandler MC_Event_OnEditorLostFocus
 		{
 			[MethodImplAttribute(MethodImplOptions.Synchronized )]
 
-			add{ ad += value; }
+			add{ m_OnEditorLostFocus += value; }
 			[MethodImplAttribute(MethodImplOptions.Synchronized)]
 
-			remove{ ad -= value; }
+			remove{ m_OnEditorLostFocus -= value; }
 		}
 
 		public event System.EventHandler MC_Event_OnEditorGotFocus
 		{
 			[MethodImplAttribute(MethodImplOptions.Synchronized )]
 
-			add{ ae += value; }
+			add{ m_OnEditorGotFocus += value; }
 			[MethodImplAttribute(MethodImplOptions.Synchronized)]
 
-			remove{ ae -= value; }
+			remove{ m_OnEditorGotFocus -= value; }
 		}
 
 		public event MC_EventHandler_OnValidationError MC_Event_OnValidationError
 		{
 			[MethodImplAttribute(MethodImplOptions.Synchronized )]
 
-			add{ af += value; }
+			add{ m_OnValidationError += value; }
 			[MethodImplAttribute(MethodImplOptions.Synchronized)]
 
-			remove{ af -= value; }
+			remove{ m_OnValidationError -= value; }
 		}
 
 		public event MC_EventHandler_OnFileNameChanged MC_Event_OnFileNameChanged
 		{
 			[MethodImplAttribute(MethodImplOptions.Synchronized )]
 
-			add{ ag += value; }
+			add{ m_OnFileNameChanged += value; }
 			[MethodImplAttribute(MethodImplOptions.Synchronized)]
 
-			remove{ ag -= value; }
+			remove{ m_OnFileNameChanged -= value; }
 		}
 
 		public event MC_EventHandler_OnContextMenu MC_Event_OnContextMenu
 		{
 			[MethodImplAttribute(MethodImplOptions.Synchronized )]
 
-			add{ ah += value; }
+			add{ m_OnContextMenu += value; }
 			[MethodImplAttribute(MethodImplOptions.Synchronized)]
 
-			remove{ ah -= value; }
+			remove{ m_OnContextMenu -= value; }
 		}
 		#endregion
 

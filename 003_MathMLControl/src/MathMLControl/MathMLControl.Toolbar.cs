@@ -10,14 +10,14 @@ namespace MathMLControl
 		private System.ComponentModel.IContainer components = null;
 		private System.Reflection.Assembly m_ControlAssembly = null;
 
-		private MC_EventHandler_OnSelectionChanged aa;
-		private MC_EventHandler_OnCanUndoChanged ab;
-		private MC_EventHandler_OnCanRedoChanged ac;
-		private System.EventHandler ad;
-		private System.EventHandler ae;
-		private MC_EventHandler_OnValidationError af;
-		private MC_EventHandler_OnFileNameChanged ag;
-		private MC_EventHandler_OnContextMenu ah;
+		private MC_EventHandler_OnSelectionChanged m_OnSelectionChanged;
+		private MC_EventHandler_OnCanUndoChanged m_OnCanUndoChanged;
+		private MC_EventHandler_OnCanRedoChanged m_OnCanRedoChanged;
+		private System.EventHandler m_OnEditorLostFocus;
+		private System.EventHandler m_OnEditorGotFocus;
+		private MC_EventHandler_OnValidationError m_OnValidationError;
+		private MC_EventHandler_OnFileNameChanged m_OnFileNameChanged;
+		private MC_EventHandler_OnContextMenu m_OnContextMenu;
 
 		private ImageList TB_imageList_SUM, TB_imageList_Vectors, TB_imageList_Matrix, TB_imageList_Arrows, TB_imageList_File, TB_imageList_SymbolDialog, TB_imageList_Symbols, TB_imageList_GreekSmall, TB_imageList_NegatedRelations, TB_imageList_Greek_Big, TB_imageList_Relations, TB_imageList_INT, TB_imageList_BasicOperators, TB_imageList_Mathematical_Temlates, TB_imageList_LongArrow, TB_imageList_Opf2, TB_imageList_STANDARD;
 

@@ -1144,7 +1144,7 @@ namespace MathMLControl
             }
             try
             {
-                af(this, new MC_ValidationErrorEventArgs(sMsg, nError_Line, nError_Pos));
+                m_OnValidationError(this, new MC_ValidationErrorEventArgs(sMsg, nError_Line, nError_Pos));
             }
 
             catch
@@ -1157,7 +1157,7 @@ namespace MathMLControl
         {
             try
             {
-                ae(this, new EventArgs());
+                m_OnEditorGotFocus(this, new EventArgs());
             }
             catch
             {
@@ -1168,7 +1168,7 @@ namespace MathMLControl
         {
             try
             {
-                ad(this, new EventArgs());
+                m_OnEditorLostFocus(this, new EventArgs());
             }
             catch
             {

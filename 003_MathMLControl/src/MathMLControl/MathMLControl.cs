@@ -411,7 +411,7 @@ namespace MathMLControl
 
 			try
 			{
-				ab(this, new MC_CanUndoChangedEventArgs(false));
+				m_OnCanUndoChanged(this, new MC_CanUndoChangedEventArgs(false));
 			}
 			catch
 			{
@@ -419,7 +419,7 @@ namespace MathMLControl
 
 			try
 			{
-				ac(this, new MC_CanRedoChangedEventArgs(false));
+				m_OnCanRedoChanged(this, new MC_CanRedoChangedEventArgs(false));
 			}
 			catch
 			{
