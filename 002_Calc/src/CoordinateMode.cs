@@ -139,8 +139,8 @@ public class CoordinateMode{
 			// Only every YDrawDistance-th grid line gets a label. Y labels are always plain
 			// integers, whatever UnitType is.
 			if(temp%YDrawDistance==0){
-				int ttttt = temp;
-				string text = (ttttt).ToString();
+				int labelValue = temp;
+				string text = (labelValue).ToString();
 				// The label sits 10 px left of the y axis so it does not cover the tick mark.
 				g.DrawString(text,fontstyle,Brushes.Black,new PointF(baseP.X-10,baseP.Y-temp*PixelUnitPerY));
 
@@ -148,7 +148,7 @@ public class CoordinateMode{
 				tempXML.SetAttribute("style","stroke:black;font-family:tahoma;font-size:8");
 				tempXML.SetAttribute("x",((int)(baseP.X-10)).ToString());
 				tempXML.SetAttribute("y",((int)(baseP.Y-temp*PixelUnitPerY)).ToString());
-				tempXML.InnerText = ttttt.ToString();
+				tempXML.InnerText = labelValue.ToString();
 				CoordinateElement.AppendChild(tempXML);
 			}
 
@@ -177,8 +177,8 @@ public class CoordinateMode{
 			if(temp%YDrawDistance==0){
 				// Below the origin the label is the negated step count, e.g. the third step reads
 				// "-3".
-				int ttttt = -temp;
-				string text = (ttttt).ToString();		
+				int labelValue = -temp;
+				string text = (labelValue).ToString();		
 				// Offset 13 px rather than 10 to leave room for the minus sign.
 				g.DrawString(text,fontstyle,Brushes.Black,new PointF(baseP.X-13,baseP.Y+temp*PixelUnitPerY));
 
@@ -186,7 +186,7 @@ public class CoordinateMode{
 				tempXML.SetAttribute("style","stroke:black;font-family:tahoma;font-size:8");
 				tempXML.SetAttribute("x",((int)(baseP.X-13)).ToString());
 				tempXML.SetAttribute("y",((int)(baseP.Y+temp*PixelUnitPerY)).ToString());
-				tempXML.InnerText = ttttt.ToString();
+				tempXML.InnerText = labelValue.ToString();
 				CoordinateElement.AppendChild(tempXML);
 			}
 
@@ -288,13 +288,13 @@ public class CoordinateMode{
 ///基础刻度
 		//原点负半轴
 		int length = (int)(baseP.X/PixelUnitPerX);
-		int ttttt,temp;
+		int labelValue,temp;
 		// temp=0 labels the origin. 0%XDrawDistance is always 0, and -0 prints as "0".
 		for(temp=0;temp<=length;temp++){
 			// Negated because these steps lie left of the origin.
-			ttttt = -temp;
+			labelValue = -temp;
 			if(temp%XDrawDistance==0){
-				string text = (ttttt).ToString();
+				string text = (labelValue).ToString();
 				// The text is drawn 3 px under the x axis, starting at the tick.
 				g.DrawString(text,fontstyle,Brushes.Black,new PointF(baseP.X-temp*PixelUnitPerX,baseP.Y+3));
 
@@ -302,23 +302,23 @@ public class CoordinateMode{
 				tempXML.SetAttribute("style","stroke:black;font-family:tahoma;font-size:8");
 				tempXML.SetAttribute("x",((int)(baseP.X-temp*PixelUnitPerX+2)).ToString());
 				tempXML.SetAttribute("y",((int)(baseP.Y+10)).ToString());
-				tempXML.InnerText = ttttt.ToString();
+				tempXML.InnerText = labelValue.ToString();
 				CoordinateElement.AppendChild(tempXML);
 			}
 		}
 		//原点X轴正半轴
 		length = (int)((SizeWidth-baseP.X)/PixelUnitPerX);
 		for(temp=1;temp<=length;temp++){
-			ttttt = temp;
+			labelValue = temp;
 			if(temp%XDrawDistance==0){
-				string text = (ttttt).ToString();
+				string text = (labelValue).ToString();
 				g.DrawString(text,fontstyle,Brushes.Black,new PointF(baseP.X+temp*PixelUnitPerX,baseP.Y+3));
 
 				tempXML = SVGDoc.CreateElement("text");
 				tempXML.SetAttribute("style","stroke:black;font-family:tahoma;font-size:8");
 				tempXML.SetAttribute("x",((int)(baseP.X+temp*PixelUnitPerX+2)).ToString());
 				tempXML.SetAttribute("y",((int)(baseP.Y+10)).ToString());
-				tempXML.InnerText = ttttt.ToString();
+				tempXML.InnerText = labelValue.ToString();
 				CoordinateElement.AppendChild(tempXML);
 			}
 		}	
@@ -356,11 +356,11 @@ public class CoordinateMode{
 		//原点负半轴
 		int length = (int)(baseP.X/PixelUnitPerX);
 		for(int temp=0;temp<=length;temp++){
-			int ttttt = -temp;
+			int labelValue = -temp;
 			if(temp%XDrawDistance==0){
 				// One grid step stands for 90°. For example, temp=2 on this side gives "-180°",
 				// and temp=0 gives "0°".
-				string text = (ttttt*90).ToString()+"°";
+				string text = (labelValue*90).ToString()+"°";
 				g.DrawString(text,fontstyle,Brushes.Black,new PointF(baseP.X-temp*PixelUnitPerX,baseP.Y+3));
 				tempXML = SVGDoc.CreateElement("text");
 				tempXML.SetAttribute("style","stroke:black;font-family:tahoma;font-size:8");
@@ -373,10 +373,10 @@ public class CoordinateMode{
 		//原点X轴正半轴
 		length = (int)((SizeWidth-baseP.X)/PixelUnitPerX);
 		for(int temp=1;temp<=length;temp++){
-			int ttttt = temp;
+			int labelValue = temp;
 			if(temp%XDrawDistance==0){
 				// For example, temp=3 gives "270°".
-				string text = (ttttt*90).ToString()+"°";
+				string text = (labelValue*90).ToString()+"°";
 
 				g.DrawString(text,fontstyle,Brushes.Black,new PointF(baseP.X+temp*PixelUnitPerX,baseP.Y+3));
 
@@ -422,7 +422,7 @@ public class CoordinateMode{
 		int length = (int)(baseP.X/PixelUnitPerX);
 		string text;
 		for(int temp=0;temp<=length;temp++){
-			int ttttt = -temp;
+			int labelValue = -temp;
 			// The origin is labelled "0" on its own so the π branches never produce "0π".
 			if(temp==0){
 				text = "0";
@@ -440,15 +440,15 @@ public class CoordinateMode{
 			if(temp%XDrawDistance==0&&temp!=0){
 				if(temp%4==0){
 					// For example, temp=8 gives "-2π".
-					ttttt = -temp/4;
-					text = (ttttt).ToString()+"π";
+					labelValue = -temp/4;
+					text = (labelValue).ToString()+"π";
 				}else if(temp%2==0){
 					// For example, temp=6 gives "-3π/2".
-					ttttt = -temp/2;
-					text = (ttttt).ToString()+"π/2";
+					labelValue = -temp/2;
+					text = (labelValue).ToString()+"π/2";
 				}else{
 					// Odd steps keep quarters. For example, temp=3 gives "-3π/4".
-					text = (ttttt).ToString()+"π/4";
+					text = (labelValue).ToString()+"π/4";
 				}
 				
 				g.DrawString(text,fontstyle,Brushes.Black,new PointF(baseP.X-temp*PixelUnitPerX,baseP.Y+3));
@@ -469,31 +469,31 @@ public class CoordinateMode{
 		length = (int)((SizeWidth-baseP.X)/PixelUnitPerX);
 		// The positive side uses the same reduction rules as the negative side.
 		for(int temp=1;temp<=length;temp++){
-			int ttttt = temp;
+			int labelValue = temp;
 			if(temp%XDrawDistance==0){
 				if(temp%4==0){
-					ttttt = temp/4;
+					labelValue = temp/4;
 					// A coefficient of 1 is omitted, so temp=4 reads "π" rather than "1π".
-					if(ttttt==1){
+					if(labelValue==1){
 						text = "π";
 					}else{
-						text = (ttttt).ToString()+"π";
+						text = (labelValue).ToString()+"π";
 					}
 				}else if(temp%2==0){
 					// For example, temp=2 gives "π/2" and temp=6 gives "3π/2".
-					ttttt = temp/2;
-					if(ttttt==1){
+					labelValue = temp/2;
+					if(labelValue==1){
 						text = "π/2";
 					}else{
-						text = (ttttt).ToString()+"π/2";
+						text = (labelValue).ToString()+"π/2";
 					}
 				}else{
 					// temp is odd here, so the label stays in quarters. For example, temp=1 gives
 					// "π/4" and temp=5 gives "5π/4".
-					if(ttttt==1){
+					if(labelValue==1){
 						text = "π/4";
 					}else{
-						text = (ttttt).ToString()+"π/4";
+						text = (labelValue).ToString()+"π/4";
 					}
 				}
 
