@@ -394,10 +394,10 @@ namespace HTMLMatrix
 			{				
 				MathEdit.Node.CNodeList rows = tbody_element.getChildNodes();
 				MathEdit.Node.CNode row = rows.getNextNode();				
-				int vvv = 0;
+				int rowIndex = 0;
 				while (row != null)
 				{
-					CHTMLRow nRow = this.addRow(row, vvv);
+					CHTMLRow nRow = this.addRow(row, rowIndex);
 					if (nRow.m_Attributes != null)
 					{
 						nRow.m_colalign = nRow.m_Attributes.colalign;
@@ -407,10 +407,10 @@ namespace HTMLMatrix
 					{
 						MathEdit.Node.CNodeList cells = row.getChildNodes();
 						MathEdit.Node.CNode cell = cells.getNextNode();
-						int xxx = 0;
+						int colIndex = 0;
 						while (cell != null)
 						{
-							CHTMLCell nCell = nRow.addCell(cell, xxx);
+							CHTMLCell nCell = nRow.addCell(cell, colIndex);
 							if (nCell.m_Attributes != null)
 							{
 								nCell.m_rowalign = nCell.m_Attributes.rowalign;
@@ -434,18 +434,18 @@ namespace HTMLMatrix
 							// A spanning cell advances the logical column index by its colspan, so
 							// m_index is a grid column rather than a list position.
 							if (nCell.m_Attributes != null && nCell.m_Attributes.colspan > 1)
-								xxx += nCell.m_Attributes.colspan;
+								colIndex += nCell.m_Attributes.colspan;
 							else
-								xxx ++;
+								colIndex ++;
 						}
 						// The column count is the widest row in grid columns.
-						if (xxx > this.m_colCount)
+						if (colIndex > this.m_colCount)
 						{
-							m_colCount = xxx;
+							m_colCount = colIndex;
 						}
 					}
 					row = rows.getNextNode();
-					vvv ++;
+					rowIndex ++;
 				}
 			}
 			// Per-column line and spacing arrays are padded by repeating their last entry.
