@@ -146,7 +146,7 @@ namespace MathEdit
                                     // each pass, because getNodebyIndex and Length depend on the
                                     // cursor starting at the head.
                                     m_MultiBlockSelection_Collection.parentNodes.reset();
-                                    bool bMurcheanDelete = false;
+                                    bool bMergeBlocksAfterDelete = false;
                                      
                                     try
                                     {
@@ -191,7 +191,7 @@ namespace MathEdit
                                             && this.IsHTMLParagraphLikeNode(m_MultiBlockSelection_Collection.first_blockNode)
                                             && this.IsHTMLParagraphLikeNode(m_MultiBlockSelection_Collection.last_blockNode))
                                         {
-                                            bMurcheanDelete = true;
+                                            bMergeBlocksAfterDelete = true;
                                         }
                                     }
                                     catch
@@ -323,7 +323,7 @@ namespace MathEdit
                                         }
                                     }
 
-                                    if (bMurcheanDelete)
+                                    if (bMergeBlocksAfterDelete)
                                     {
                                         // Joins the remains of the last paragraph onto the first,
                                         // the way a text selection spanning paragraphs collapses.
