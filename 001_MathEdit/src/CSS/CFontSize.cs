@@ -41,35 +41,35 @@ namespace CSS
 		/// Shared by all instances and filled on first use; the fill is not guarded against
 		/// concurrent construction.
 		/// </summary>
-		static System.Collections.Hashtable bi;
+		static System.Collections.Hashtable m_UnitCases;
 
 		public CFontSize(
 			string sFontSize,
 			double BasePTSize)
 		{
             // Maps upper-cased unit or keyword text to a case number in the switch below.
-            if (bi == null)
+            if (m_UnitCases == null)
             {
-                bi = new System.Collections.Hashtable(38);
-                bi.Add("XX-SMALL", 0);
-                bi.Add("X-SMALL", 1);
-                bi.Add("SMALL", 2);
-                bi.Add("MEDIUM", 3);
-                bi.Add("LARGE", 4);
-                bi.Add("X-LARGE", 5);
-                bi.Add("XX-LARGE", 6);
-                bi.Add("BIG", 7);
-                bi.Add("NORMAL", 8);
-                bi.Add("EX", 9);
-                bi.Add("PX", 10);
-                bi.Add("EM", 11);
-                bi.Add("MM", 12);
-                bi.Add("CM", 13);
-                bi.Add("IN", 14);
-                bi.Add("%", 15);
-                bi.Add("PT", 16);
-                bi.Add("PC", 17);
-            }//end if bi not init
+                m_UnitCases = new System.Collections.Hashtable(38);
+                m_UnitCases.Add("XX-SMALL", 0);
+                m_UnitCases.Add("X-SMALL", 1);
+                m_UnitCases.Add("SMALL", 2);
+                m_UnitCases.Add("MEDIUM", 3);
+                m_UnitCases.Add("LARGE", 4);
+                m_UnitCases.Add("X-LARGE", 5);
+                m_UnitCases.Add("XX-LARGE", 6);
+                m_UnitCases.Add("BIG", 7);
+                m_UnitCases.Add("NORMAL", 8);
+                m_UnitCases.Add("EX", 9);
+                m_UnitCases.Add("PX", 10);
+                m_UnitCases.Add("EM", 11);
+                m_UnitCases.Add("MM", 12);
+                m_UnitCases.Add("CM", 13);
+                m_UnitCases.Add("IN", 14);
+                m_UnitCases.Add("%", 15);
+                m_UnitCases.Add("PT", 16);
+                m_UnitCases.Add("PC", 17);
+            }//end if m_UnitCases not init
 
 			m_sFontSize="";
 			m_sUnit="";
@@ -119,7 +119,7 @@ namespace CSS
 				{
 				}
                 sUnit = sUnit.Trim().ToUpper();
-                object oUnit = bi[sUnit];
+                object oUnit = m_UnitCases[sUnit];
                 // Unknown or missing units take the default case.
                 switch (oUnit != null ? (int)oUnit : -1)
                 {
