@@ -621,7 +621,7 @@ namespace MathMLControl
 			try
 			{
 				// Create the enclosed control.
-                m_ControlAssembly = AS.Get().a;
+                m_ControlAssembly = AssemblyLoader.Get().LoadedAssembly;
 
 				if( m_ControlAssembly != null)
 				{

@@ -7,16 +7,17 @@ namespace MathMLControl
 	#region AssemblyLoader
     /// <summary>
     /// Singleton built once by the static constructor. It loads an assembly from the embedded
-    /// resource "MathMLControl.a". Field a stays null if the resource is absent or the load throws.
+    /// resource "MathMLControl.a". LoadedAssembly stays null if the resource is absent or the
+    /// load throws.
     /// </summary>
-    sealed class AS
+    sealed class AssemblyLoader
     {
-        static readonly AS s_Instance;
-        static AS() { s_Instance = new AS(); }
+        static readonly AssemblyLoader s_Instance;
+        static AssemblyLoader() { s_Instance = new AssemblyLoader(); }
 
-        public Assembly a = null;
+        public Assembly LoadedAssembly = null;
 
-        AS()
+        AssemblyLoader()
         {
             Assembly executingAssembly;
             Stream s = null;
@@ -30,7 +31,7 @@ namespace MathMLControl
 				{
 					d = new byte[s.Length];
 					s.Read( d, 0, (int)s.Length );
-					a = Assembly.Load( d );
+					LoadedAssembly = Assembly.Load( d );
 				}
             }
             catch { }
@@ -47,7 +48,7 @@ namespace MathMLControl
 			}
         }
 
-        public static AS Get() { return s_Instance; }
+        public static AssemblyLoader Get() { return s_Instance; }
     }
 	#endregion
 }
