@@ -657,7 +657,7 @@ namespace Calc
                             break;
 
                         case "#x0007C;":
-                            ArrayList Ary2 = new ArrayList();
+                            ArrayList AbsGroup = new ArrayList();
                             // Collects tokens up to the next matching closing token and evaluates
                             // them as one group. The closing token is removed before evaluating.
                             // If no closing token follows, MoveNext fails and the cast of a null
@@ -667,15 +667,15 @@ namespace Calc
                             {
                                 i.MoveNext();
                                 o = i.Current;
-                                Ary2.Add(o);
+                                AbsGroup.Add(o);
                                 // Opening and closing are the same token here, so bars cannot
                                 // nest. The first repeat closes the group.
                                 if (o.GetType() == typeof(string) && (string)o == "#x0007C;")
                                     BracketCount--;
                             }
-                            Ary2.RemoveAt(Ary2.Count - 1);
+                            AbsGroup.RemoveAt(AbsGroup.Count - 1);
                             SuccessFlag = true;
-                            double abs = Calc((ArrayList)Ary2, XValue, ref SuccessFlag);
+                            double abs = Calc((ArrayList)AbsGroup, XValue, ref SuccessFlag);
                             if (SuccessFlag)
                                 Result = Math.Abs(abs);
                             else
@@ -687,13 +687,13 @@ namespace Calc
                             break;
                         
                         case "#x00028;":
-                            ArrayList Ary3 = new ArrayList();
+                            ArrayList ParenGroup = new ArrayList();
                             BracketCount = 1;
                             while (BracketCount > 0)
                             {
                                 i.MoveNext();
                                 o = i.Current;
-                                Ary3.Add(o);
+                                ParenGroup.Add(o);
                                 // Nested openings of the same kind raise the count, so the group
                                 // ends only at its own matching close.
                                 if (o.GetType() == typeof(string) && (string)o == "#x00028;")
@@ -701,11 +701,11 @@ namespace Calc
                                 if (o.GetType() == typeof(string) && (string)o == "#x00029;")
                                     BracketCount--;
                             }
-                            Ary3.RemoveAt(Ary3.Count - 1);
+                            ParenGroup.RemoveAt(ParenGroup.Count - 1);
                             SuccessFlag = true;
-                            double m = Calc((ArrayList)Ary3, XValue, ref SuccessFlag);
+                            double ParenValue = Calc((ArrayList)ParenGroup, XValue, ref SuccessFlag);
                             if (SuccessFlag)
-                                Result = m;
+                                Result = ParenValue;
                             else
                             {
                                 Result = 1;
@@ -714,23 +714,23 @@ namespace Calc
                             isOperand = false;
                             break;
                         case "#x0007B;":
-                            ArrayList Ary4 = new ArrayList();
+                            ArrayList BraceGroup = new ArrayList();
                             BracketCount = 1;
                             while (BracketCount > 0)
                             {
                                 i.MoveNext();
                                 o = i.Current;
-                                Ary4.Add(o);
+                                BraceGroup.Add(o);
                                 if (o.GetType() == typeof(string) && (string)o == "#x0007B;")
                                     BracketCount++;
                                 if (o.GetType() == typeof(string) && (string)o == "#x0007D;")
                                     BracketCount--;
                             }
-                            Ary4.RemoveAt(Ary4.Count - 1);
+                            BraceGroup.RemoveAt(BraceGroup.Count - 1);
                             SuccessFlag = true;
-                            double mm = Calc((ArrayList)Ary4, XValue, ref SuccessFlag);
+                            double BraceValue = Calc((ArrayList)BraceGroup, XValue, ref SuccessFlag);
                             if (SuccessFlag)
-                                Result = mm;
+                                Result = BraceValue;
                             else
                             {
                                 Result = 1;
@@ -739,23 +739,23 @@ namespace Calc
                             isOperand = false;
                             break;
                         case "#x0005B;":
-                            ArrayList Ary5 = new ArrayList();
+                            ArrayList BracketGroup = new ArrayList();
                             BracketCount = 1;
                             while (BracketCount > 0)
                             {
                                 i.MoveNext();
                                 o = i.Current;
-                                Ary5.Add(o);
+                                BracketGroup.Add(o);
                                 if (o.GetType() == typeof(string) && (string)o == "#x0005B;")
                                     BracketCount++;
                                 if (o.GetType() == typeof(string) && (string)o == "#x0005D;")
                                     BracketCount--;
                             }
-                            Ary5.RemoveAt(Ary5.Count - 1);
+                            BracketGroup.RemoveAt(BracketGroup.Count - 1);
                             SuccessFlag = true;
-                            double mmm = Calc((ArrayList)Ary5, XValue, ref SuccessFlag);
+                            double BracketValue = Calc((ArrayList)BracketGroup, XValue, ref SuccessFlag);
                             if (SuccessFlag)
-                                Result = Math.Floor(mmm);
+                                Result = Math.Floor(BracketValue);
                             else
                             {
                                 Result = 1;
