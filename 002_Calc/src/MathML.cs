@@ -675,7 +675,7 @@ namespace Calc
                             }
                             AbsGroup.RemoveAt(AbsGroup.Count - 1);
                             SuccessFlag = true;
-                            double abs = Calc((ArrayList)AbsGroup, XValue, ref SuccessFlag);
+                            double abs = Calc(AbsGroup, XValue, ref SuccessFlag);
                             if (SuccessFlag)
                                 Result = Math.Abs(abs);
                             else
@@ -703,7 +703,7 @@ namespace Calc
                             }
                             ParenGroup.RemoveAt(ParenGroup.Count - 1);
                             SuccessFlag = true;
-                            double ParenValue = Calc((ArrayList)ParenGroup, XValue, ref SuccessFlag);
+                            double ParenValue = Calc(ParenGroup, XValue, ref SuccessFlag);
                             if (SuccessFlag)
                                 Result = ParenValue;
                             else
@@ -728,7 +728,7 @@ namespace Calc
                             }
                             BraceGroup.RemoveAt(BraceGroup.Count - 1);
                             SuccessFlag = true;
-                            double BraceValue = Calc((ArrayList)BraceGroup, XValue, ref SuccessFlag);
+                            double BraceValue = Calc(BraceGroup, XValue, ref SuccessFlag);
                             if (SuccessFlag)
                                 Result = BraceValue;
                             else
@@ -753,7 +753,7 @@ namespace Calc
                             }
                             BracketGroup.RemoveAt(BracketGroup.Count - 1);
                             SuccessFlag = true;
-                            double BracketValue = Calc((ArrayList)BracketGroup, XValue, ref SuccessFlag);
+                            double BracketValue = Calc(BracketGroup, XValue, ref SuccessFlag);
                             if (SuccessFlag)
                                 Result = Math.Floor(BracketValue);
                             else
