@@ -234,10 +234,10 @@ namespace Calc
                                 // stripped the leading ampersand.
                                 case "#x003C0;":
                                 case "pi;":
-                                    Target.Add(3.1415926535897931);
+                                    Target.Add(Math.PI);
                                     break;
                                 case "e":
-                                    Target.Add(2.7182818284590451);
+                                    Target.Add(Math.E);
                                     break;
                                 //関数
                                 case "sin":
