@@ -767,7 +767,7 @@ namespace Calc
                         case "x":
                             // The variable token takes the caller's X. Implied multiplication
                             // still applies, so "3x" becomes 3 × X.
-                            Result = (double)XValue;
+                            Result = XValue;
                             isOperand = false;
                             break;
                         case "#x0002B;":
