@@ -231,11 +231,12 @@ public class CalcTests
 		Assert.False(ok);
 		Eval("<mfrac><mrow><mn>1</mn></mrow><mrow><mi>x</mi><mo>&#x02212;</mo><mn>1</mn></mrow></mfrac>", 1, out ok);
 		Assert.False(ok);
-		// Plain token children of mfrac and msup, a function before a plain x, and bars around x.
+		// Plain token children of mfrac and msup, a function before a plain x, and bars around x
+		// (the second holding the caret, as the editor writes it).
 		Assert.Equal(10.5, Eval("<mfrac><mi>x</mi><mn>2</mn></mfrac><mo>&#x0002B;</mo><msup><mi>x</mi><mn>2</mn></msup>", 3, out ok));
 		Assert.True(ok);
 		Assert.Equal(System.Math.Sin(2), Eval("<mi>sin</mi><mi>x</mi>", 2, out ok));
-		Assert.Equal(5, Eval("<mn>3</mn><mo>&#x0002B;</mo><mo>&verbar;</mo><mi>x</mi><mo>&verbar;</mo>", -2, out ok));
+		Assert.Equal(5, Eval("<mn>3</mn><mo>&#x0002B;</mo><mo>&verbar;</mo><mi>x</mi><mo selection=\"StartEnd\">&verbar;</mo>", -2, out ok));
 
 		MathML m = new MathML(Doc(Sin), false, null);
 		m.ParseMathML();

@@ -81,7 +81,7 @@ namespace Calc
                 SReader.Close();
             }
             //絶対値の対応 (2005/06/13)
-            System.Text.RegularExpressions.Regex r = new System.Text.RegularExpressions.Regex(@"(<mo>&verbar;</mo>)(.*?)(<mo>&verbar;</mo>)", System.Text.RegularExpressions.RegexOptions.Singleline | System.Text.RegularExpressions.RegexOptions.Compiled);
+            System.Text.RegularExpressions.Regex r = new System.Text.RegularExpressions.Regex(@"(<mo(?: [^>]*)?>&verbar;</mo>)(.*?)(<mo(?: [^>]*)?>&verbar;</mo>)", System.Text.RegularExpressions.RegexOptions.Singleline | System.Text.RegularExpressions.RegexOptions.Compiled);
             // Must run before the ampersands are stripped, because the pattern matches the entity
             // text itself. Pairs are matched lazily, left to right, so the first bar closes at the
             // next bar and nested bars are not paired.
