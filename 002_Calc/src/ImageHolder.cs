@@ -89,10 +89,7 @@ namespace Calc
             // uses the resized width and height.
             if (ImageSelected())
             {
-                using (Image drawImage = SelectedImageInfo.getDrawImage())
-                {
-                    g.DrawRectangle(new Pen(Color.Red), SelectedImageInfo.ImageTopLeft.X, SelectedImageInfo.ImageTopLeft.Y, drawImage.Width, drawImage.Height);
-                }
+                g.DrawRectangle(new Pen(Color.Red), SelectedImageInfo.ImageTopLeft.X, SelectedImageInfo.ImageTopLeft.Y, SelectedImageInfo.DrawSize.X, SelectedImageInfo.DrawSize.Y);
             }
         
         }
