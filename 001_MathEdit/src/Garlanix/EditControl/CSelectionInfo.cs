@@ -23,12 +23,12 @@ namespace Garlanix.EditControl
             m_SelectedNode_Caret = SelectedNode_Caret;
             m_MultiSelect = MultiSelect;
 
-            // When MultiSelect is true, the second node and its caret are always stored as null
-            // and 0, and the arguments are ignored. They are kept only when MultiSelect is false.
+            // The second node and its caret are kept when MultiSelect is true, the only case in
+            // which IsIdentical compares them.
             if (m_MultiSelect)
             {
-                m_MultiSelectNode = null;
-                m_MultiSelectNode_Caret = 0;
+                m_MultiSelectNode = MultiSelectNode;
+                m_MultiSelectNode_Caret = MultiSelectNode_Caret;
                 
                 m_MultiLineSelection = MultiLineSelection;
                 m_MultiBlockSelection = MultiBlockSelection;
