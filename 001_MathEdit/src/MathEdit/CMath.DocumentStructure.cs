@@ -12,7 +12,8 @@ namespace MathEdit
         /// the heading level of the last section seen, h1 to h6 are the per-level section counters,
         /// and table, figure and equation are the running caption counters. bChanges is only ever
         /// set to true here, never cleared. Theorem counters live on the theorem environments and
-        /// are only incremented here, so they must be zeroed before the walk starts.
+        /// are reset here only at a new top-level section, so they must be zeroed before the walk
+        /// starts.
         /// </summary>
         private void Update_SectionNumbering(CNode node, ref int lastLevel, ref int h1, ref int h2, ref int h3, ref int h4, ref int h5, ref int h6, ref int table, ref int figure, ref int equation, ref bool bChanges)
         {                        
@@ -374,11 +375,14 @@ namespace MathEdit
                             if (CORE_DocumentProperties.Numbering.Table_Numbering == Garlanix.SciWriter_DocumentProperties.enum_NumberingStyle.Within_Sections) table = 0;
                             if (CORE_DocumentProperties.Numbering.Figure_Numbering == Garlanix.SciWriter_DocumentProperties.enum_NumberingStyle.Within_Sections) figure = 0;
                             if (CORE_DocumentProperties.Numbering.Equation_Numbering == Garlanix.SciWriter_DocumentProperties.enum_NumberingStyle_Equations.Within_Sections) equation = 0;
-                            // Both within-section theorem styles reset only the shared collection
-                            // counter here. Per-environment counters used by Within_Sections are
-                            // not reset here.
+                            // Both within-section theorem styles reset the shared collection
+                            // counter here. Within_Sections also resets each environment's own
+                            // counter; bibliography and footnotes keep counting through the document.
                             if (CORE_DocumentProperties.Numbering.Theorem_Numbering == Garlanix.SciWriter_DocumentProperties.enum_NumberingStyle_Theorems.Within_Sections ||
                                 CORE_DocumentProperties.Numbering.Theorem_Numbering == Garlanix.SciWriter_DocumentProperties.enum_NumberingStyle_Theorems.Within_Sections_SharedCounter) CORE_DocumentProperties.TheoremEnvironments.Counter = 0;
+                            if (CORE_DocumentProperties.Numbering.Theorem_Numbering == Garlanix.SciWriter_DocumentProperties.enum_NumberingStyle_Theorems.Within_Sections)
+                                for (int i = 0; i < CORE_DocumentProperties.TheoremEnvironments.Count; i++)
+                                    if (CORE_DocumentProperties.TheoremEnvironments[i].Name.ToUpper() != "BIBITEM" && CORE_DocumentProperties.TheoremEnvironments[i].Name.ToUpper() != "FOOTNOTE") CORE_DocumentProperties.TheoremEnvironments[i].Counter = 0;
 
                         }
                         if (nLevel == 2) h2 = h2 + 1;
