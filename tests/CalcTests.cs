@@ -210,6 +210,8 @@ public class CalcTests
 			XNamespace n = "http://www.w3.org/2000/svg";
 			XElement[] groups = XDocument.Load(svg).Root.Elements(n + "g").ToArray();
 			Assert.Equal(new[] { "coordinate", "mathml", "imageinfo", "horizontalline", "freeline" }, groups.Select(g => g.Element(n + "defs").Element(n + "type").Value));
+			// The axes and their arrowheads are drawn too: an SVG line without a stroke is invisible.
+			Assert.All(groups[0].Elements(n + "line"), l => Assert.Contains("stroke:", (string)l.Attribute("style")));
 			Assert.Contains(" 340,120 ", groups[1].Element(n + "polyline").Attribute("points").Value);
 			Assert.Equal(new[] { "60", "40" }, new[] { "width", "height" }.Select(a => groups[2].Element(n + "image").Attribute(a).Value));
 			Assert.Equal("340", groups[3].Element(n + "line").Attribute("y2").Value);

@@ -207,6 +207,7 @@ public class CoordinateMode{
 
 		g.DrawLine(p,0,baseP.Y,SizeWidth,baseP.Y);
 		tempXML = SVGDoc.CreateElement("line");
+		tempXML.SetAttribute("style","stroke:black;");
 		tempXML.SetAttribute("x1","0");
 		tempXML.SetAttribute("y1",((int)baseP.Y).ToString());
 		tempXML.SetAttribute("x2",SizeWidth.ToString());
@@ -217,12 +218,14 @@ public class CoordinateMode{
 		g.DrawLine(p,SizeWidth-arrowL,baseP.Y+arrowA,SizeWidth,baseP.Y);
 		g.DrawLine(p,SizeWidth-arrowL,baseP.Y-arrowA,SizeWidth,baseP.Y);
 		tempXML = SVGDoc.CreateElement("line");
+		tempXML.SetAttribute("style","stroke:black;");
 		tempXML.SetAttribute("x1",(SizeWidth-arrowL).ToString());
 		tempXML.SetAttribute("y1",((int)baseP.Y+arrowA).ToString());
 		tempXML.SetAttribute("x2",SizeWidth.ToString());
 		tempXML.SetAttribute("y2",((int)baseP.Y).ToString());
 		CoordinateElement.AppendChild(tempXML);
 		tempXML = SVGDoc.CreateElement("line");
+		tempXML.SetAttribute("style","stroke:black;");
 		tempXML.SetAttribute("x1",(SizeWidth-arrowL).ToString());
 		tempXML.SetAttribute("y1",((int)baseP.Y-arrowA).ToString());
 		tempXML.SetAttribute("x2",SizeWidth.ToString());
@@ -232,6 +235,7 @@ public class CoordinateMode{
 		g.DrawLine(p,baseP.X,0,baseP.X,SizeHeight);
 		
 		tempXML = SVGDoc.CreateElement("line");
+		tempXML.SetAttribute("style","stroke:black;");
 		tempXML.SetAttribute("x1",((int)baseP.X).ToString());
 		tempXML.SetAttribute("y1","0");
 		tempXML.SetAttribute("x2",((int)baseP.X).ToString());
@@ -242,6 +246,7 @@ public class CoordinateMode{
 		g.DrawLine(p,baseP.X-arrowA,arrowL,baseP.X,0);
 		
 		tempXML = SVGDoc.CreateElement("line");
+		tempXML.SetAttribute("style","stroke:black;");
 		tempXML.SetAttribute("x1",((int)baseP.X-arrowA).ToString());
 		tempXML.SetAttribute("y1",((int)arrowA).ToString());
 		tempXML.SetAttribute("x2",((int)baseP.X).ToString());
@@ -251,6 +256,7 @@ public class CoordinateMode{
 		g.DrawLine(p,baseP.X+arrowA,arrowL,baseP.X,0);
 		
 		tempXML = SVGDoc.CreateElement("line");
+		tempXML.SetAttribute("style","stroke:black;");
 		tempXML.SetAttribute("x1",((int)baseP.X+arrowA).ToString());
 		tempXML.SetAttribute("y1",((int)arrowA).ToString());
 		tempXML.SetAttribute("x2",((int)baseP.X).ToString());
