@@ -441,8 +441,7 @@ namespace MathEdit {
 
 
 				// Returns the saved path only when the caller asked to continue in image mode;
-				// otherwise the current FileName is kept, and it is also the result on any
-				// failure.
+				// otherwise the current FileName is kept. A failure is passed on to the caller.
 				if (bLoad_In_MathImage_Mode==true)
 				{
 					return sFile;
@@ -457,6 +456,7 @@ namespace MathEdit {
 				string Info="";
 				Info += ex.Message;
 				Info += "";
+				throw;
 			}
 			return FileName;
 		}
