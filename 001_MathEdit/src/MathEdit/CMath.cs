@@ -458,7 +458,6 @@ namespace MathEdit {
 				Info += "";
 				throw;
 			}
-			return FileName;
 		}
 
 		/// <summary>
