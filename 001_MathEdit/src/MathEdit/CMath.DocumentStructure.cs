@@ -382,7 +382,10 @@ namespace MathEdit
                                 CORE_DocumentProperties.Numbering.Theorem_Numbering == Garlanix.SciWriter_DocumentProperties.enum_NumberingStyle_Theorems.Within_Sections_SharedCounter) CORE_DocumentProperties.TheoremEnvironments.Counter = 0;
                             if (CORE_DocumentProperties.Numbering.Theorem_Numbering == Garlanix.SciWriter_DocumentProperties.enum_NumberingStyle_Theorems.Within_Sections)
                                 for (int i = 0; i < CORE_DocumentProperties.TheoremEnvironments.Count; i++)
-                                    if (CORE_DocumentProperties.TheoremEnvironments[i].Name.ToUpper() != "BIBITEM" && CORE_DocumentProperties.TheoremEnvironments[i].Name.ToUpper() != "FOOTNOTE") CORE_DocumentProperties.TheoremEnvironments[i].Counter = 0;
+                                {
+                                    Garlanix.SciWriter_DocumentProperties.CTheoremEnvironment environment = CORE_DocumentProperties.TheoremEnvironments[i];
+                                    if (environment.Name.ToUpper() != "BIBITEM" && environment.Name.ToUpper() != "FOOTNOTE") environment.Counter = 0;
+                                }
 
                         }
                         if (nLevel == 2) h2 = h2 + 1;
